@@ -1,7 +1,4 @@
-using WelbeTec.DataCenter;
 using WelbeTec.DesignPattern;
-using WelbeTec.Log;
-using WelbeTec.NetPacket;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using WelbeTec.DesignPattern;
-using WelbeTec.NetPacket;
 using System.Runtime.CompilerServices;
 
 public partial class GSocket : TPacket

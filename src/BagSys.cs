@@ -9,7 +9,7 @@ using UnityEngine;
 /// the server. Each page has a lock flag so a request cannot be sent twice while the page waits for
 /// its reply.
 /// </summary>
-public class BagSys : WelbeTec.DesignPattern.Singleton<BagSys>
+public partial class BagSys : WelbeTec.DesignPattern.Singleton<BagSys>
 {
 	public enum eTabKind : byte
 	{
@@ -18,7 +18,8 @@ public class BagSys : WelbeTec.DesignPattern.Singleton<BagSys>
 		Guard,
 		Fragment,
 		Props,
-		SpecificItems
+		SpecificItems,
+		Prop = Props, Sphere = Soul, Energy = Fragment, Equipment = Equip   // names UI063_Reward and UI070 use
 	}
 
 	public enum eFragmentKind : byte

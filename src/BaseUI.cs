@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class BaseUI : MonoBehaviour
+public partial class BaseUI : MonoBehaviour
 {
     private bool mIsLoading = false;
     private bool mIsLoaded = false;

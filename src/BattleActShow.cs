@@ -78,7 +78,7 @@ public class BattleActShow
     // Step
     private List<BattleActShow.BattleStep> mBattleStepList = new List<BattleActShow.BattleStep>();
 	private float mBattleStepWait = 0f;
-	private sAtkInfo mStepInfo = null;
+	private sAtkInfo mStepInfo;
 	private bool mInStep = false;
 	private float mBattleStepLockWait = DEFUALT_MAX_STEP_WAIT_TIME;
 	private bool mIsStepLock = false;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using WelbeTec.DesignPattern;
 using UnityEngine;
 
-public class BattleSys : MonoSingleton<BattleSys>
+public partial class BattleSys : MonoSingleton<BattleSys>
 {
     private const float INITBATTLE_FADE_IN_OUT_TIME = .5f;
     private const float START_BATTLE_BLACK_TIME = 1f;
@@ -85,6 +85,7 @@ public class BattleSys : MonoSingleton<BattleSys>
     public enum BattleCommonEffect
     {
         COMMON_ATTACK = 1,  //普通攻击
+        BE_ATK1 = 7, BE_ATK2 = 8,  // attack effect of the left/right side (free ids, not fixed by the code)
         BE_ATTACKED = 2,  //被攻击
         LEADER = 4,  //指挥官
         FINAL_BATTLE_BE_ATTACKED = 6,  //决战时被击

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using WelbeTec.DesignPattern;
 
-public class BingoSys : Singleton<BingoSys> {
+public partial class BingoSys : Singleton<BingoSys> {
 
 	List<BagSys.BagData> mLagiData;
 

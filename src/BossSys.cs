@@ -3,16 +3,14 @@ using System.Collections;
 using System;
 using WelbeTec.DesignPattern;
 using System.Collections.Generic;
-using Tordevex.VirtualNetGame.Packet;
 using Holoville.HOTween;
-using WelbeTec.Logic;
 
 
 /// <summary>
 /// Drives the world-boss page and the boss info screen. It stores server-sent boss state, builds
 /// the countdown, ranking, damage and buff texts, and animates other players' hits.
 /// </summary>
-public class BossSys : MonoSingleton<BossSys>
+public partial class BossSys : MonoSingleton<BossSys>
 {
     #region 内部类
     /// <summary>

@@ -450,7 +450,7 @@ public class CMController : MonoBehaviour {
 		return mAniComp.animation.GetClip(aniname).length;
 	}
 
-	public void PlayAni(TPlayAniType planitype,TPlayAniType reanitype, int loopNum) {
+	public void PlayAni(TPlayAniType planitype,TPlayAniType reanitype, int loopNum = 1) {
 		
 		string aniname = GetAniName(planitype);
 		

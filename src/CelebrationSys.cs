@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Builds the ordered list of open celebrations for the central UI and counts how many need a red
 /// dot.
 /// </summary>
-public class CelebrationSys : WelbeTec.DesignPattern.Singleton<CelebrationSys> {
+public partial class CelebrationSys : WelbeTec.DesignPattern.Singleton<CelebrationSys> {
     //宴會種類 enum
     public enum CelID : int {
         /// <summary>

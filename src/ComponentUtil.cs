@@ -3,14 +3,14 @@ using UnityEngine;
 /// <summary>
 /// 自動幫使用者掛 BTN 
 /// </summary>
-public class ComponentUtil
+public static class ComponentUtil
 {
     /// <summary>
     /// 根据物体的名字取得组件物件
     /// 開發時，$ 絕對不能出現
     /// 找不到或是沒有就回傳空值
     /// </summary>
-    public static T GetComponent<T>(string gameObjectName) where T : Component
+    public static T GetComponent<T>(this string gameObjectName) where T : Component
     {
         // GameObject.Find only sees active objects, so an inactive target gives null.
         GameObject go = GameObject.Find(gameObjectName);
@@ -37,7 +37,7 @@ public class ComponentUtil
         }
     }
     //使用者要注意不要讓某個 gameObjectName重複， 第一個GameObject將會被取出.
-    public static T AddComponent<T>(string gameObjectName) where T : Component
+    public static T AddComponent<T>(this string gameObjectName) where T : Component
     {
         // Adds a new component every call, so calling twice on one object stacks duplicates.
         GameObject go = GameObject.Find(gameObjectName);
@@ -70,7 +70,7 @@ public class ComponentUtil
     /// <summary>
     /// 幫指定的物件加繼 BtnMessage
     /// </summary>
-    public static UIBtnMsg AddUIBtnMsg(GameObject target, string path, string functionName, int index)
+    public static UIBtnMsg AddUIBtnMsg(this GameObject target, string path, string functionName, int index = 0)
     {
         // When path is not found, AddComponent returns null and the next line throws.
         UIBtnMsg button = AddComponent<UIBtnMsg>(path);
@@ -122,7 +122,7 @@ public class ComponentUtil
     /// <summary>
     /// 取得該物件，目前所記錄的Button Index值
     /// </summary>
-    public static int GetMsgButtonIndex(GameObject obj)
+    public static int GetMsgButtonIndex(this GameObject obj)
     {
         // Returns -1 when the object has no UIBtnMsg, so -1 should never be used as a real index.
         UIBtnMsg btnMsg = obj.GetComponent<UIBtnMsg>();

@@ -706,7 +706,7 @@ public struct sDungeonExpedition
 /// <summary>
 /// Not marked Serializable, so Unity's serializer will not store it.
 /// </summary>
-public struct sDungeonTeam
+public partial struct sDungeonTeam
 {
     public byte Kind;
     public UInt32 ManID;

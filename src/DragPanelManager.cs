@@ -394,7 +394,7 @@ public class DragPanelManager : MonoBehaviour
     /// Fills every slot from one before the page onward. When no more than N-2 slots have content,
     /// dragging is disabled by zeroing the drag scale.
     /// </summary>
-    public void InitDataByOne(int page)
+    public void InitDataByOne(int page = 0)
     {
         int nextFlag = 0;
         

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using WelbeTec.DesignPattern;
-using WelbeTec.Net;
-using Role;
 using UnityEngine;
 
 /// <summary>
 /// 組隊冒險系統
 /// </summary>
-public class DungeonExpeditionSys : MonoSingleton<DungeonExpeditionSys>
+public partial class DungeonExpeditionSys : MonoSingleton<DungeonExpeditionSys>
 { 
     #region Const
 

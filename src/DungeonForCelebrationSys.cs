@@ -1,6 +1,5 @@
 using WelbeTec.DesignPattern;
 using WelbeTec;
-using FireNet.Common;
 
 /// <summary>
 /// Drives the celebration tab for the event dungeon: the prize badge, the challenge button label

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using WelbeTec.DesignPattern;
 using UnityEngine;
-using LINK.Protocol;
 
 public class EquipEaterSys : Singleton<EquipEaterSys>
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using WelbeTec.DataType;
 using System.Collections;
 using WelbeTec.DesignPattern;
 using Facebook;

@@ -10,6 +10,55 @@ public class GCalculate
     #region 屬性數值,計算器
 
     /// <summary>
+    /// 計算武將能力: base stats (evolved growth when isEvo) plus blood, then every bonus gathered
+    /// into a sManTemp2 (star item, equipment, ties, rank, skills, encyclopedia, login, partners,
+    /// evolution, step-up) and applied by CountManTemp2; also fills Skill and BattlePoint.
+    /// dbIdx is the star position (255 = not placed).
+    /// </summary>
+    public static void CountManTemp(byte dbIdx, int manIdx, sItemType starItem, byte stackNum, BagSys.BagData[] equips, sSaveMan man, ref sBatTemp result, bool isEvo)
+    {
+        result = new sBatTemp(true);
+        if (man.ID == 0)
+            return;
+        sWarriorType warrior = GData.Inst.GetWarriorType(man.ID);
+        // A warrior missing from the type table has no stats to count.
+        if (warrior.Id == 0)
+            return;
+
+        sManTemp temp = new sManTemp();
+        sManTemp2 temp2 = new sManTemp2();
+
+        if (isEvo)
+            GetEvoBaseManTemp(man.Level.Lv, warrior, ref temp);
+        else
+            GetBaseManTemp(man.Level.Lv, warrior, ref temp);
+        GetBloodManTemp(man, ref temp);
+
+        GetSkillTemp(man.Level.Lv, man.Rank, warrior, ref result.Skill, manIdx);
+
+        GetStarManTemp(dbIdx, starItem, stackNum, ref temp2);
+        GetEquipManTemp(man.EquipAy, equips, ref temp2);
+        GetTiesManTemp(man.Ties, isEvo ? warrior.EvoNewTies : warrior.Ties, ref temp2);
+        GetRankManTemp(man.Rank, manIdx, ref temp2);
+        GetSkillManTemp(result.Skill, ref temp2);
+        GetEncyclopediaManTemp(ref temp2);
+        GetEveryDayManTemp(dbIdx, ref temp2);
+        GetPartnerManTemp(dbIdx, ref temp2);
+        GetEvoEquipManTemp(manIdx, ref temp2);
+        // The evolved-only bonuses follow isEvo, so a "before evolution" preview leaves them out.
+        if (isEvo)
+        {
+            GetEvoFinManTemp(manIdx, ref temp2);
+            GetEvoSkillManTemp(manIdx, ref temp2);
+        }
+        GetEquipEaterManTemp(manIdx, ref temp2);
+
+        CountManTemp2(ref temp, temp2);
+        result.ManTemp = temp;
+        result.BattlePoint = CacutelateBattlePoint(result);
+    }
+
+    /// <summary>
     /// 將template2數值轉成將template數值
     /// </summary>
     public static void CountManTemp2(ref sManTemp temp, sManTemp2 temp2)
@@ -360,7 +409,7 @@ public class GCalculate
         switch (flatVal)
         {
             case 0:
-                val1 = LoginPrizeSys.Inst.NowAdd.BackAdd;
+                val1 = (int)LoginPrizeSys.Inst.NowAdd.BackAdd;
                 val2 = 11;
                 break;
             case 1:
@@ -368,7 +417,7 @@ public class GCalculate
                 val2 = 12;
                 break;
             case 2:
-                val1 = LoginPrizeSys.Inst.NowAdd.FrontAdd;
+                val1 = (int)LoginPrizeSys.Inst.NowAdd.FrontAdd;
                 val2 = 7;
                 break;
         }

@@ -40,7 +40,7 @@ public static class GCheck
     /// <summary>
     /// 檢視索引是否可用
     /// </summary>
-    public static bool ChkIdx(System.Array aAy, int idx)
+    public static bool ChkIdx(System.Array aAy, long idx)
     {
         if (aAy == null) { return false; }
         if (idx < 0 || idx >= aAy.Length) { return false; }
@@ -92,7 +92,7 @@ public static class GCheck
     /// <summary>
     /// 確認資料傳入編號
     /// </summary>
-    public static bool CheckWarriorID(int id)
+    public static bool CheckWarriorID(long id)
     {
         if (id > 0 && id <= 6000) return true;
         return false;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GConst {
+public partial class GConst {
 	public static string VERSION_NAME =	"TW";
 	public static string CURRENCY_NAME =	"NT${0}";
 	public static string EMAIL_ADDRESS =	"support@game.example";

@@ -10,7 +10,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using WelbeTec.DesignPattern;
 
-public class GData : Singleton<GData> {
+public partial class GData : Singleton<GData> {
     double mServerTime;
     System.DateTime mSerDateTime;
     float mCameraFieldBy3D;

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
-using FireGame.UI;
 using WelbeTec.DesignPattern;
-using WelbeTec.Resource;
 using UnityEngine;
 
-public class GFunction
+public partial class GFunction
 {
     private static GFunction instance = null;
     public static GFunction Inst

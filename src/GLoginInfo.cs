@@ -1,6 +1,4 @@
 using System;
-using FireGame.UI;
-using WelbeTec.Game;
 using UnityEngine;
 
 public class GLoginInfo

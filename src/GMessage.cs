@@ -1,5 +1,4 @@
 using System;
-using FireGame.UI;
 using WelbeTec.DesignPattern;
 using UnityEngine;
 
@@ -26,9 +25,9 @@ public class GMessage : Singleton<GMessage>
     /// Count box: countAct receives the chosen amount between minCount and maxCount; it has no
     /// message text.
     /// </summary>
-    public void ShowMessageBox(string title,Action<uint> countAct,uint maxCount,uint minCount = 1, uint leftTextID = 0, uint rightTextID = 0,Action closeAct = null)
+    public void ShowMessageBox(string title,Action<uint> countAct,long maxCount,uint minCount = 1, uint leftTextID = 0, uint rightTextID = 0,Action closeAct = null)
     {
-        MsgBoxSys.Inst.ShowMessageBox(MsgBoxSys.eMsgBoxKind.CountBtn, title, String.Empty, null,null,countAct, null, leftTextID, rightTextID, maxCount, minCount, UIWidget.Pivot.Center,closeAct);
+        MsgBoxSys.Inst.ShowMessageBox(MsgBoxSys.eMsgBoxKind.CountBtn, title, String.Empty, null,null,countAct, null, leftTextID, rightTextID, (uint)maxCount, minCount, UIWidget.Pivot.Center,closeAct);
     }
 
     public void ShowMessageBox(string title, string message, Action leftAct, Action rightAct, uint leftTextID = 0, uint rightTextID = 0,bool leftBtnEnable = true,bool rightBtnEnable = true)
@@ -36,7 +35,7 @@ public class GMessage : Singleton<GMessage>
         MsgBoxSys.Inst.ShowMessageBox(MsgBoxSys.eMsgBoxKind.DoubleBtn, title, message, leftAct, rightAct, null,null, leftTextID, rightTextID, 0, 1, UIWidget.Pivot.Center,null,leftBtnEnable,rightBtnEnable);
     }
 
-    public void ShowWarningBox(string title, string message, Action leftAct, UIWidget.Pivot pivot)
+    public void ShowWarningBox(string title, string message, Action leftAct, UIWidget.Pivot pivot = UIWidget.Pivot.Center)
     {
         MsgBoxSys.Inst.ShowMessageBox(MsgBoxSys.eMsgBoxKind.WarningBox, title, message, leftAct,null,null,null,0,0,0,0, pivot,null);
     }

@@ -10,7 +10,7 @@ using System;
 //	Player數值資料
 //
 //##############################################################################################################
-public class GPlayerData : Singleton<GPlayerData> {
+public partial class GPlayerData : Singleton<GPlayerData> {
 
 	public enum eLoginKind : int
 	{
@@ -1038,6 +1038,7 @@ public class GPlayerData : Singleton<GPlayerData> {
         }
         return GCheck.CheckByteFlag(flagID, Role.FlagAy);
 	}
+	public bool CheckFlagAy (uint flagID) { return CheckFlagAy((ushort)flagID); }
 
 	/// <summary>設定玩家旗標陣列(帶入參數)</summary>
 	public void SetFlagAy (byte[] flagAy)

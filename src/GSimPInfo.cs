@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using P31RestKit;
 
 
 

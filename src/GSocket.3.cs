@@ -3,7 +3,6 @@
 using System;
 using UnityEngine;
 using WelbeTec.DesignPattern;
-using P31RestKit;
 
 public partial class GSocket : TPacket
 {

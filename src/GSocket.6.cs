@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using WelbeTec;
-using GameDefine;
 using WelbeTec.DesignPattern;
 
 //-- 區端 Socket，同時也是 NetMsgProc 指令實做的容器。

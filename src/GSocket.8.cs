@@ -1,6 +1,5 @@
 using System;
 using System.Net.Sockets;
-using WelbeTec.Newtonsoft.Json;
 using WelbeTec.DesignPattern;
 public partial class GSocket : TPacket
 {

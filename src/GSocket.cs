@@ -122,6 +122,14 @@ public partial class GSocket : TPacket
     }
 
     /// <summary>
+    /// For callers that hold the protocol numbers as ushort or uint; the numbers are bytes on the wire.
+    /// </summary>
+    public static void SendMsg(uint Kind1, uint Kind2)
+    {
+        SendMsg((byte)Kind1, (byte)Kind2);
+    }
+
+    /// <summary>
     /// Returns true once the TCP socket is connected, including when it was already connected. The
     /// connect call blocks while the loading UI is shown.
     /// </summary>

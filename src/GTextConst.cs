@@ -4,7 +4,7 @@ using System.Linq;
 
 
 
-public class GTextConst : WelbeTec.DesignPattern.Singleton<GTextConst> {
+public partial class GTextConst : WelbeTec.DesignPattern.Singleton<GTextConst> {
 
 	private Dictionary<uint, string> mTextDic;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelbeTec.DataType;
 using System;
 using WelbeTec.DesignPattern;
 

@@ -2,9 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using WelbeTec.DesignPattern;
-using CourseSys;
 
-public class LoginManager : Singleton<LoginManager>
+public partial class LoginManager : Singleton<LoginManager>
 {
 	/// <summary>
 	/// Login type byte written into the login packet. LOGIN_BY_NEW_ACCOUNT is only stored locally

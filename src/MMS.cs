@@ -5,8 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using WelbeTec.DesignPattern;
-using WelbeTec.Core;
-using WelbeTec.Unity;
 
 /// <summary>
 /// 스마트 몬스터, 플레이어 모델 매니져

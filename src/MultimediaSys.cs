@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using WelbeTec.DesignPattern;
 using System;
-using NS_GestureCtrl;
 public struct TShowMan
 {
     public byte Idx;

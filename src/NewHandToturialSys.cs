@@ -7,7 +7,7 @@ using UnityEngine;
 /// Tracks the tutorial state: the local step, the input layer of the UI camera and the queue of
 /// follow-up tutorials.
 /// </summary>
-public class NewHandToturialSys : Singleton< NewHandToturialSys >
+public partial class NewHandToturialSys : Singleton< NewHandToturialSys >
 {
     #region define variable
 

@@ -177,7 +177,7 @@ public class RMS : WelbeTec.DesignPattern.Singleton<RMS> {
 	/// until the resource table in RD is loaded. If the object cannot be loaded, neither endevent
 	/// nor obj is set.
 	/// </summary>
-	public IEnumerator LoadEx(string name, ResObj obj, EndEvent endevent, ErrorEvent errorevent){
+	public IEnumerator LoadEx(string name, ResObj obj, EndEvent endevent, ErrorEvent errorevent = null){
 		if(name == string.Empty){
 			yield break;	
 		}

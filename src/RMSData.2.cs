@@ -6,7 +6,7 @@ using UnityEngine;
 /// 전투용 리소스 매니저 일반 파일용 리소스 매니저
 /// </summary>
 [System.Serializable]
-public class RMSData
+public partial class RMSData
 {
     #region DataType
     public enum eDownloadKind

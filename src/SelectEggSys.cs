@@ -6,7 +6,7 @@ using WelbeTec.DesignPattern;
 /// Builds the list of eggs that can be selected, with owned count, price, name and day text, in the
 /// order of the egg list data.
 /// </summary>
-public class SelectEggSys : Singleton<SelectEggSys>
+public partial class SelectEggSys : Singleton<SelectEggSys>
 {
 
     private bool mOpenSelectUIFlag = false;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using WelbeTec.DesignPattern;
 
-public class StarPositionSys : Singleton<StarPositionSys>
+public partial class StarPositionSys : Singleton<StarPositionSys>
 {
     #region field
     private int mOriPos = -1;

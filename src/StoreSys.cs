@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using WelbeTec.DesignPattern;
 
-public class StoreSys : Singleton<StoreSys> {
+public partial class StoreSys : Singleton<StoreSys> {
 	const ushort FB_FLAG = 4;
 	//動態旗標
 	readonly ushort[] mSilverEggFlag = { 1001, 1002 };

@@ -8,7 +8,7 @@ using WelbeTec.DesignPattern;
 /// Static helpers that build asset, sprite and model names from numeric ids and map ids to
 /// localized text through GTextConst.
 /// </summary>
-public class StringUtil
+public static class StringUtil
 {
 	const char PADDING_CHAR = '0';
 
@@ -394,7 +394,7 @@ public class StringUtil
 		}
 	}
 
-	public static string GetSmallHeadText(ushort module)
+	public static string GetSmallHeadText(this ushort module)
 	{
 		if (module == 0)
 		{

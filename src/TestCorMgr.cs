@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using WelbeTec.DesignPattern;
 using System.Collections.Generic;
-using WelbeTec.LoggerSys;
 
 public class TestCorMgr : MonoBehaviour {
 

@@ -1,9 +1,7 @@
 using System.Collections;
-using WelbeTec.UI;
 using Holoville.HOTween;
 using UnityEngine;
 using WelbeTec.DesignPattern;
-using WelbeTec.Utils;
 
 /// <summary>
 /// Main lobby screen: refreshes the player's stats, badges and locks on menu buttons, runs the
@@ -358,7 +356,7 @@ public class UI002_Main : BaseUI
 		}
 	}
 
-	public void CloseArrange ( bool open )
+	public void CloseArrange ( bool open = true )
 	{
 		IsOpen = open;
 		SwitchBtn = IsOpen;

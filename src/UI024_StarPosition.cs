@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ArenaHelper;
-using GameStruct;
 using WelbeTec.DesignPattern;
 
 public class UI024_StarPosition : BaseUI

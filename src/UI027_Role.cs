@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using WelbeTec.DesignPattern;
-public class UI027_Role : BaseUI
+public partial class UI027_Role : BaseUI
 {
     public enum OpenMode
     {

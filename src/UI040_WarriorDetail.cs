@@ -115,7 +115,7 @@ public class UI040_WarriorDetail : BaseUI
 
 
     /* #region Public */
-    public static void SetWarriorDetail(ushort manIdx,bool isFromStar,int getKind)
+    public static void SetWarriorDetail(ushort manIdx,bool isFromStar,int getKind = 0)
     {
         SetWarType(manIdx);
         if (isFromStar)

@@ -1,7 +1,7 @@
 using WelbeTec.DesignPattern;
 using UnityEngine;
 
-public class UI072_Experence : BaseUI
+public partial class UI072_Experence : BaseUI
 {
 	private enum eBtn
 	{
@@ -193,7 +193,7 @@ public class UI072_Experence : BaseUI
 		byte MissionDataIndex = (byte)ComponentUtil.GetMsgButtonIndex(obj);
 		sDayMissionType dayMissionData = Singleton<GData>.Inst.GetDayMissionData(MissionDataIndex);
 
-		BaseUI baseUI = MonoSingleton<UIManager>.Inst.GetUIComponent(dayMissionData.UI);
+		BaseUI baseUI = MonoSingleton<UIManager>.Inst.GetUIComponent(dayMissionData.UI) as BaseUI;
 		// Jumping happens only when the target UI exists. Otherwise the tap does nothing.
 		if (baseUI != null) {
 			// 明月潭

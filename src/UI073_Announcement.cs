@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using WelbeTec.DesignPattern;
-using WelbeTec.Component;
-using CMNET;
 
 /// <summary> 게사판 
 /// </summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using WelbeTec.DesignPattern;
-using DynObject_ScenarioAct;
 
 public class UI076_Tower : BaseUI
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using WelbeTec;
 using WelbeTec.DesignPattern;
-using P31RestKit.DBoss100110;
 using UnityEngine;
 
 public class UI086_DungeonExpedition : BaseUI

@@ -56,6 +56,7 @@ public class UI101_Bag : BaseUI
         Normal = 0x01,
         Star = 0x02,
         Star_Leader = 0x03,
+        Leader = Star_Leader, OnlyUseful = Star, STAR_LEADER = Star_Leader, STAR_COMMON = Star,   // star-slot picks (UI024, UI040)
     }
 
     public enum eUIKind : byte
@@ -3405,7 +3406,7 @@ public class UI101_Bag : BaseUI
     /// Picks which role list is loaded. fun is called on the action button, and null falls back to
     /// the soul-eating callback.
     /// </summary>
-    public void OpenRolePage(RoleInfoUseKind kind, RoleInfoFunction fun, bool isChangeSort)
+    public void OpenRolePage(RoleInfoUseKind kind, RoleInfoFunction fun, bool isChangeSort = false)
     {
         mCurUIKind = eUIKind.Role;
         mRoleUIKind = kind;

@@ -3,14 +3,14 @@ using System;
 using WelbeTec.DesignPattern;
 
 
-public class UI107_Celebration : BaseUI
+public partial class UI107_Celebration : BaseUI
 {
     public struct CelUIInput
     {
         public UIInput InputBody;//框
         public UILabel InputLab;//實際 
     }
-    public struct Button
+    public partial struct Button
     {
         public UISprite BtnPic;
         public UILabel BtnInfo;
@@ -356,7 +356,7 @@ public class UI107_Celebration : BaseUI
     /// <summary>
     /// 設定按鈕事件
     /// </summary>
-    public void SetBtnFun(int num, ButtonFunction btnFun, int index)
+    public void SetBtnFun(int num, ButtonFunction btnFun, int index = 0)
     {
         num--;
         if (!CheckNum(num, 3))
@@ -488,7 +488,7 @@ public class UI107_Celebration : BaseUI
     /// <summary>
     /// 設定道具按鈕事件
     /// </summary>
-    public void SetItemBtnFun(int num, ItemButtonFunction itemBtnFun, int index)
+    public void SetItemBtnFun(int num, ItemButtonFunction itemBtnFun, int index = 0)
     {
         num--;
         if (!CheckNum(num, 4))

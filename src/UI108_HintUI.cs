@@ -579,8 +579,8 @@ public class UI108_HintUI : BaseUI
 		mBar.fillAmount = (float)mSkEfTemp.Column[2].Content * 1f / 10f;
 		mBarLeft.gameObject.SetActive(value: true);
 		mBarRight.gameObject.SetActive(value: true);
-		mBarLeft.text = StringUtil.GetSkillFeatureStr(mSkEfTemp.Column[1].Content, isType: true);
-		mBarRight.text = StringUtil.GetSkillFeatureStr(mSkEfTemp.Column[1].Content, isType: false);
+		mBarLeft.text = StringUtil.GetSkillFeatureStr(mSkEfTemp.Column[1].Content, true);
+		mBarRight.text = StringUtil.GetSkillFeatureStr(mSkEfTemp.Column[1].Content, false);
 	}
 
 	private void SetPassiveSkill()

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using WelbeTec.DesignPattern;
-using Network;
 
 /// <summary>
 /// 描述:選擇寵物蛋

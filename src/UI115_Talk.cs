@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using WelbeTec.DesignPattern;
-using Network;
 
 public class UI115_Talk : BaseUI
 {

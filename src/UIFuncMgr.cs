@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIFuncMgr : MonoSingleton<UIFuncMgr>
+public partial class UIFuncMgr : MonoSingleton<UIFuncMgr>
 {
     public Dictionary<int, System.Action> FunData = new Dictionary<int, System.Action>();
     private int mIndex;

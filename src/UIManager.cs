@@ -2,14 +2,11 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using HandleESB;
-using HandleWithPacket;
 using System;
-using HandlePacket;
 using WelbeTec.DesignPattern;
 
 
-public class UIManager : MonoSingleton<UIManager>
+public partial class UIManager : MonoSingleton<UIManager>
 {
   GameObject mUICamObj;
   GameObject mThisGameObject;

@@ -33,6 +33,7 @@ namespace zlib
 
         public int inflateInit()
         {
+            inflated = null; handedOut = 0; total_out = 0; msg = null;
             open = true;
             return Z_OK;
         }

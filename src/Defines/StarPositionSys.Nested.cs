@@ -1,0 +1,4 @@
+public partial class StarPositionSys
+{
+    public enum eSetType { Leader = 0 }                                         // formation slot 0 holds the leader
+}
