@@ -192,15 +192,16 @@ namespace UnityEngine.StandIn
         internal static Type FindType(string name)
         {
             if (types.TryGetValue(name, out var t)) return t;
+            try { Assembly.Load("Game"); } catch (Exception) { } // the game's assembly, if not loaded yet
             var asms = AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.GetName().Name == "Game" ? 0 : 1);
             foreach (var a in asms)
             {
                 Type[] ts;
                 try { ts = a.GetTypes(); } catch (ReflectionTypeLoadException e) { ts = e.Types.Where(x => x != null).ToArray(); }
                 t = ts.FirstOrDefault(x => (x.Name == name || x.FullName == name) && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract);
-                if (t != null) break;
+                if (t != null) return types[name] = t;
             }
-            return types[name] = t;
+            return null;
         }
 
         // ---- Destroy ------------------------------------------------------------------------------------

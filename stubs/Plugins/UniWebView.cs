@@ -1,6 +1,6 @@
-// Stand-in for the UniWebView plug-in's web view component. It lives in src/ beside
-// UniWebViewMessage and UniWebViewEdgeInsets (the plug-in's files that the project keeps), because
-// its events carry those types. There is no browser here: Load reports that the page could not be
+// Stand-in for the UniWebView plug-in's web view component. It is compiled with the game
+// (src/Game.csproj), beside UniWebViewMessage and UniWebViewEdgeInsets (the plug-in's files that the
+// project keeps), because its events carry those types. There is no browser here: Load reports that the page could not be
 // loaded, Show/Hide only keep the visible flag.
 using UnityEngine;
 
