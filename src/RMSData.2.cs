@@ -183,7 +183,7 @@ public partial class RMSData
     void SaveResMagData()
     {
         string itemString = Newtonsoft.Json.JsonConvert.SerializeObject(mDataInfo, Newtonsoft.Json.Formatting.Indented);
-        RMSGlobal.SaveWWW(System.Text.Encoding.Default.GetBytes(itemString), "ResMagData.txt");
+        RMSGlobal.SaveWWW(System.Text.Encoding.Default.GetBytes(itemString), "ResMagData.txt", false);
 
         itemString = string.Empty;
     }
@@ -191,7 +191,7 @@ public partial class RMSData
     void SaveBasePackageList()
     {
         string itemString = Newtonsoft.Json.JsonConvert.SerializeObject(mDataInfo, Newtonsoft.Json.Formatting.Indented);
-        RMSGlobal.SaveWWW(System.Text.Encoding.Default.GetBytes(itemString), "BasePackageList.txt");
+        RMSGlobal.SaveWWW(System.Text.Encoding.Default.GetBytes(itemString), "BasePackageList.txt", false);
 
         itemString = string.Empty;
     }

@@ -1,6 +1,6 @@
 // Stand-in for NGUI 3.0 (Tasharen Entertainment): UICamera, the buttons (UIButtonMessage, UIButton,
 // UIImageButton), UIGrid, UIDraggablePanel and SpringPanel. Touches are delivered by the host as the
-// messages OnHover/OnPress/OnClick on the touched object.
+// messages OnHover/OnPress/OnClick on the touched object (UICamera.Click, the host's hook for a tap).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,6 +13,16 @@ public class UICamera : MonoBehaviour
     public LayerMask eventReceiverMask = -1;
     public KeyCode submitKey0 = KeyCode.Return;
     public KeyCode submitKey1 = KeyCode.JoystickButton0;
+
+    /// <summary>Host hook (nothing in src/ calls it): a tap on go. lastHit is set to it, then it gets
+    /// OnPress(true), OnPress(false) and OnClick, as NGUI delivers a touch.</summary>
+    public static void Click(GameObject go)
+    {
+        lastHit = new RaycastHit { collider = go.GetComponent<Collider>() };
+        go.SendMessage("OnPress", true);
+        go.SendMessage("OnPress", false);
+        go.SendMessage("OnClick");
+    }
 }
 
 /// <summary>Calls functionName on target (itself when target is unset) when the chosen event happens.</summary>

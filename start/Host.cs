@@ -1,0 +1,261 @@
+// The host's part of the start (what Unity does before and around the game's scripts): the settings,
+// scene 0, the frame loop, and the typed input standing in for the touch screen and keys. Used by
+// Program (the start example) and by the tests.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using StandIn.Servers;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public sealed class HostOptions
+{
+    /// <summary>The checkout (holding src/Download and src/Resources); found from the working folder if null.</summary>
+    public string Root;
+    /// <summary>Application.persistentDataPath (the downloads and PlayerPrefs are saved there).</summary>
+    public string DataDir = Path.Combine(Path.GetTempPath(), "card-game-start", "persistent");
+    /// <summary>Port of the download server; 0: a free one.</summary>
+    public int DownloadPort;
+    /// <summary>True: a download server already listens on DownloadPort; none is started.</summary>
+    public bool DownloadRunning;
+    /// <summary>Where the log, the screens and show go; null: nowhere.</summary>
+    public TextWriter Out = Console.Out;
+    /// <summary>Frames played after each input command.</summary>
+    public int StepFrames = 10;
+}
+
+public sealed class Host : IDisposable
+{
+    public readonly HostOptions Opt;
+    public DownloadServer Server { get; private set; }
+    public string ServerUrl { get; private set; }
+    /// <summary>Every log line of the game since Start.</summary>
+    public readonly List<string> Log = new List<string>();
+    readonly HashSet<BaseUI> mOpen = new HashSet<BaseUI>();
+    readonly Dictionary<UILabel, string> mTexts = new Dictionary<UILabel, string>();
+    int mRequestsSeen;
+
+    public Host(HostOptions opt) { Opt = opt; }
+
+    TextWriter Out => Opt.Out ?? TextWriter.Null;
+
+    /// <summary>The checkout folder: the first of start and its parents that holds src/Download.</summary>
+    public static string FindRoot(string start = null)
+    {
+        foreach (var s in new[] { start, Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            for (var d = s == null ? null : new DirectoryInfo(s); d != null; d = d.Parent)
+                if (Directory.Exists(Path.Combine(d.FullName, "src", "Download"))) return d.FullName;
+        throw new DirectoryNotFoundException("no src/Download above " + Directory.GetCurrentDirectory());
+    }
+
+    /// <summary>Sets the host's settings, starts the download server (unless running) and builds scene 0.</summary>
+    public void Start()
+    {
+        string root = Opt.Root ?? FindRoot();
+        ResetGame();
+        Engine.EchoLog = false;
+        Engine.LogWritten -= OnLog;
+        Engine.LogWritten += OnLog;
+        Engine.LevelBuilder = BuildLevel;
+        Application.SetPersistentDataPath(Opt.DataDir);
+        Application.SetDataPath(Path.Combine(root, "src"));
+        Resources.Root = Path.Combine(root, "src", "Resources");
+        if (Opt.DownloadRunning) ServerUrl = "http://127.0.0.1:" + Opt.DownloadPort + "/";
+        else
+        {
+            Server = new DownloadServer(Path.Combine(root, "src", "Download"), Opt.DownloadPort);
+            ServerUrl = Server.Url;
+        }
+        RMSGlobal.SERVER_PATH = ServerUrl;
+        Out.WriteLine("[host] download server " + ServerUrl + (Opt.DownloadRunning ? " (already running)" : "") + ", data folder " + Application.persistentDataPath);
+        BuildLevel(0);
+    }
+
+    // scene 1 (RMSData.ReLoadScene passes through it) holds nothing the code finds
+    static void BuildLevel(int level) { if (level == 0) BuildScene(true); }
+
+    /// <summary>Scene 0: the NGUI root and camera, and (withMain) the object holding Main (Main.Awake runs here).</summary>
+    public static void BuildScene(bool withMain)
+    {
+        var root = new GameObject("UI Root (2D)");
+        root.AddComponent<UIRoot>();
+        var cam = new GameObject("Camera");
+        cam.transform.parent = root.transform;
+        cam.AddComponent<Camera>();
+        cam.AddComponent<UICamera>();
+        if (withMain) new GameObject("Main").AddComponent<Main>();
+    }
+
+    /// <summary>Empties the scene and drops the game's plain singletons (their instances are static), so a
+    /// start in the same process begins as a fresh one. Component singletons go with the scene.</summary>
+    public static void ResetGame()
+    {
+        Engine.Reset();
+        foreach (var t in typeof(Main).Assembly.GetTypes())
+        {
+            var b = t.BaseType;
+            if (t.IsAbstract || b == null || !b.IsGenericType || b.GetGenericTypeDefinition() != typeof(WelbeTec.DesignPattern.Singleton<>)) continue;
+            var isExist = (bool)b.GetProperty("IsExist").GetValue(null);
+            if (isExist) b.GetMethod("DestroyInst").Invoke(null, null);
+        }
+    }
+
+    void OnLog(string kind, string msg)
+    {
+        string line = kind == "Log" ? msg : "[" + kind + "] " + msg;
+        Log.Add(line);
+        Out.WriteLine(line);
+    }
+
+    // ---- frames ---------------------------------------------------------------------------------
+    /// <summary>Plays n frames, reporting the downloads served and each screen that opens or closes.</summary>
+    public void Tick(int n = 1)
+    {
+        for (int i = 0; i < n && !Application.IsQuitRequested; i++)
+        {
+            Engine.Tick(1);
+            Report();
+        }
+    }
+
+    /// <summary>Plays frames until done() or the game asks to quit, for at most the given wall time
+    /// (downloads run on threads, so each frame waits a millisecond). False if it timed out.</summary>
+    public bool RunUntil(Func<bool> done, double seconds = 60)
+    {
+        var end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!done() && !Application.IsQuitRequested)
+        {
+            if (DateTime.UtcNow > end) return false;
+            Tick(1);
+            System.Threading.Thread.Sleep(1);
+        }
+        return true;
+    }
+
+    /// <summary>Runs Main.Start to its end (the login screen shown, LoginManager.IsLoadEnd).</summary>
+    public bool RunStart(double seconds = 60) => RunUntil(() => LoginManager.Inst.IsLoadEnd, seconds);
+
+    void Report()
+    {
+        if (Server != null)
+            lock (Server.Requests)
+                for (; mRequestsSeen < Server.Requests.Count; mRequestsSeen++) Out.WriteLine("[download] " + Server.Requests[mRequestsSeen]);
+        var now = new HashSet<BaseUI>(OpenScreens());
+        foreach (var ui in mOpen.Where(u => !now.Contains(u)).ToArray()) { mOpen.Remove(ui); Out.WriteLine("[screen] " + Name(ui) + " closed"); }
+        foreach (var ui in now.Where(u => !mOpen.Contains(u)).ToArray()) { mOpen.Add(ui); Out.WriteLine("[screen] " + Name(ui) + " opened"); Out.Write(Labels(ui)); }
+        // a label of an open screen that changed (e.g. the loading progress that LoadingMgr reports)
+        foreach (var ui in mOpen)
+            foreach (var l in ui.GetComponentsInChildren<UILabel>())
+            {
+                string text = l.text ?? "";
+                if (mTexts.TryGetValue(l, out string was) && was != text) Out.WriteLine("[label] " + PathOf(l.transform) + ": " + text.Replace("\n", "\\n"));
+                mTexts[l] = text;
+            }
+    }
+
+    // ---- screens ----------------------------------------------------------------------------------
+    /// <summary>The screens UIManager holds that are shown, in screen-number order.</summary>
+    public static IEnumerable<BaseUI> OpenScreens() =>
+        Engine.Objects.Select(g => g.GetComponent<BaseUI>()).Where(u => u != null && u.gameObject.activeInHierarchy && u.Visible).OrderBy(u => u.UINum);
+
+    public static BaseUI OpenScreen(int num) => OpenScreens().FirstOrDefault(u => u.UINum == num);
+
+    static string Name(BaseUI ui) => ui.gameObject.name + " (" + ui.GetType().Name + ")";
+
+    /// <summary>The shown labels under a screen, one a line: path and text.</summary>
+    public static string Labels(BaseUI ui)
+    {
+        var w = new StringWriter();
+        foreach (var l in ui.GetComponentsInChildren<UILabel>())
+            w.WriteLine("    " + PathOf(l.transform) + ": " + (l.text ?? "").Replace("\n", "\\n"));
+        return w.ToString();
+    }
+
+    static string PathOf(Transform t)
+    {
+        string p = t.name;
+        for (var q = t.parent; q != null && q.GetComponent<UIManager>() == null && q.parent != null; q = q.parent) p = q.name + "/" + p;
+        return p;
+    }
+
+    public string Show()
+    {
+        var w = new StringWriter();
+        foreach (var ui in OpenScreens()) { w.WriteLine("[show] " + Name(ui)); w.Write(Labels(ui)); }
+        return w.ToString();
+    }
+
+    // ---- typed input ---------------------------------------------------------------------------------
+    public const string Help = "commands: click <node path> | type <node path> <text> | gui <button text> | guitype <text> | key escape | pause | resume | wait N | show | quit";
+
+    /// <summary>Runs one input line; false once the program should end (quit, or the game quit).</summary>
+    public bool Command(string line)
+    {
+        line = (line ?? "").Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return true;
+        int sp = line.IndexOf(' ');
+        string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+        Out.WriteLine("> " + line);
+        switch (cmd)
+        {
+            case "click":
+                {
+                    var go = GameObject.Find(arg);
+                    if (go == null) { Out.WriteLine("[host] no shown node " + arg); return true; }
+                    UICamera.Click(go);
+                    Tick(Opt.StepFrames);
+                    break;
+                }
+            case "type":
+                {
+                    int s2 = arg.IndexOf(' ');
+                    string path = s2 < 0 ? arg : arg.Substring(0, s2), text = s2 < 0 ? "" : arg.Substring(s2 + 1);
+                    var go = GameObject.Find(path);
+                    var input = go == null ? null : go.GetComponent<UIInput>();
+                    if (input == null) { Out.WriteLine("[host] no shown text field " + path); return true; }
+                    input.value = text;
+                    Tick(Opt.StepFrames);
+                    break;
+                }
+            case "gui": GUI.PressButton(arg); Tick(Opt.StepFrames); break;
+            case "guitype": GUI.TypeText(arg); Tick(Opt.StepFrames); break;
+            case "key":
+                {
+                    if (!Enum.TryParse(arg, true, out KeyCode key)) { Out.WriteLine("[host] unknown key " + arg); return true; }
+                    Input.PressKey(key);
+                    Tick(Opt.StepFrames);
+                    break;
+                }
+            case "pause": Engine.Pause(true); Tick(Opt.StepFrames); break;
+            case "resume": Engine.Pause(false); Tick(Opt.StepFrames); break;
+            case "wait":
+                {
+                    if (!int.TryParse(arg, out int n) || n < 0) { Out.WriteLine("[host] wait N: N frames"); return true; }
+                    RunUntil(() => n-- <= 0, 600);
+                    break;
+                }
+            case "show": Out.Write(Show()); break;
+            case "quit": Quit(); return false;
+            default: Out.WriteLine("[host] " + Help); break;
+        }
+        if (Application.IsQuitRequested) { Quit(); return false; }
+        return true;
+    }
+
+    /// <summary>Ends the run as the engine does: OnApplicationQuit, then the scene is destroyed (Main.OnDestroy).</summary>
+    public void Quit()
+    {
+        Engine.Quit();
+        Report();
+        Out.WriteLine("[host] quit: OnApplicationQuit sent, the scene destroyed (OnDestroy sent to Main and the rest)");
+    }
+
+    public void Dispose()
+    {
+        Engine.LogWritten -= OnLog;
+        Server?.Dispose();
+        Server = null;
+    }
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine.StandIn;
+using Xunit;
+using GameObject = UnityEngine.GameObject;
+
+/// <summary>An empty scene with the NGUI root camera that UIManager's Init hangs itself under.</summary>
+static class TestScene
+{
+    public static void Reset()
+    {
+        Engine.Reset();
+        new GameObject("Camera").transform.parent = new GameObject("UI Root (2D)").transform;
+    }
+
+    /// <summary>Plays frames until done() (work on other threads, e.g. WWW, may take a while).</summary>
+    public static void TickUntil(Func<bool> done)
+    {
+        var sw = Stopwatch.StartNew();
+        while (!done() && sw.ElapsedMilliseconds < 5000) { Engine.Tick(); Thread.Sleep(2); }
+        Assert.True(done(), "timed out");
+    }
+}
+
+public class FrameworkTests
+{
+    [Fact]
+    public void MonoSingletonMakesOneObjectNamedByResNameAndAFreshOneAfterDestroy()
+    {
+        TestScene.Reset();
+        var a = StoreFacade.Inst;
+        Assert.Same(a, StoreFacade.Inst);
+        Assert.Same(a.gameObject, GameObject.Find("StoreFacade"));
+        Assert.Single(Engine.Objects, g => g.name == "StoreFacade");
+
+        UnityEngine.Object.Destroy(a.gameObject);
+        Engine.Tick();
+        var b = StoreFacade.Inst;
+        Assert.NotSame(a, b);
+        Assert.Same(b.gameObject, GameObject.Find("StoreFacade"));
+    }
+
+    [Fact]
+    public void CoroutinesNestOutliveALevelLoadAndStop()
+    {
+        TestScene.Reset();
+        var log = new List<string>();
+        int counted = 0;
+        IEnumerator Inner() { log.Add("inner"); yield return null; yield return null; log.Add("inner done"); }
+        IEnumerator Outer() { log.Add("outer"); yield return CoroutineManager.StartCoroutineEx(Inner()).coroutine; log.Add("outer done"); }
+        IEnumerator Count() { while (true) { counted++; yield return null; } }
+
+        CoroutineManager.StartCoroutineEx(Outer());
+        CoroutineManager.StartCoroutineEx(Count());
+        Engine.Tick();
+        Assert.Equal(new[] { "outer", "inner" }, log);
+        Engine.LoadLevel(1);        // RMSData's ReLoadScene keeps running across LoadLevel
+        Engine.Tick(2);
+        Assert.Equal(new[] { "outer", "inner", "inner done", "outer done" }, log);
+
+        CoroutineManager.StopAllCoroutineEx();
+        int seen = counted;
+        Engine.Tick(3);
+        Assert.Equal(seen, counted);
+    }
+
+    [Fact]
+    public void StorePurchaseComesBackUnpaid()
+    {
+        TestScene.Reset();
+        var logs = new List<string>();
+        Action<string, string> onLog = (kind, s) => logs.Add(s);
+        Engine.LogWritten += onLog;
+        try
+        {
+            StoreBilling.SetProductsForTest(new StoreBilling.Product("gem.60", "60 Gems", "US$1.99"));
+            var store = StoreFacade.Inst;
+            store.InitStoreSetting();
+            Assert.True(store.IsGetPurchase);
+            Assert.Equal(("60 Gems", "US$1.99"), (store.SkuInfoList[0].title, store.SkuInfoList[0].price));
+
+            store.PurchaseProduct(0);
+            store.PurchaseMyCard("150", "150 points");
+            Assert.Equal(2, logs.FindAll(s => s.Contains("not completed")).Count);
+            Assert.DoesNotContain(logs, s => s.Contains("purchase paid"));
+        }
+        finally
+        {
+            Engine.LogWritten -= onLog;
+            StoreBilling.SetProductsForTest();
+        }
+    }
+}
