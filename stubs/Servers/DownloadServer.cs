@@ -78,7 +78,7 @@ namespace StandIn.Servers
                     ctx.Response.OutputStream.Write(data, 0, data.Length);
                 }
             }
-            catch (Exception) { ctx.Response.StatusCode = 500; }
+            catch (Exception) { try { ctx.Response.StatusCode = 500; } catch (Exception) { } } // the server may be stopping
             try { ctx.Response.Close(); } catch (Exception) { }
         }
 

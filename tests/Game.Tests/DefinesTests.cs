@@ -50,6 +50,7 @@ public class DefinesTests
             TestScene.TickUntil(() => done);
             Assert.Equal(60, GData.Inst.GetPlayerMaxLv());
             Assert.Equal(255, GData.Inst.GetAndroidSystemSetting());   // 300 is capped to a byte
+            Assert.Empty(UnityEngine.StandIn.Engine.Errors);
         }
         finally
         {

@@ -31,16 +31,17 @@ public class FrameworkTests
     public void MonoSingletonMakesOneObjectNamedByResNameAndAFreshOneAfterDestroy()
     {
         TestScene.Reset();
-        var a = StoreFacade.Inst;
-        Assert.Same(a, StoreFacade.Inst);
-        Assert.Same(a.gameObject, GameObject.Find("StoreFacade"));
-        Assert.Single(Engine.Objects, g => g.name == "StoreFacade");
+        var a = MusicBox.Inst;                                  // ResName "BGMusic"; Init adds its AudioSource
+        Assert.Same(a, MusicBox.Inst);
+        Assert.Same(a.gameObject, GameObject.Find("BGMusic"));
+        Assert.Single(Engine.Objects, g => g.GetComponent<MusicBox>() != null);
+        Assert.NotNull(a.GetComponent<UnityEngine.AudioSource>());
 
         UnityEngine.Object.Destroy(a.gameObject);
         Engine.Tick();
-        var b = StoreFacade.Inst;
+        var b = MusicBox.Inst;
         Assert.NotSame(a, b);
-        Assert.Same(b.gameObject, GameObject.Find("StoreFacade"));
+        Assert.Same(b.gameObject, GameObject.Find("BGMusic"));
     }
 
     [Fact]
@@ -55,16 +56,17 @@ public class FrameworkTests
 
         CoroutineManager.StartCoroutineEx(Outer());
         CoroutineManager.StartCoroutineEx(Count());
+        UnityEngine.Application.LoadLevelAsync(1);               // done at the end of the next frame
         Engine.Tick();
         Assert.Equal(new[] { "outer", "inner" }, log);
-        Engine.LoadLevel(1);        // RMSData's ReLoadScene keeps running across LoadLevel
-        Engine.Tick(2);
+        Engine.Tick();                                          // RMSData's ReLoadScene goes on across a load
         Assert.Equal(new[] { "outer", "inner", "inner done", "outer done" }, log);
 
         CoroutineManager.StopAllCoroutineEx();
         int seen = counted;
         Engine.Tick(3);
         Assert.Equal(seen, counted);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

@@ -37,14 +37,21 @@ public class PacketTests
         return peer;
     }
 
-    /// <summary>What the game's main loop does each frame: read the socket, run the handlers.</summary>
+    /// <summary>What Main.Update does each frame (read the socket, run the handlers), until the condition holds.</summary>
     static void Pump(Func<bool> until)
     {
         var sw = Stopwatch.StartNew();
-        do { GSocket.OnSocketRead(); TPacket.Handle_Commands(ref GSocket.Cmds); } while (!until() && sw.ElapsedMilliseconds < 3000 && Sleep());
+        while (true)
+        {
+            GSocket.OnSocketRead();
+            TPacket.Handle_Commands(ref GSocket.Cmds);
+            if (until() || sw.ElapsedMilliseconds > 3000) break;
+            Thread.Sleep(2);
+        }
         Assert.True(until(), "timed out");
     }
-    static bool Sleep() { Thread.Sleep(2); return true; }
+
+    /// <summary>One frame's read once the given number of bytes has arrived.</summary>
     static void PumpOnce(int bytesSent)
     {
         var sw = Stopwatch.StartNew();
