@@ -133,8 +133,7 @@ public class UI076_Tower : BaseUI
 
         for (int i = 0; i < (int)eAttributeLabel.Count; i++)
         {
-            // This path has no "/" after ResName, unlike the other paths built in this method.
-            string sAttribute = string.Format(ResName + "G01/G03/G01/G0{0}", i + 1);
+            string sAttribute = string.Format(ResName + "/G01/G03/G01/G0{0}", i + 1);
             mAttributeLabel[i] = ComponentUtil.GetComponent<UILabel>(sAttribute + "/L01");
         }
 

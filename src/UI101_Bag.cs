@@ -2828,7 +2828,8 @@ public class UI101_Bag : BaseUI
         mUseGoldEggBtn = GameObject.Find(string.Format("{0}/G05/G01/G03/G02/B01", ResName));
 
         mDragPanel = ComponentUtil.AddComponent<DragPanelManager>(string.Format("{0}/G03", ResName));
-        mDragPanel.Init(mDragPanel.gameObject, 240, true, SetData);
+        // Six cards: the one-by-one overload (the three-slot one holds only G01..G03).
+        mDragPanel.Init(mDragPanel.gameObject, 240, true, SetData, true);
     }
 
     /// <summary>

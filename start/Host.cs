@@ -24,18 +24,25 @@ public sealed class HostOptions
     public TextWriter Out = Console.Out;
     /// <summary>Frames played after each input command.</summary>
     public int StepFrames = 10;
+    /// <summary>Port of the game-server stand-in (the client connects to 15800, GameServerStandIn.DefaultPort); 0: none is started.</summary>
+    public int GamePort;
+    /// <summary>When set, the game server answers each account's first login with the gateway redirect 1,7 to this IP.</summary>
+    public string Redirect;
 }
 
 public sealed class Host : IDisposable
 {
     public readonly HostOptions Opt;
     public DownloadServer Server { get; private set; }
+    /// <summary>The game-server stand-in (null when GamePort is 0).</summary>
+    public GameServerStandIn GameServer { get; private set; }
     public string ServerUrl { get; private set; }
     /// <summary>Every log line of the game since Start.</summary>
     public readonly List<string> Log = new List<string>();
     readonly HashSet<BaseUI> mOpen = new HashSet<BaseUI>();
     readonly Dictionary<UILabel, string> mTexts = new Dictionary<UILabel, string>();
     int mRequestsSeen;
+    string mTool, mGuiButtons = "", mGuiLabels = "";
 
     public Host(HostOptions opt) { Opt = opt; }
 
@@ -50,18 +57,21 @@ public sealed class Host : IDisposable
         throw new DirectoryNotFoundException("no src/Download above " + Directory.GetCurrentDirectory());
     }
 
-    /// <summary>Sets the host's settings, starts the download server (unless running) and builds scene 0.</summary>
-    public void Start()
+    /// <summary>Sets the host's settings, starts the download server (unless running) and builds scene 0,
+    /// or (tool) the named tool scene instead (see BuildTool).</summary>
+    public void Start(string tool = null)
     {
         string root = Opt.Root ?? FindRoot();
+        mTool = tool;
         ResetGame();
         Engine.EchoLog = false;
         Engine.LogWritten -= OnLog;
         Engine.LogWritten += OnLog;
-        Engine.LevelBuilder = BuildLevel;
+        Engine.LevelBuilder = tool == null ? (Action<int>)BuildLevel : level => { if (level == 0) BuildTool(tool); };
         Application.SetPersistentDataPath(Opt.DataDir);
         Application.SetDataPath(Path.Combine(root, "src"));
-        Resources.Root = Path.Combine(root, "src", "Resources");
+        // Unity merges every Resources folder of the project: src/Resources and src/FirstData/Resources
+        Resources.Root = Path.Combine(root, "src", "Resources") + Path.PathSeparator + Path.Combine(root, "src", "FirstData", "Resources");
         if (Opt.DownloadRunning) ServerUrl = "http://127.0.0.1:" + Opt.DownloadPort + "/";
         else
         {
@@ -70,7 +80,17 @@ public sealed class Host : IDisposable
         }
         RMSGlobal.SERVER_PATH = ServerUrl;
         Out.WriteLine("[host] download server " + ServerUrl + (Opt.DownloadRunning ? " (already running)" : "") + ", data folder " + Application.persistentDataPath);
-        BuildLevel(0);
+        if ((tool == null || tool == "CreateNewRole") && Opt.GamePort != 0 && GameServer == null)
+        {
+            // the accounts live in the data folder; a first start gets the seed accounts shipped in start/
+            string accounts = Path.Combine(Opt.DataDir, "accounts.json");
+            Directory.CreateDirectory(Opt.DataDir);
+            if (!File.Exists(accounts)) File.Copy(Path.Combine(root, "start", "accounts.json"), accounts);
+            GameServer = new GameServerStandIn(Opt.GamePort, accounts) { RedirectIp = Opt.Redirect, Log = s => Out.WriteLine("[game-server] " + s) }.Start();
+        }
+        Engine.LevelBuilder(0);
+        // CreateNewRole sends on the game's connection, made by the login before it: here the host connects it
+        if (tool == "CreateNewRole") GSocket.Connect("127.0.0.1", GameServer?.Port ?? GameServerStandIn.DefaultPort);
     }
 
     // scene 1 (RMSData.ReLoadScene passes through it) holds nothing the code finds
@@ -86,6 +106,35 @@ public sealed class Host : IDisposable
         cam.AddComponent<Camera>();
         cam.AddComponent<UICamera>();
         if (withMain) new GameObject("Main").AddComponent<Main>();
+    }
+
+    /// <summary>The tool scenes that start by class name instead of Main.</summary>
+    public static readonly string[] Tools = { "BattleTestScene", "TestUI", "TestLoadSave", "TestTalk", "TestCorMgr", "PreviewModelTool", "PreviewEffect", "CreateNewRole" };
+
+    /// <summary>A tool scene: scene 0's root and camera, the objects the tool's code finds, and the
+    /// object holding the tool (its Awake runs here). Null for a name not in Tools.</summary>
+    public static MonoBehaviour BuildTool(string tool)
+    {
+        if (Array.IndexOf(Tools, tool) < 0) return null;
+        BuildScene(false);
+        var go = new GameObject(tool);
+        if (tool == "TestUI") // the labels TestUI translates (text ids of TextData, one with a symbol for UITextParserUtil)
+            foreach (var (name, text) in new[] { ("L01", "@24501@"), ("L02", "@24197@"), ("L03", "<t=Ready,c=2/>") })
+            {
+                var l = new GameObject(name);
+                l.transform.parent = go.transform;
+                l.AddComponent<UILabel>().text = text;
+            }
+        if (tool == "CreateNewRole") go.transform.parent = GameObject.Find("UI Root (2D)").transform;
+        var t = (MonoBehaviour)go.AddComponent(tool);
+        if (t is PreviewModelTool pm) pm.FixPosition = new GameObject("FixPosition").transform;
+        if (t is PreviewEffect pe)
+        {
+            pe.Sp = new GameObject("Sp").transform;
+            pe.Scene = new GameObject("Scene");
+            pe.Scene.AddComponent<MeshRenderer>();
+        }
+        return t;
     }
 
     /// <summary>Empties the scene and drops the game's plain singletons (their instances are static), so a
@@ -134,6 +183,9 @@ public sealed class Host : IDisposable
         return true;
     }
 
+    /// <summary>Plays n frames, each waiting a millisecond (for downloads on threads).</summary>
+    public void Wait(int n) => RunUntil(() => n-- <= 0, 600);
+
     /// <summary>Runs Main.Start to its end (the login screen shown, LoginManager.IsLoadEnd).</summary>
     public bool RunStart(double seconds = 60) => RunUntil(() => LoginManager.Inst.IsLoadEnd, seconds);
 
@@ -142,6 +194,12 @@ public sealed class Host : IDisposable
         if (Server != null)
             lock (Server.Requests)
                 for (; mRequestsSeen < Server.Requests.Count; mRequestsSeen++) Out.WriteLine("[download] " + Server.Requests[mRequestsSeen]);
+        if (mTool != null) // a tool scene: its OnGUI controls, when they change
+        {
+            string b = string.Join(" | ", GUI.Buttons), l = string.Join(" | ", GUI.Labels).Replace("\n", "\\n");
+            if (b != mGuiButtons) Out.WriteLine("[gui] buttons: " + (mGuiButtons = b));
+            if (l != mGuiLabels) Out.WriteLine("[gui] labels: " + (mGuiLabels = l));
+        }
         var now = new HashSet<BaseUI>(OpenScreens());
         foreach (var ui in mOpen.Where(u => !now.Contains(u)).ToArray()) { mOpen.Remove(ui); Out.WriteLine("[screen] " + Name(ui) + " closed"); }
         foreach (var ui in now.Where(u => !mOpen.Contains(u)).ToArray()) { mOpen.Add(ui); Out.WriteLine("[screen] " + Name(ui) + " opened"); Out.Write(Labels(ui)); }
@@ -184,11 +242,37 @@ public sealed class Host : IDisposable
     {
         var w = new StringWriter();
         foreach (var ui in OpenScreens()) { w.WriteLine("[show] " + Name(ui)); w.Write(Labels(ui)); }
+        // a tool scene: the OnGUI controls drawn in the last frame, and the labels under the tool's object
+        if (GUI.Buttons.Count > 0) w.WriteLine("[gui] buttons: " + string.Join(" | ", GUI.Buttons));
+        if (GUI.Labels.Count > 0) w.WriteLine("[gui] labels: " + string.Join(" | ", GUI.Labels.Select(l => l.Replace("\n", "\\n"))));
+        if (mTool == null) return w.ToString();
+        var tool = GameObject.Find(mTool);
+        if (tool != null)
+            foreach (var l in tool.GetComponentsInChildren<UILabel>()) w.WriteLine("    " + tool.name + "/" + l.name + ": " + l.text);
+        // the objects the tool made: each root but the UI root and the coroutine host, and below them the
+        // models and effects, with their pose and the clips playing
+        foreach (var r in Engine.Roots.Where(g => g.name != "UI Root (2D)" && g.name != "CoroutineManager" && g != tool))
+            foreach (var t in r.GetComponentsInChildren<Transform>())
+                if (t == r.transform || t.GetComponent<Animation>() != null || t.GetComponent<EffectControl>() != null || t.GetComponent<Renderer>()?.sharedMaterial?.mainTexture != null)
+                    w.WriteLine("[scene] " + Pose(t, r.transform));
         return w.ToString();
     }
 
+    static string Pose(Transform t, Transform root)
+    {
+        string p = t.name;
+        for (var q = t.parent; q != null && t != root; q = q.parent) { p = q.name + "/" + p; if (q == root) break; }
+        Vector3 e = t.eulerAngles, sc = t.localScale;
+        var ani = t.GetComponent<Animation>();
+        string playing = ani == null ? "" : string.Join(",", ani.Cast<AnimationState>().Where(a => ani.IsPlaying(a.name)).Select(a => a.name));
+        var tex = t.GetComponent<Renderer>()?.sharedMaterial?.mainTexture;
+        return p + " position=" + F(t.position) + " rotation=" + F(e) + " scale=" + F(sc) + (ani == null ? "" : " playing=" + (playing == "" ? "-" : playing)) + (tex == null ? "" : " texture=" + tex.name);
+    }
+
+    static string F(Vector3 v) => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.##},{1:0.##},{2:0.##})", v.x, v.y, v.z);
+
     // ---- typed input ---------------------------------------------------------------------------------
-    public const string Help = "commands: click <node path> | type <node path> <text> | gui <button text> | guitype <text> | key escape | pause | resume | wait N | show | quit";
+    public const string Help = "commands: click <node path> | type <node path> <text> | gui <button text> [#N] | guitype <text> | guislide <value> | drag x1 y1 x2 y2 | key escape | pause | resume | wait N | show | quit";
 
     /// <summary>Runs one input line; false once the program should end (quit, or the game quit).</summary>
     public bool Command(string line)
@@ -219,8 +303,29 @@ public sealed class Host : IDisposable
                     Tick(Opt.StepFrames);
                     break;
                 }
-            case "gui": GUI.PressButton(arg); Tick(Opt.StepFrames); break;
+            case "gui": // "gui <text> #N": the Nth button with that text
+                {
+                    var m = System.Text.RegularExpressions.Regex.Match(arg, @"^(.*) #(\d+)$");
+                    GUI.PressButton(m.Success ? m.Groups[1].Value : arg, m.Success ? int.Parse(m.Groups[2].Value) : 1);
+                    Tick(Opt.StepFrames);
+                    break;
+                }
             case "guitype": GUI.TypeText(arg); Tick(Opt.StepFrames); break;
+            case "guislide":
+                {
+                    if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v)) { Out.WriteLine("[host] guislide <value>"); return true; }
+                    GUI.Slide(v);
+                    Tick(Opt.StepFrames);
+                    break;
+                }
+            case "drag": // left button down at (x1, y1), held and moved to (x2, y2) in the next frame, released
+                {
+                    var p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => float.TryParse(x, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : float.NaN).ToArray();
+                    if (p.Length != 4 || p.Any(float.IsNaN)) { Out.WriteLine("[host] drag x1 y1 x2 y2"); return true; }
+                    Input.SetMousePosition(new Vector3(p[0], p[1], 0f)); Input.PressMouse(0); Tick(1);
+                    Input.SetMousePosition(new Vector3(p[2], p[3], 0f)); Input.PressMouse(0); Tick(Opt.StepFrames);
+                    break;
+                }
             case "key":
                 {
                     if (!Enum.TryParse(arg, true, out KeyCode key)) { Out.WriteLine("[host] unknown key " + arg); return true; }
@@ -233,7 +338,7 @@ public sealed class Host : IDisposable
             case "wait":
                 {
                     if (!int.TryParse(arg, out int n) || n < 0) { Out.WriteLine("[host] wait N: N frames"); return true; }
-                    RunUntil(() => n-- <= 0, 600);
+                    Wait(n);
                     break;
                 }
             case "show": Out.Write(Show()); break;
@@ -257,5 +362,7 @@ public sealed class Host : IDisposable
         Engine.LogWritten -= OnLog;
         Server?.Dispose();
         Server = null;
+        GameServer?.Dispose();
+        GameServer = null;
     }
 }

@@ -6,8 +6,10 @@
 //   --download-port N     the download server's port (default: a free one)
 //   --download-running    a download server already listens on --download-port; start none
 //   --step N              frames played after each input command (default 10)
+//   --game-port N         the game-server stand-in's port (default 15800, where the client connects; 0: start none)
+//   --redirect IP         the game server answers each account's first login with the gateway redirect to IP
 //   --serve               only run the download server (on --download-port) until the end of input
-//   ToolSceneName         start that tool scene instead of Main (BattleTestScene, TestUI, ...)
+//   ToolSceneName         start that tool scene instead of Main (Host.Tools: BattleTestScene, TestUI, ...)
 using System;
 using System.IO;
 
@@ -15,7 +17,7 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        var opt = new HostOptions();
+        var opt = new HostOptions { GamePort = StandIn.Servers.GameServerStandIn.DefaultPort };
         bool clean = false, serve = false;
         string tool = null;
         for (int i = 0; i < args.Length; i++)
@@ -29,16 +31,18 @@ public static class Program
                 case "--download-port": opt.DownloadPort = int.Parse(Next()); break;
                 case "--download-running": opt.DownloadRunning = true; break;
                 case "--step": opt.StepFrames = int.Parse(Next()); break;
+                case "--game-port": opt.GamePort = int.Parse(Next()); break;
+                case "--redirect": opt.Redirect = Next(); break;
                 case "--serve": serve = true; break;
                 case "--root": opt.Root = Next(); break;
-                case "-h": case "--help": Console.WriteLine("usage: dotnet run --project start [-- --data DIR] [--clean] [--download-port N] [--download-running] [--step N] [--serve] [ToolSceneName]\n" + Host.Help); return 0;
+                case "-h": case "--help": Console.WriteLine("usage: dotnet run --project start [-- --data DIR] [--clean] [--download-port N] [--download-running] [--step N] [--game-port N] [--redirect IP] [--serve] [ToolSceneName]\n" + Host.Help); return 0;
                 default:
                     if (a.StartsWith("-")) { Console.Error.WriteLine("unknown option " + a); return 2; }
                     tool = a; break;
             }
         }
         if (opt.DownloadRunning && opt.DownloadPort == 0) { Console.Error.WriteLine("--download-running needs --download-port"); return 2; }
-        if (tool != null) { Console.Error.WriteLine("tool scene " + tool + ": tool scenes are not set up yet"); return 2; }
+        if (tool != null && Array.IndexOf(Host.Tools, tool) < 0) { Console.Error.WriteLine("no tool scene " + tool + " (" + string.Join(", ", Host.Tools) + ")"); return 2; }
         if (serve)
         {
             using (var server = new StandIn.Servers.DownloadServer(Path.Combine(opt.Root ?? Host.FindRoot(), "src", "Download"), opt.DownloadPort))
@@ -52,8 +56,9 @@ public static class Program
 
         using (var host = new Host(opt))
         {
-            host.Start();
-            if (!host.RunStart(120) && !UnityEngine.Application.IsQuitRequested) Console.WriteLine("[host] the start did not reach the login screen; input is read anyway");
+            host.Start(tool);
+            if (tool != null) host.RunUntil(() => false, 2); // two seconds of frames: the tool's own loads (Start)
+            else if (!host.RunStart(120) && !UnityEngine.Application.IsQuitRequested) Console.WriteLine("[host] the start did not reach the login screen; input is read anyway");
             if (UnityEngine.Application.IsQuitRequested) { host.Quit(); return 0; }
             Console.WriteLine("[host] ready. " + Host.Help);
             string line;

@@ -98,6 +98,6 @@ public static class GBaseUI { public static class eUIID { public const int DUNGE
 public static class DefenseTower { public enum LIGHTLIBOOK { TOWER = (int)CelebrationSys.CelID.TOWER } }
 public static class UI107_HelperBook { public enum Page { PointBattle = (int)CelebrationSys.CelID.ACTIVITY, Tower = (int)CelebrationSys.CelID.TOWER } }
 public static class UI073_LightCodex { public enum ePageId { AchievementPage = 2 } }   // UI073 page 2: light book
-public static class UI103_Reward { public enum InitType { Sweep = (int)UI103_PreviewBox.eUIKind.TreasureWipeOut } }
+public static class UI103_Reward { public enum InitType { Sweep = (int)UI103_PreviewBox.eUIKind.PreviewBox } }   // the stage sweep's spoils: the items StageSweepReward puts in PreviewBoxSys (the treasure sweep has its own kind)
 public enum StageType { DANGEON = 86 }
 public enum StageGuide { MAIN = 0 }

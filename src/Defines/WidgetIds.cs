@@ -30,8 +30,8 @@ public enum eBtnId
 public enum BTN_Area { BTN_UI040_CHARTERUI = 40001, BTN_UI040_CHANGE = 40002, BTN_UI040_NO = 40003, BTN_UI040_TOORSTAR = 40004 }
 public enum eComponentID { UI103_1_UpReturnButton = 103001, UI103_2_UpReturnButton = 103002, UI103_3_UpReturnButton = 103003, UI103_4_UpReturnButton = 103004 }
 public enum EBtnType { ButtonSweep = 76005 }                    // after UI076_Tower.eBtn 76001..76004
-public enum UIFestivalBtnName : ushort { SweepEnd = 61011 }     // UI061 buttons are B061001..B061010
-public enum UILabelName : ushort { sweep = 61001 }
+public enum UIFestivalBtnName : ushort { SweepEnd = 1004 }      // the sweep's message box (UI001, one button): its OK button, hidden while the sweep runs
+public enum UILabelName : ushort { sweep = 1002 }                // the same box's message label, where the sweep's progress is written
 public static class UIEventType { public const int FB_LOGIN_BTN = 5001; }
 public static class UIPageFunctionID { public const int RankupStar = 27029; }
 

@@ -78,12 +78,18 @@ public class UISprite : UIWidget
 /// <summary>A widget showing a whole texture.</summary>
 public class UITexture : UIWidget
 {
-    public Material material;
+    Material mMat, mDynamicMat;
+    /// <summary>The material given; without one, as NGUI draws the texture with a material it makes itself, that one (made on first use).</summary>
+    public Material material
+    {
+        get { return mMat != null ? mMat : (mDynamicMat ?? (mDynamicMat = new Material(Shader.Find("Unlit/Transparent Colored")))); }
+        set { mMat = value; }
+    }
 
     Texture mTexture;
     public Texture mainTexture
     {
-        get { return mTexture != null ? mTexture : (material != null ? material.mainTexture : null); }
+        get { return mTexture != null ? mTexture : (mMat != null ? mMat.mainTexture : null); }
         set { mTexture = value; }
     }
 }

@@ -286,10 +286,21 @@ namespace UnityEngine.StandIn
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!stub && !Serialized(f)) continue;
-                    var v = CloneValue(f.GetValue(from), map, stub, 0);
+                    var v = CloneValue(f.GetValue(from), map, stub, 0) ?? (stub ? null : EmptyList(f.FieldType));
                     if (v != Skip) f.SetValue(to, v);
                 }
             }
+        }
+
+        // Unity's deserialization never leaves a serialized array or list of a script null: it is empty.
+        static object EmptyList(Type t) => t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
+            : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(t) : null;
+        /// <summary>A script built from a view: its serialized arrays and lists left null become empty.</summary>
+        internal static void FillLists(Component c)
+        {
+            for (var t = c.GetType(); t.Assembly != stubs; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (Serialized(f) && f.GetValue(c) == null) f.SetValue(c, EmptyList(f.FieldType));
         }
 
         static bool Serialized(FieldInfo f) => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)

@@ -2,11 +2,14 @@
 // controls report the host's input and the pass records what was drawn.
 //
 // Host API (nothing in src/ calls these):
-//   GUI.PressButton(string text)  in the next frame's OnGUI pass (the next UnityEngine.StandIn.Engine.Tick frame),
-//                                 the first GUI.Button / GUILayout.Button whose text equals `text` returns true
+//   GUI.PressButton(string text, int nth = 1)
+//                                 in the next frame's OnGUI pass (the next UnityEngine.StandIn.Engine.Tick frame),
+//                                 the nth GUI.Button / GUILayout.Button whose text equals `text` returns true
 //                                 (once), or a GUILayout.Toggle with that text flips. Unused in that frame, it lapses.
 //   GUI.TypeText(string text)     in the next frame's OnGUI pass, the first TextField / TextArea call returns
 //                                 `text` (cut to its maxLength) instead of its current value (once); lapses likewise.
+//   GUI.Slide(float value)        in the next frame's OnGUI pass, the first HorizontalSlider returns `value` (kept within
+//                                 its range) instead of its current value (once); lapses likewise.
 //   GUI.Buttons, GUI.Labels       the button / toggle texts and the label texts drawn in the last frame's OnGUI pass
 //                                 (empty if that frame drew none).
 using System.Collections.Generic;
@@ -18,7 +21,8 @@ namespace UnityEngine
     {
         // each host input keeps the frame it was given in and counts during the frame after it
         static string sClick, sText;
-        static int sClickFrame = -9, sTextFrame = -9, sPassFrame = -9;
+        static float? sSlide;
+        static int sClickNth, sClickFrame = -9, sTextFrame = -9, sSlideFrame = -9, sPassFrame = -9;
         static readonly List<string> sButtons = new List<string>(), sLabels = new List<string>();
         static readonly string[] sNone = new string[0];
 
@@ -27,8 +31,9 @@ namespace UnityEngine
 
         public static IReadOnlyList<string> Buttons => sPassFrame == Engine.Frame ? sButtons : sNone;
         public static IReadOnlyList<string> Labels => sPassFrame == Engine.Frame ? sLabels : sNone;
-        public static void PressButton(string text) { sClick = text; sClickFrame = Engine.Frame; }
+        public static void PressButton(string text, int nth = 1) { sClick = text; sClickNth = nth; sClickFrame = Engine.Frame; }
         public static void TypeText(string text) { sText = text; sTextFrame = Engine.Frame; }
+        public static void Slide(float value) { sSlide = value; sSlideFrame = Engine.Frame; }
 
         static void Pass()
         {
@@ -38,7 +43,7 @@ namespace UnityEngine
         {
             Pass();
             sButtons.Add(text ?? string.Empty);
-            if (sClick == null || sClick != text || sClickFrame + 1 != Engine.Frame) return false;
+            if (sClick == null || sClick != text || sClickFrame + 1 != Engine.Frame || --sClickNth > 0) return false;
             sClick = null;
             return true;
         }
@@ -54,7 +59,12 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { AddLabel(text); }
         public static string TextField(Rect position, string text) => Type(text, -1);
         public static string TextArea(Rect position, string text) => Type(text, -1);
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => value;
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
+        {
+            if (sSlide == null || sSlideFrame + 1 != Engine.Frame) return value;
+            float v = sSlide.Value; sSlide = null;
+            return Mathf.Clamp(v, Mathf.Min(leftValue, rightValue), Mathf.Max(leftValue, rightValue));
+        }
         public static void DrawTexture(Rect position, Texture image) { }
     }
 

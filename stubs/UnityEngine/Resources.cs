@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's Resources, TextAsset and Caching: assets read from a
 // shipped folder that the host names through Resources.Root.
 //
-// Resources folder format. Resources.Load("X") (X may hold '/') looks in <Root> for, in this order:
+// Root may name several folders, separated by Path.PathSeparator: Unity merges every Resources folder of a
+// project, so each is searched in turn. Resources.Load("X") (X may hold '/') looks in a root for, in this order:
 //   X.view   a prefab in view form (see View.cs)          -> GameObject (an asset: not in the scene)
 //   X.txt    UTF-8 text                                   -> TextAsset (text and bytes)
 //   X.bytes  raw bytes                                    -> TextAsset (bytes; text = UTF-8 of them)
@@ -35,12 +36,13 @@ namespace UnityEngine
         static string sRoot;
         static readonly Dictionary<string, Object> sCache = new Dictionary<string, Object>();
 
-        /// <summary>Host setting: the folder that stands in for the build's Resources folders.</summary>
+        /// <summary>Host setting: the folders (separated by Path.PathSeparator) that stand in for the build's Resources folders.</summary>
         public static string Root
         {
             get { return sRoot; }
             set { sRoot = value; sCache.Clear(); }
         }
+        static string[] Roots => (sRoot ?? "").Split(new[] { Path.PathSeparator }, StringSplitOptions.RemoveEmptyEntries);
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
@@ -50,7 +52,8 @@ namespace UnityEngine
             Object obj;
             if (!sCache.TryGetValue(path, out obj) || !obj)
             {
-                obj = LoadFile(Path.Combine(sRoot, path));
+                obj = null;
+                foreach (var root in Roots) if ((obj = LoadFile(Path.Combine(root, path))) != null) break;
                 if (obj == null) return null;
                 sCache[path] = obj;
             }
@@ -62,19 +65,22 @@ namespace UnityEngine
         {
             var list = new List<Object>();
             if (string.IsNullOrEmpty(sRoot)) return list.ToArray();
-            string dir = Path.Combine(sRoot, path ?? "");
-            if (!Directory.Exists(dir)) return list.ToArray();
             var seen = new HashSet<string>();
-            var files = Directory.GetFiles(dir, "*", SearchOption.AllDirectories);
-            Array.Sort(files, StringComparer.Ordinal);
-            foreach (var f in files)
+            foreach (var root in Roots)
             {
-                string rel = Path.GetRelativePath(sRoot, f).Replace('\\', '/');
-                int dot = rel.LastIndexOf('.');
-                if (dot > 0) rel = rel.Substring(0, dot);
-                if (!seen.Add(rel)) continue;
-                var obj = Load(rel, type);
-                if (obj != null) list.Add(obj);
+                string dir = Path.Combine(root, path ?? "");
+                if (!Directory.Exists(dir)) continue;
+                var files = Directory.GetFiles(dir, "*", SearchOption.AllDirectories);
+                Array.Sort(files, StringComparer.Ordinal);
+                foreach (var f in files)
+                {
+                    string rel = Path.GetRelativePath(root, f).Replace('\\', '/');
+                    int dot = rel.LastIndexOf('.');
+                    if (dot > 0) rel = rel.Substring(0, dot);
+                    if (!seen.Add(rel)) continue;
+                    var obj = Load(rel, type);
+                    if (obj != null) list.Add(obj);
+                }
             }
             return list.ToArray();
         }

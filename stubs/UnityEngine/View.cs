@@ -10,7 +10,10 @@
 // A line that starts with whitespace sets a value on the node above: "  Type.member=value", where Type
 // is a component class name (or a base class of one) or GameObject; value is text, a number, true/false, an enum member name,
 // or "x,y[,z[,w]]" for vectors and "r,g,b[,a]" for colors. Animation takes "Animation.clips=Idle:1.5,Hit:0.5".
-// The result is an asset tree: not in the scene, no messages; Instantiate makes the live copy.
+// A member holding a GameObject or a component takes "@path", a node listed above it in the same view (path as
+// written, the root's name first); Instantiate points the copy's reference at the copied node, as the engine does.
+// The result is an asset tree: not in the scene, no messages; Instantiate makes the live copy. As the engine's
+// deserialization does, a script's serialized arrays and lists that no setting fills are empty, never null.
 // A malformed line or a setting that cannot be applied throws a FormatException naming the view and line.
 //
 // Placeholder format: "TypeName [member=value ...]", e.g. "AudioClip length=2.5", "Texture2D width=64
@@ -41,7 +44,7 @@ namespace UnityEngine
                 if (char.IsWhiteSpace(line[0]))
                 {
                     if (node == null) throw new FormatException("view " + rootName + " line " + lineNo + ": a setting before any node");
-                    Set(node, line.Trim(), rootName, lineNo);
+                    Set(node, line.Trim(), rootName, lineNo, nodes);
                     continue;
                 }
                 var tokens = new List<string>(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
@@ -67,7 +70,7 @@ namespace UnityEngine
                 }
                 if (comps != null && comps != "-")
                     foreach (var c in comps.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-                        if (c != "Transform") node.AddComponent(c); // an unknown class is logged, as a missing script is
+                        if (c != "Transform" && node.AddComponent(c) is Component added) StandIn.Engine.FillLists(added); // an unknown class is logged, as a missing script is
                 if (off) inactive.Add(node);
             }
             foreach (var g in inactive) g.SetActive(false);
@@ -91,7 +94,7 @@ namespace UnityEngine
             return obj;
         }
 
-        static void Set(GameObject node, string setting, string rootName, int lineNo)
+        static void Set(GameObject node, string setting, string rootName, int lineNo, Dictionary<string, GameObject> nodes = null)
         {
             int dot = setting.IndexOf('.'), eq = setting.IndexOf('=');
             if (dot <= 0 || eq < dot) throw new FormatException("view " + rootName + " line " + lineNo + ": expected Type.member=value");
@@ -116,11 +119,31 @@ namespace UnityEngine
                 }
                 return;
             }
+            if (value.StartsWith("@") && nodes != null && SetReference(target, member, value.Substring(1), nodes)) return;
             if (!SetMember(target, member, value))
                 throw new FormatException("view " + rootName + " line " + lineNo + ": cannot set " + type + "." + member);
         }
 
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        // "@root/a/b": the node /a/b of this view, or its component of the member's type
+        static bool SetReference(object target, string member, string path, Dictionary<string, GameObject> nodes)
+        {
+            int slash = path.IndexOf('/');
+            if (!nodes.TryGetValue(slash < 0 ? "" : path.Substring(slash), out GameObject node)) return false;
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(member, Any | BindingFlags.DeclaredOnly);
+                var p = f == null ? t.GetProperty(member, Any | BindingFlags.DeclaredOnly) : null;
+                Type type = f != null ? f.FieldType : p != null && p.GetSetMethod(true) != null ? p.PropertyType : null;
+                if (type == null) continue;
+                object v = type == typeof(GameObject) ? node : typeof(Component).IsAssignableFrom(type) ? node.GetComponent(type) : null;
+                if (v == null) return false;
+                if (f != null) f.SetValue(target, v); else p.SetValue(target, v);
+                return true;
+            }
+            return false;
+        }
 
         static bool SetMember(object target, string member, string value)
         {

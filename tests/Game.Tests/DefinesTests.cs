@@ -92,4 +92,19 @@ public class DefinesTests
         Assert.Empty(bad);
         Assert.True(checkedMembers > 100, checkedMembers + " members checked");
     }
+
+    /// <summary>The login screen's server button opens the screen UIID.SERVER_LIST_UI names, through UIManager.</summary>
+    [Fact]
+    public void AScreenNumberOpensTheScreenItNamesThroughUIManager()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "defines-tests", Guid.NewGuid().ToString("N"));
+        using (var host = new Host(new HostOptions { DataDir = data, Out = TextWriter.Null, GamePort = 0 }))
+        {
+            host.Start();
+            Assert.True(host.RunStart(60));
+            host.Command("click UI005/G01/B005001");
+            host.Tick(10);
+            Assert.IsType<UI006_ServerList>(Host.OpenScreen(UIID.SERVER_LIST_UI));
+        }
+    }
 }
