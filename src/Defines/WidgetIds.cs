@@ -32,7 +32,7 @@ public enum eComponentID { UI103_1_UpReturnButton = 103001, UI103_2_UpReturnButt
 public enum EBtnType { ButtonSweep = 76005 }                    // after UI076_Tower.eBtn 76001..76004
 public enum UIFestivalBtnName : ushort { SweepEnd = 1004 }      // the sweep's message box (UI001, one button): its OK button, hidden while the sweep runs
 public enum UILabelName : ushort { sweep = 1002 }                // the same box's message label, where the sweep's progress is written
-public static class UIEventType { public const int FB_LOGIN_BTN = 5001; }
+public static class UIEventType { public const int FB_LOGIN_BTN = 5002; }   // LoginManager.OnInitComplete does Do(5002) to show UI005's Facebook panel
 public static class UIPageFunctionID { public const int RankupStar = 27029; }
 
 // Celebration screen (UI107) slots used by ProtectSys and DragonFestivalSys.

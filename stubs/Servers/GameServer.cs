@@ -26,6 +26,8 @@
 //        that the client's TDateTime uses.
 //   15,4 / 15,5 heap-prize data [Byte 1]: 15,4 / 15,5 [Byte 2] ("not started": the handler reads no more).
 //   10,9 boss state []: 10,9 [Byte 0] (no boss; the handler clears ProtocalFlag).
+//   18,4 tutorial step tapped [Byte return]: 18,4 [Byte 1] (the handler clears ProtocalFlag and re-checks the step);
+//        the tutorial's progress (18,3) is the server's rule and is not sent.
 // Logged only: 1,86 [Byte store kind], 1,9 logout [DWord ManID], 1,10 paused, and anything else.
 //
 // Accounts live in memory; with an accounts file they are read from it at Start and written back when an
@@ -246,6 +248,9 @@ namespace StandIn.Servers
                     break;
                 case 10 * 256 + 9:
                     Send(c, 10, 9, new Writer().Byte(0), "no boss");
+                    break;
+                case 18 * 256 + 4:
+                    Send(c, 18, 4, new Writer().Byte(1), "step checked, return " + r.Byte());
                     break;
                 case 1 * 256 + 9:
                     Log("logout, ManID " + r.DWord());
