@@ -12,6 +12,7 @@
 // or "x,y[,z[,w]]" for vectors and "r,g,b[,a]" for colors. Animation takes "Animation.clips=Idle:1.5,Hit:0.5".
 // A member holding a GameObject or a component takes "@path", a node listed above it in the same view (path as
 // written, the root's name first); Instantiate points the copy's reference at the copied node, as the engine does.
+// "@@Name" points a component field at another asset, named Name, holding a component of the field's type (an atlas).
 // The result is an asset tree: not in the scene, no messages; Instantiate makes the live copy. As the engine's
 // deserialization does, a script's serialized arrays and lists that no setting fills are empty, never null.
 // A malformed line or a setting that cannot be applied throws a FormatException naming the view and line.
@@ -119,12 +120,29 @@ namespace UnityEngine
                 }
                 return;
             }
+            if (value.StartsWith("@@") && SetAssetReference(target, member, value.Substring(2))) return;
             if (value.StartsWith("@") && nodes != null && SetReference(target, member, value.Substring(1), nodes)) return;
             if (!SetMember(target, member, value))
                 throw new FormatException("view " + rootName + " line " + lineNo + ": cannot set " + type + "." + member);
         }
 
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        // "@@Name": the component of the member's type on an asset of its own named Name (an atlas a prefab's sprites
+        // share): not part of the view, so Instantiate keeps pointing at it and it outlives the copies
+        static readonly Dictionary<string, GameObject> shared = new Dictionary<string, GameObject>();
+        static bool SetAssetReference(object target, string member, string name)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(member, Any | BindingFlags.DeclaredOnly);
+                if (f == null || !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
+                if (!shared.TryGetValue(name, out GameObject g) || g == null) shared[name] = g = GameObject.CreateAsset(name);
+                f.SetValue(target, g.GetComponent(f.FieldType) ?? g.AddComponent(f.FieldType));
+                return true;
+            }
+            return false;
+        }
 
         // "@root/a/b": the node /a/b of this view, or its component of the member's type
         static bool SetReference(object target, string member, string path, Dictionary<string, GameObject> nodes)
