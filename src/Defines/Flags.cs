@@ -11,7 +11,7 @@ public enum ePlayerFlg { TUTORIAL = 6 }                             // tutorial 
 public static class DynamicFlagType { public const int TUTORIAL_FLAG = 3; }   // literal GetDynamicFlag(3): tutorial progress
 public enum eDynamicId { NewHandToturial = 3 }                     // NewHandToturialSys clears steps of flag 3
 public static class gPlayerFlag { public const int E_FLAG_NEW_EVENT = 20; }   // free slot after the tutorial's 3
-public enum EDynamicFlagIDData { DF_STAGE_MASK = 21 }
+public enum EDynamicFlagIDData { DF_STAGE_MASK = 1003 }   // the treasure stages reached: GConst.ACTION_DYNFLAG (UI061 ShowAction, TreasureSweepView)
 public enum eFlagAy { MARAUDER_MAN_PULSE = 5030, MONTHVIPRACE_END = 5031 }    // after the 50xx feature flags used literally
 public enum PlayerFlagType { DailyRewardFlag = 5006, ContinuousFlag = 5007, WeeklyRewardFlag = 5008 }  // UI002: 5006 = daily sign-in open
 

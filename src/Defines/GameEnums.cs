@@ -79,7 +79,7 @@ public enum EEvoSkill { PROTECTMIND = 5 }
 public enum EFuncNoSkill { FINCNO_ARMOR = 3 }
 public enum STORE_KIND { LOTTERY = 1 }
 public enum LayerID { LOGIN_SERVER_LIST_LAYER = 10 }                           // UIPanel depth of the list
-public enum EStageMask { STAGE_MASK_FINAL = 255 }
+public enum EStageMask { STAGE_MASK_FINAL = 16 }   // all 15 treasure stages cleared (TreasureSweepView THE_FINAL_STAGE + 1)
 public enum CrazyEvent { EVENT_OPEN_2 = 2 }
 public enum ImageEffectType { ScreenOverLay, VortextEffect }
 public enum UPGRADE_STATE { NORMAL, UP_GRADE }

@@ -21,7 +21,7 @@ public enum PACKET_C
     CLT_POWER_PRIZE = 8,    // 5,8 lunch box taken
     CLT_PRIZE_GET = 9,      // 5,9 lunch-box item reward
     CLT_STAGE_START = 10,   // 5,10 opens the chapter's first stage
-    CLT_SPECIAL_STAGE = 26, // 5,26 action stage
+    CLT_SPECIAL_STAGE = 25, // 5,25 action-stage battle (its failure kinds release LockBattleBtn, set with it); 5,26 is entering the islands
 }
 public static class ClientToS
 {
