@@ -304,7 +304,7 @@ public class ItemScreenTests : IDisposable
         UIManager.Inst.NextPage(27);
         host.Wait(3);
         Click("UI027/G02/B05");                                  // its evolution page
-        (UIManager.Inst.GetUIComponent(27) as UI027_Role).OpenEvoTrainUI();   // the training button (27030; not in UI027's view yet)
+        Click("UI027/B027030");                                  // the training button
         host.Wait(3);
         Assert.NotNull(Host.OpenScreen(48));
         Assert.Equal("Fire Fox", Text("UI048/G04/G02/G01/L01"));
@@ -371,7 +371,7 @@ public class ItemScreenTests : IDisposable
         host.Wait(3);
         var man = GPlayerData.Inst.GetSaveMan(0);
         BloodSys.Inst.SetNowBlood(man.Blood[0]);
-        BloodSys.Inst.OpenChooseItemUI(man);                    // as UI027's reroll button (27025) does
+        Click("UI027/B027025");                                  // the blood reroll button
         host.Wait(3);
         Assert.NotNull(Host.OpenScreen(44));
         Assert.Equal("Blood of might", Text("UI044/G01/L01"));
