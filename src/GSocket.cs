@@ -84,12 +84,12 @@ public partial class GSocket : TPacket
     /// </summary>
     public static void SendMsg(byte Kind1, byte Kind2)
     {
-        // With no socket and no gateway redirect under way, a fresh socket is built and a re-login
-        // is started before sending. If the new socket is not connected yet, the send below is
-        // skipped and SendBuf keeps its data.
+        // With no socket and no gateway redirect under way, a fresh socket is built (emptying
+        // SendBuf) and connected to the last server, which then logs in again; this message is not
+        // sent, as the socket is not connected yet.
         if (FSocket == null && !bReDirectGate) {
             Initialization();
-            LoginManager.Inst.ReLogin();
+            CoroutineManager.StartCoroutineEx(LoginManager.Inst.DoConnect(LoginManager.Inst.ReLogin));
             ProtocalFlag = false;
         }
         if (FSocket != null && FSocket.Connected) {

@@ -138,10 +138,21 @@ public sealed class Host : IDisposable
     }
 
     /// <summary>Empties the scene and drops the game's plain singletons (their instances are static), so a
-    /// start in the same process begins as a fresh one. Component singletons go with the scene.</summary>
+    /// start in the same process begins as a fresh one. Component singletons go with the scene; the static
+    /// state of the game's scripts is cleared as well: GSocket's socket, request-pending and redirect flags,
+    /// UIManager's screen history.</summary>
     public static void ResetGame()
     {
         Engine.Reset();
+        GSocket.Disconnect();
+        // the fields behind the flags: ProtocalFlag's setter opens or closes the busy screen, and there is no scene yet
+        foreach (var f in new[] { "mProtocalFlag", "bReDirectGate" })
+            typeof(GSocket).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        foreach (var f in new[] { "mMyStack", "mWaitStack" })
+        {
+            var stack = typeof(UIManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            stack.GetType().GetMethod("Clear").Invoke(stack, null);
+        }
         foreach (var t in typeof(Main).Assembly.GetTypes())
         {
             var b = t.BaseType;
