@@ -115,16 +115,6 @@ public class ItemScreenTests : IDisposable
         host.Tick(3);
     }
 
-    /// <summary>A payload in TPacket's format (little-endian; Str u16 byte count + UTF-16LE; JSON u16 + zlib).</summary>
-    sealed class Payload
-    {
-        readonly MemoryStream s = new MemoryStream();
-        public Payload B(params byte[] v) { s.Write(v); return this; }
-        public Payload W(params ushort[] v) { foreach (var x in v) s.Write(BitConverter.GetBytes(x)); return this; }
-        public Payload I(int v) { s.Write(BitConverter.GetBytes(v)); return this; }
-        public Payload J(string json) { var z = DownloadServer.Zlib(Encoding.UTF8.GetBytes(json)); W((ushort)z.Length); s.Write(z); return this; }
-        public byte[] ToArray() => s.ToArray();
-    }
 
     /// <summary>Closes the notice board the login opened: the main screen shows.</summary>
     void ToMain()

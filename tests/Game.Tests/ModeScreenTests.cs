@@ -61,19 +61,6 @@ public class ModeScreenTests : IDisposable
         host.Tick(3);
     }
 
-    /// <summary>A payload in TPacket's format (little-endian; Str u16 byte count + UTF-16LE; JSON u16 + zlib).</summary>
-    sealed class Payload
-    {
-        readonly MemoryStream s = new MemoryStream();
-        public Payload B(params byte[] v) { s.Write(v); return this; }
-        public Payload W(params ushort[] v) { foreach (var x in v) s.Write(BitConverter.GetBytes(x)); return this; }
-        public Payload D(params uint[] v) { foreach (var x in v) s.Write(BitConverter.GetBytes(x)); return this; }
-        public Payload I(int v) { s.Write(BitConverter.GetBytes(v)); return this; }
-        public Payload F(double v) { s.Write(BitConverter.GetBytes(v)); return this; }
-        public Payload S(string v) { var b = Encoding.Unicode.GetBytes(v); W((ushort)b.Length); s.Write(b); return this; }
-        public Payload J(string json) { var z = DownloadServer.Zlib(Encoding.UTF8.GetBytes(json)); W((ushort)z.Length); s.Write(z); return this; }
-        public byte[] ToArray() => s.ToArray();
-    }
 
     /// <summary>The frames the server received since the mark, as "msg,sub".</summary>
     List<string> Sent(int mark = 0) => server.Received.Skip(mark).Select(f => f.MsgNo + "," + f.SubNo).ToList();

@@ -84,14 +84,6 @@ public class RoleScreenTests : IDisposable
         host.Tick(3);
     }
 
-    /// <summary>A payload in TPacket's format (little-endian).</summary>
-    sealed class Payload
-    {
-        readonly MemoryStream s = new MemoryStream();
-        public Payload B(params byte[] v) { s.Write(v); return this; }
-        public Payload W(params ushort[] v) { foreach (var x in v) s.Write(BitConverter.GetBytes(x)); return this; }
-        public byte[] ToArray() => s.ToArray();
-    }
 
     static void AssertBackTo(int ui, int closed)
     {

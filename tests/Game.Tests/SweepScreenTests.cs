@@ -72,20 +72,6 @@ public class SweepScreenTests : IDisposable
         host.Tick(3);
     }
 
-    /// <summary>A payload in TPacket's format (little-endian; Str u16 byte count + UTF-16LE; Zip u16 + zlib).</summary>
-    sealed class Payload
-    {
-        readonly MemoryStream s = new MemoryStream();
-        public Payload B(params byte[] v) { s.Write(v); return this; }
-        public Payload W(params ushort[] v) { foreach (var x in v) s.Write(BitConverter.GetBytes(x)); return this; }
-        public Payload D(params uint[] v) { foreach (var x in v) s.Write(BitConverter.GetBytes(x)); return this; }
-        public Payload I(params int[] v) { foreach (var x in v) s.Write(BitConverter.GetBytes(x)); return this; }
-        public Payload F(double v) { s.Write(BitConverter.GetBytes(v)); return this; }
-        public Payload J(string json) => Z(new Payload().B(Encoding.UTF8.GetBytes(json)));
-        public Payload S(string v) { var b = Encoding.Unicode.GetBytes(v); W((ushort)b.Length); s.Write(b); return this; }
-        public Payload Z(Payload inner) { var z = DownloadServer.Zlib(inner.ToArray()); W((ushort)z.Length); s.Write(z); return this; }
-        public byte[] ToArray() => s.ToArray();
-    }
 
     /// <summary>One fighter of the battle record: side (0 mine, 1 the rival), slot, model, hp now and full, attack.</summary>
     static Payload Fighter(Payload p, uint name, byte pid, byte wid, ushort model, int hp, int fullHp, int attack)
