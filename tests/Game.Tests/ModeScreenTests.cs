@@ -162,19 +162,25 @@ public class ModeScreenTests : IDisposable
     }
 
     [Fact]
-    public void TowerRankPrizeShowsTheRankAndMoney()
+    public void TowerRankPrizeIsClaimedFromTheTowerPageAndShowsTheRankAndMoney()
     {
-        GPlayerData.Inst.RankingReward = 3;
-        TowerSys.Inst.Money = 500;
-        TowerSys.Inst.Gold = 7;
-        MonoSingleton<UIManager>.Inst.OpenUI(81);
-        host.Tick(2);
+        GPlayerData.Inst.RankingReward = 3;                            // yesterday's rank, in a tower of three
+        GPlayerData.Inst.OpenTowerNum = 3;
+        Ui<UI002_Main>(2).GoCelebration((int)CelebrationSys.CelID.TOWER);
+        host.Tick(10);
+        Assert.Equal("Claim the ranking prize", Text("UI107/G04/G03/B02/L01"));
+        int mark = Mark();
+        UICamera.Click(GameObject.Find("UI107/G04/G03/B02"));
+        Assert.Contains("5,18", SentAfter(mark, "5,18"));
+        Feed(5, 18, new Payload().B(1).D(500, 7));
+        Assert.NotNull(Host.OpenScreen(81));
         Assert.Equal("Demo, you ranked 3", Text("UI081/G01/G01/G01/L01"));
         Assert.Equal("You got 500 money and 7 gold", Text("UI081/G01/G01/G01/L03"));
+        Assert.Equal(0, GPlayerData.Inst.RankingReward);
+        Assert.NotEqual("Claim the ranking prize", Text("UI107/G04/G03/B02/L01"));
         UICamera.Click(GameObject.Find("UI081/B081001"));
         host.Tick(2);
         Assert.Null(Host.OpenScreen(81));
-        Assert.Equal(0, GPlayerData.Inst.RankingReward);
     }
 
     [Fact]

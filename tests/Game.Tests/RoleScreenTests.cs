@@ -221,6 +221,9 @@ public class RoleScreenTests : IDisposable
         Assert.Equal("Chance 12%", Text("UI041/G03/G03/G02/L02"));   // RankSys: score 50 of a grade-1 food, rank 2 of a grade-3 eater
         Click("UI041/G03/G03/G04/B041005");
         AssertSent(4, 6, before);
+        Feed(4, 6, new Payload().B(1));                           // ranked up: the result shows after the effect
+        host.Wait(30);
+        Assert.Equal("Rank up done!", Text("UI041/G03/G03/G03/L01"));
         Click("UI041/B041001");
         AssertBackTo(27, 41);
     }
@@ -243,6 +246,16 @@ public class RoleScreenTests : IDisposable
         int before = server.Received.Length;
         Click("UI035/B035005");                                   // eat with nothing chosen: nothing is sent
         Assert.Equal(before, server.Received.Length);
+        Click("UI035/G03/G01/B035006");                           // souls -> leaders: the level-1 mole
+        var mole = GameObject.Find("UI035/G03/G01/G01/G01").GetComponentsInChildren<UILabel>().Single(l => l.text == "Sand Mole");
+        Click(NodePath(mole.transform.parent, "UI035"));
+        Assert.Equal("Cost 500", Text("UI035/G03/G02/G01/L10"));   // BLOOD_WARRIOR_COST_MONEY of a grade-1 warrior
+        before = Sent(4, 16);
+        Click("UI035/B035005");
+        AssertSent(4, 16, before);
+        Feed(4, 16, new Payload().B(2, 1, 0, 0, 2).W(7));         // level up: warrior 0, slot 0, level 2, exp 7
+        Assert.Equal(2, GPlayerData.Inst.GetSaveMan(0).Blood[0].Level);
+        Assert.Equal("Lv 2", Text("UI035/G03/G02/G01/L03"));
         Click("UI035/B035001");
         AssertBackTo(27, 35);
     }
@@ -268,6 +281,9 @@ public class RoleScreenTests : IDisposable
         Assert.Equal(before, Sent(4, 15));
         Click("UI001/G03/B001002");
         AssertSent(4, 15, before);
+        Assert.NotEqual(-1, EatSoulSys.Inst.GetBeEaterIdx());
+        Feed(4, 15, new Payload().B(1));                          // eaten: the choice is dropped
+        Assert.Equal(-1, EatSoulSys.Inst.GetBeEaterIdx());
 
         UIManager.Inst.OpenUI(46);                                // the check box over it
         host.Wait(3);
@@ -306,6 +322,9 @@ public class RoleScreenTests : IDisposable
         Click("UI037/G03/G02/B037006");
         host.Wait(30);                                            // after the effect's 0.8 s
         AssertSent(3, 4, before);
+        Feed(3, 4, new Payload().B(1, 1).W(2722).D(2));           // two refine stones came out of it
+
+        Assert.Equal("item22012", GameObject.Find("UI037/G03/G02/G02/S01").GetComponent<UISprite>().spriteName);   // the stone's icon: the blank atlas's fallback
         Click("UI037/B037003");
         AssertBackTo(2, 37);
     }
