@@ -24,20 +24,9 @@ public class BattleScreenTests : IDisposable
     /// stage 1-1 cleared (flag 1101); plays frames until the role is in GPlayerData, then gives the server's time.</summary>
     void Login(int power = 20)
     {
-        string data = Path.Combine(Path.GetTempPath(), "battle-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        string accounts = Path.Combine(data, "accounts.json");
-        File.WriteAllText(accounts, "[{\"Account\":\"battle01\",\"Password\":\"battle1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10001,\"Name\":\"Demo\",\"Sex\":1," +
+        (host, server) = Client.Login("[{\"Account\":\"battle01\",\"Password\":\"battle1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10001,\"Name\":\"Demo\",\"Sex\":1," +
             "\"Level\":{\"Lv\":6,\"Exp\":0},\"Money\":1200,\"Power\":" + power + ",\"KeepData\":{\"GoldMoney\":{\"Real\":30,\"Fake\":0}}," +
-            "\"ManAy\":[{\"ID\":8101,\"Level\":{\"Lv\":5,\"Exp\":0}}],\"Star\":{\"PosAy\":[0,-1,-1,-1,-1,-1,-1,-1,-1],\"Use\":0}},\"Flags\":[6,1101]}]");
-        host = new Host(new HostOptions { DataDir = data, GamePort = 0, Out = log });
-        server = new GameServerStandIn(0, accounts) { Log = s => { } }.Start();
-        host.Start();
-        Assert.True(host.RunStart(60));
-        Assert.True(GSocket.Connect("127.0.0.1", server.Port));
-        TPacket.PushDWord(1019); TPacket.PushByte(1); TPacket.PushByte(0);
-        TPacket.PushString("battle01"); TPacket.PushString("battle1234"); TPacket.PushByte(1);
-        GSocket.SendMsg(1, 71);
+            "\"ManAy\":[{\"ID\":8101,\"Level\":{\"Lv\":5,\"Exp\":0}}],\"Star\":{\"PosAy\":[0,-1,-1,-1,-1,-1,-1,-1,-1],\"Use\":0}},\"Flags\":[6,1101]}]", log);
         Assert.True(host.RunUntil(() => GPlayerData.Inst.GetManID() != 0, 20));
         // the messages the client sends on entering have reached the server (1,86 is the last)
         Assert.True(host.RunUntil(() => server.Received.Any(f => f.MsgNo == 1 && f.SubNo == 86), 20));
@@ -56,27 +45,8 @@ public class BattleScreenTests : IDisposable
     }
 
     // ---- helpers ---------------------------------------------------------------------------------------
-    /// <summary>A reply from the server, queued in GSocket's command ring as TPacket.SocketRead does and
-    /// dispatched by Main.Update in the next frames.</summary>
-    void Feed(byte msg, byte sub, Payload p)
-    {
-        byte[] b = p.ToArray();
-        ref var c = ref GSocket.Cmds;
-        c.Cmds[c.Tail] = new TNetMsg { MsgNo = msg, SubNo = sub, Value = new ByteArray { Data = b.Length == 0 ? new byte[1] : b, Size = b.Length } };
-        c.Tail = (c.Tail + 1) % c.Cmds.Length;
-        host.Tick(3);
-    }
+    void Feed(byte msg, byte sub, Payload p) => Client.Feed(host, msg, sub, p.ToArray());
 
-
-    /// <summary>One fighter of the battle record: side (0 mine, 1 the rival), slot, model, hp now and full, attack.</summary>
-    static Payload Fighter(Payload p, uint name, byte pid, byte wid, ushort model, int hp, int fullHp, int attack)
-    {
-        p.D(name).W(1).B(1).W(model).B(1, pid, wid, 0).I(hp);
-        for (int i = 0; i < GConst.MAX_ROLE_SKILL; i++) p.W(0).B(0);
-        // Str, Vit, Dex, Imp, Attack, Defense, Hp, Hit, Parry, Dodge, Critical, DefCrit, ImposingHurt, Speed, StrikeBack
-        p.I(10, 10, 10, 10, attack, 5, fullHp, 100, 0, 0, 0, 0, 0, 10, 0);
-        return p.B(0); // the direction byte after each record
-    }
 
     /// <summary>One plain attack (skill 255) of a round: attacker, the targets hit with their damage (hit kind 4), no strike back.</summary>
     static Payload Attack(Payload p, byte atk, params (byte def, int damage)[] hits)
@@ -90,9 +60,7 @@ public class BattleScreenTests : IDisposable
     /// rounds block, the battle kind and the win flag. Two rounds: my fighter (slot 0) beats the rival's (slot 9).</summary>
     static Payload Battle(byte kind, bool win)
     {
-        var men = new Payload();
-        Fighter(men, 810301, 0, 0, 1102, 120, 120, 30);
-        Fighter(men, 810302, 1, 0, 1103, 100, 100, 20);
+        var men = new Payload().Fighter(810301, 0, 0, 1102, 120, 120, 30).Fighter(810302, 1, 0, 1103, 100, 100, 20);
         var rounds = new Payload();
         rounds.B(1, 2); Attack(rounds, 0, (9, 60)); Attack(rounds, 9, (0, 20));
         rounds.B(2, 1); Attack(rounds, 0, (9, win ? 40 : 10));

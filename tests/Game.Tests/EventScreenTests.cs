@@ -57,18 +57,7 @@ public class EventScreenTests
     static Game Login(string role = "", string flags = "6")
     {
         var g = new Game();
-        string data = Path.Combine(Path.GetTempPath(), "event-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        string accounts = Path.Combine(data, "accounts.json");
-        File.WriteAllText(accounts, "[{\"Account\":\"event01\",\"Password\":\"event1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10001,\"Name\":\"Eve\",\"Sex\":1," + (role.Contains("\"Level\"") ? "" : "\"Level\":{\"Lv\":10,\"Exp\":0},") + "\"Money\":1000,\"ManAy\":[{\"ID\":1790}]" + (role == "" ? "" : "," + role) + "},\"Flags\":[" + flags + "]}]");
-        g.Server = new GameServerStandIn(0, accounts) { Log = s => g.Log.WriteLine("[game-server] " + s) }.Start();
-        g.Host = new Host(new HostOptions { DataDir = data, GamePort = 0, Out = g.Log });
-        g.Host.Start();
-        Assert.True(g.Host.RunStart(120));
-        Assert.True(GSocket.Connect("127.0.0.1", g.Server.Port));
-        TPacket.PushDWord(1019); TPacket.PushByte(1); TPacket.PushByte(0);
-        TPacket.PushString("event01"); TPacket.PushString("event1234"); TPacket.PushByte(1);
-        GSocket.SendMsg(1, 71);
+        (g.Host, g.Server) = Client.Login("[{\"Account\":\"event01\",\"Password\":\"event1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10001,\"Name\":\"Eve\",\"Sex\":1," + (role.Contains("\"Level\"") ? "" : "\"Level\":{\"Lv\":10,\"Exp\":0},") + "\"Money\":1000,\"ManAy\":[{\"ID\":1790}]" + (role == "" ? "" : "," + role) + "},\"Flags\":[" + flags + "]}]", g.Log, 120, s => g.Log.WriteLine("[game-server] " + s));
         // the main screen, under the announcement a login without login prize opens (closed by its button), or the
         // continuous-login page
         Func<bool> main = () => Host.OpenScreen(2) != null || Host.OpenScreen(113) != null;
@@ -94,16 +83,7 @@ public class EventScreenTests
         public byte[] Bytes => b.ToArray();
     }
 
-    /// <summary>Queues a received message in GSocket's command ring, as TPacket.SocketRead does with a decoded
-    /// frame; Main.Update runs its handler in the next frame.</summary>
-    static void Feed(Game g, int msg, int sub, Pay p)
-    {
-        var d = p.Bytes;
-        int t = GSocket.Cmds.Tail;
-        GSocket.Cmds.Cmds[t] = new TNetMsg { MsgNo = (byte)msg, SubNo = (byte)sub, Value = new ByteArray { Data = d, Size = d.Length } };
-        GSocket.Cmds.Tail = (t + 1) % GSocket.Cmds.Cmds.Length;
-        g.Tick(5);
-    }
+    static void Feed(Game g, int msg, int sub, Pay p) => Client.Feed(g.Host, (byte)msg, (byte)sub, p.Bytes, 5);
 
     static string Label(string path) => GameObject.Find(path)?.GetComponent<UILabel>()?.text;
     static string Page(int n) => Label(string.Format("UI107/G04/G01/L{0:00}", n));

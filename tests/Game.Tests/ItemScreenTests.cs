@@ -35,18 +35,7 @@ public class ItemScreenTests : IDisposable
     /// until the main screen shows with the notice board over it.</summary>
     void Login(string role = Role, string flags = "6,6802")
     {
-        string data = Path.Combine(Path.GetTempPath(), "item-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        string accounts = Path.Combine(data, "accounts.json");
-        File.WriteAllText(accounts, "[{\"Account\":\"item01\",\"Password\":\"item1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10001,\"Name\":\"Ivy\",\"Sex\":1,\"Level\":{\"Lv\":20,\"Exp\":0}," + role + "},\"Flags\":[" + flags + "]}]");
-        host = new Host(new HostOptions { DataDir = data, GamePort = 0, Out = log });
-        server = new GameServerStandIn(0, accounts) { Log = s => { } }.Start();
-        host.Start();
-        Assert.True(host.RunStart(60));
-        Assert.True(GSocket.Connect("127.0.0.1", server.Port));
-        TPacket.PushDWord(1019); TPacket.PushByte(1); TPacket.PushByte(0);
-        TPacket.PushString("item01"); TPacket.PushString("item1234"); TPacket.PushByte(1);
-        GSocket.SendMsg(1, 71);
+        (host, server) = Client.Login("[{\"Account\":\"item01\",\"Password\":\"item1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10001,\"Name\":\"Ivy\",\"Sex\":1,\"Level\":{\"Lv\":20,\"Exp\":0}," + role + "},\"Flags\":[" + flags + "]}]", log);
         Assert.True(host.RunUntil(() => Host.OpenScreen(73) != null && GData.Inst.CheckServerTime(), 20));
         host.Wait(5);
     }
@@ -104,16 +93,7 @@ public class ItemScreenTests : IDisposable
 
     string Central => Lab(3001);
 
-    /// <summary>A reply from the server, queued in GSocket's command ring as TPacket.SocketRead does and
-    /// dispatched by Main.Update in the next frames.</summary>
-    void Feed(byte msg, byte sub, Payload p)
-    {
-        byte[] b = p.ToArray();
-        ref var c = ref GSocket.Cmds;
-        c.Cmds[c.Tail] = new TNetMsg { MsgNo = msg, SubNo = sub, Value = new ByteArray { Data = b.Length == 0 ? new byte[1] : b, Size = b.Length } };
-        c.Tail = (c.Tail + 1) % c.Cmds.Length;
-        host.Tick(3);
-    }
+    void Feed(byte msg, byte sub, Payload p) => Client.Feed(host, msg, sub, p.ToArray());
 
 
     /// <summary>Closes the notice board the login opened: the main screen shows.</summary>

@@ -21,22 +21,11 @@ public class ModeScreenTests : IDisposable
     /// own (a free port) and plays frames until the role and the server's clock are in.</summary>
     public ModeScreenTests()
     {
-        string data = Path.Combine(Path.GetTempPath(), "mode-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        string accounts = Path.Combine(data, "accounts.json");
-        host = new Host(new HostOptions { DataDir = data, GamePort = 0, Out = null });
         // the seed account, with one friend (20005) on its war paper and the marauder's tutorial seen (flag 5030)
         var seed = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(Host.FindRoot(), "start", "accounts.json")));
         seed[0]["Role"]["FriendsAy"] = new System.Text.Json.Nodes.JsonArray(20005, 0);
         seed[0]["Flags"].AsArray().Add(5030);
-        File.WriteAllText(accounts, seed.ToJsonString());
-        server = new GameServerStandIn(0, accounts) { Log = s => { } }.Start();
-        host.Start();
-        Assert.True(host.RunStart(60));
-        Assert.True(GSocket.Connect("127.0.0.1", server.Port));
-        TPacket.PushDWord(1019); TPacket.PushByte(1); TPacket.PushByte(0);
-        TPacket.PushString("demo01"); TPacket.PushString("demo1234"); TPacket.PushByte(1);
-        GSocket.SendMsg(1, 71);
+        (host, server) = Client.Login(seed.ToJsonString());
         // the role arrives and the login asks for the server's clock (CDTimeSys, 1,99)
         Assert.True(host.RunUntil(() => GPlayerData.Inst.GetManID() != 0 && GData.Inst.CheckServerTime(), 20));
         host.Wait(5);
@@ -50,16 +39,7 @@ public class ModeScreenTests : IDisposable
     }
 
     // ---- helpers ---------------------------------------------------------------------------------------
-    /// <summary>A reply from the server, queued in GSocket's command ring as TPacket.SocketRead does and
-    /// dispatched by Main.Update in the next frames.</summary>
-    void Feed(byte msg, byte sub, Payload p)
-    {
-        byte[] b = p.ToArray();
-        ref var c = ref GSocket.Cmds;
-        c.Cmds[c.Tail] = new TNetMsg { MsgNo = msg, SubNo = sub, Value = new ByteArray { Data = b.Length == 0 ? new byte[1] : b, Size = b.Length } };
-        c.Tail = (c.Tail + 1) % c.Cmds.Length;
-        host.Tick(3);
-    }
+    void Feed(byte msg, byte sub, Payload p) => Client.Feed(host, msg, sub, p.ToArray());
 
 
     /// <summary>The frames the server received since the mark, as "msg,sub".</summary>

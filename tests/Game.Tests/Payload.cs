@@ -17,4 +17,14 @@ sealed class Payload
     public Payload S(string v) { var b = Encoding.Unicode.GetBytes(v); W((ushort)b.Length); s.Write(b); return this; }
     public Payload Z(Payload inner) { var z = DownloadServer.Zlib(inner.ToArray()); W((ushort)z.Length); s.Write(z); return this; }
     public byte[] ToArray() => s.ToArray();
+
+    /// <summary>One fighter of a battle record (GSocket.SetBattleData): name, side (0 mine, 1 the rival), slot, model,
+    /// hp now and full, attack; then Str, Vit, Dex, Imp, Attack, Defense, Hp, Hit, Parry, Dodge, Critical, DefCrit,
+    /// ImposingHurt, Speed, StrikeBack, and the direction byte after each record.</summary>
+    public Payload Fighter(uint name, byte pid, byte wid, ushort model, int hp, int fullHp, int attack)
+    {
+        D(name).W(1).B(1).W(model).B(1, pid, wid, 0).I(hp);
+        for (int i = 0; i < GConst.MAX_ROLE_SKILL; i++) W(0).B(0);
+        return I(10, 10, 10, 10, attack, 5, fullHp, 100, 0, 0, 0, 0, 0, 10, 0).B(0);
+    }
 }

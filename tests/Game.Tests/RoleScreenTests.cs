@@ -29,18 +29,7 @@ public class RoleScreenTests : IDisposable
     /// port) through the client's 1,71 login, and plays frames until the main screen shows.</summary>
     public RoleScreenTests()
     {
-        string data = Path.Combine(Path.GetTempPath(), "role-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        string accounts = Path.Combine(data, "accounts.json");
-        File.WriteAllText(accounts, "[{\"Account\":\"role01\",\"Password\":\"role1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10007,\"Name\":\"Rhea\",\"Sex\":1," + Role + "},\"Flags\":[6,6802,5040]}]");
-        host = new Host(new HostOptions { DataDir = data, GamePort = 0, Out = log });
-        server = new GameServerStandIn(0, accounts) { Log = s => { } }.Start();
-        host.Start();
-        Assert.True(host.RunStart(60));
-        Assert.True(GSocket.Connect("127.0.0.1", server.Port));
-        TPacket.PushDWord(1019); TPacket.PushByte(1); TPacket.PushByte(0);
-        TPacket.PushString("role01"); TPacket.PushString("role1234"); TPacket.PushByte(1);
-        GSocket.SendMsg(1, 71);
+        (host, server) = Client.Login("[{\"Account\":\"role01\",\"Password\":\"role1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10007,\"Name\":\"Rhea\",\"Sex\":1," + Role + "},\"Flags\":[6,6802,5040]}]", log);
         host.RunUntil(() => GPlayerData.Inst.GetManID() == 10007 && Host.OpenScreen(2) != null, 20);
         host.Wait(5);
         if (Host.OpenScreen(73) != null) { UIManager.Inst.LastPage(); host.Wait(3); }   // the notice board the login opens
@@ -73,16 +62,7 @@ public class RoleScreenTests : IDisposable
 
     string Central => Text("UI003/L003001");
 
-    /// <summary>A reply from the server, queued in GSocket's command ring as TPacket.SocketRead does and
-    /// dispatched by Main.Update in the next frames.</summary>
-    void Feed(byte msg, byte sub, Payload p)
-    {
-        byte[] b = p.ToArray();
-        ref var c = ref GSocket.Cmds;
-        c.Cmds[c.Tail] = new TNetMsg { MsgNo = msg, SubNo = sub, Value = new ByteArray { Data = b.Length == 0 ? new byte[1] : b, Size = b.Length } };
-        c.Tail = (c.Tail + 1) % c.Cmds.Length;
-        host.Tick(3);
-    }
+    void Feed(byte msg, byte sub, Payload p) => Client.Feed(host, msg, sub, p.ToArray());
 
 
     static void AssertBackTo(int ui, int closed)

@@ -18,19 +18,8 @@ public sealed class SocialGame : IDisposable
 
     public SocialGame()
     {
-        string data = Path.Combine(Path.GetTempPath(), "social-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        string accounts = Path.Combine(data, "accounts.json");
-        File.WriteAllText(accounts, "[{\"Account\":\"talk01\",\"Password\":\"talk1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10001,\"Name\":\"Talker\"," +
-            "\"Sex\":1,\"Level\":{\"Lv\":5,\"Exp\":0},\"Money\":1000,\"KeepData\":{\"GoldMoney\":{\"Real\":5}},\"BagAy\":[{\"ID\":22042,\"NumStack\":2}]},\"Flags\":[6]}]");
-        Host = new Host(new HostOptions { DataDir = data, GamePort = 0, Out = null });
-        Server = new GameServerStandIn(0, accounts) { Log = s => { } }.Start();
-        Host.Start();
-        Assert.True(Host.RunStart(90));
-        Assert.True(GSocket.Connect("127.0.0.1", Server.Port));
-        TPacket.PushDWord(1019); TPacket.PushByte(1); TPacket.PushByte(0);
-        TPacket.PushString("talk01"); TPacket.PushString("talk1234"); TPacket.PushByte(1);
-        GSocket.SendMsg(1, 71);
+        (Host, Server) = Client.Login("[{\"Account\":\"talk01\",\"Password\":\"talk1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10001,\"Name\":\"Talker\"," +
+            "\"Sex\":1,\"Level\":{\"Lv\":5,\"Exp\":0},\"Money\":1000,\"KeepData\":{\"GoldMoney\":{\"Real\":5}},\"BagAy\":[{\"ID\":22042,\"NumStack\":2}]},\"Flags\":[6]}]", start: 90);
         Assert.True(Host.RunUntil(() => GPlayerData.Inst.GetManID() != 0, 20));
         Assert.True(Host.RunUntil(() => GData.Inst.CheckServerTime() && Host.OpenScreen(64) != null, 20));   // the clock (1,99) and the map
         Host.Wait(5);
@@ -65,16 +54,7 @@ public class SocialScreenTests : IClassFixture<SocialGame>
     }
 
     // ---- helpers ---------------------------------------------------------------------------------------
-    /// <summary>A reply from the server, queued in GSocket's command ring as TPacket.SocketRead does and
-    /// dispatched by Main.Update in the next frames.</summary>
-    void Feed(byte msg, byte sub, Payload p)
-    {
-        byte[] b = p.ToArray();
-        ref var c = ref GSocket.Cmds;
-        c.Cmds[c.Tail] = new TNetMsg { MsgNo = msg, SubNo = sub, Value = new ByteArray { Data = b.Length == 0 ? new byte[1] : b, Size = b.Length } };
-        c.Tail = (c.Tail + 1) % c.Cmds.Length;
-        host.Tick(3);
-    }
+    void Feed(byte msg, byte sub, Payload p) => Client.Feed(host, msg, sub, p.ToArray());
 
 
     int Mark() => g.Server.Received.Length;

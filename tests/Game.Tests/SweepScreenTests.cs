@@ -24,20 +24,9 @@ public class SweepScreenTests : IDisposable
     /// server of its own (a free port); plays frames until the role and the server's clock are in.</summary>
     void Login(Action<JsonNode> seed = null)
     {
-        string data = Path.Combine(Path.GetTempPath(), "sweep-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        string accounts = Path.Combine(data, "accounts.json");
         var account = JsonNode.Parse(File.ReadAllText(Path.Combine(Host.FindRoot(), "start", "accounts.json")));
         seed?.Invoke(account[0]);
-        File.WriteAllText(accounts, account.ToJsonString());
-        host = new Host(new HostOptions { DataDir = data, GamePort = 0, Out = null });
-        server = new GameServerStandIn(0, accounts) { Log = s => { } }.Start();
-        host.Start();
-        Assert.True(host.RunStart(60));
-        Assert.True(GSocket.Connect("127.0.0.1", server.Port));
-        TPacket.PushDWord(1019); TPacket.PushByte(1); TPacket.PushByte(0);
-        TPacket.PushString("demo01"); TPacket.PushString("demo1234"); TPacket.PushByte(1);
-        GSocket.SendMsg(1, 71);
+        (host, server) = Client.Login(account.ToJsonString());
         Assert.True(host.RunUntil(() => GPlayerData.Inst.GetManID() != 0 && GData.Inst.CheckServerTime(), 20));
         host.Wait(5);
         errorsAtLogin = Engine.Errors.Count;
@@ -61,34 +50,14 @@ public class SweepScreenTests : IDisposable
         role["Role"]["BagAy"] = bag;
     };
 
-    /// <summary>A reply from the server, queued in GSocket's command ring as TPacket.SocketRead does and
-    /// dispatched by Main.Update in the next frames.</summary>
-    void Feed(byte msg, byte sub, Payload p)
-    {
-        byte[] b = p.ToArray();
-        ref var c = ref GSocket.Cmds;
-        c.Cmds[c.Tail] = new TNetMsg { MsgNo = msg, SubNo = sub, Value = new ByteArray { Data = b.Length == 0 ? new byte[1] : b, Size = b.Length } };
-        c.Tail = (c.Tail + 1) % c.Cmds.Length;
-        host.Tick(3);
-    }
+    void Feed(byte msg, byte sub, Payload p) => Client.Feed(host, msg, sub, p.ToArray());
 
-
-    /// <summary>One fighter of the battle record: side (0 mine, 1 the rival), slot, model, hp now and full, attack.</summary>
-    static Payload Fighter(Payload p, uint name, byte pid, byte wid, ushort model, int hp, int fullHp, int attack)
-    {
-        p.D(name).W(1).B(1).W(model).B(1, pid, wid, 0).I(hp);
-        for (int i = 0; i < GConst.MAX_ROLE_SKILL; i++) p.W(0).B(0);
-        p.I(10, 10, 10, 10, attack, 5, fullHp, 100, 0, 0, 0, 0, 0, 10, 0);
-        return p.B(0);
-    }
 
     /// <summary>The battle reply 5,20 (GSocket.SetBattleData): the rounds given (one attack each), then the
     /// battle kind and the win flag.</summary>
     static Payload Battle(bool win, int rounds = 2)
     {
-        var men = new Payload();
-        Fighter(men, 810301, 0, 0, 1102, 120, 120, 30);
-        Fighter(men, 810302, 1, 0, 1103, 100, 100, 20);
+        var men = new Payload().Fighter(810301, 0, 0, 1102, 120, 120, 30).Fighter(810302, 1, 0, 1103, 100, 100, 20);
         var rs = new Payload();
         for (int r = 1; r <= rounds; r++)
             rs.B((byte)r, 1).B(0, 255, 1).B(9, GBatDef.CONDITION_ADDHP).I(10).B(0, 0).I(0);

@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using StandIn.Servers;
+using Xunit;
+
+/// <summary>What the screen tests do around the game: start it with a game-server stand-in of its own (a free port)
+/// holding the given accounts, log in with the client's own 1,71, and feed the server's replies.</summary>
+static class Client
+{
+    /// <summary>Writes the accounts to a fresh data folder, starts the game-server stand-in on them and Main with the
+    /// shipped files, plays the start, connects GSocket and sends the 1,71 login of the first account.</summary>
+    public static (Host, GameServerStandIn) Login(string accounts, TextWriter log = null, double start = 60, Action<string> serverLog = null)
+    {
+        string data = Path.Combine(Path.GetTempPath(), "screen-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        string file = Path.Combine(data, "accounts.json");
+        File.WriteAllText(file, accounts);
+        var host = new Host(new HostOptions { DataDir = data, GamePort = 0, Out = log });
+        var server = new GameServerStandIn(0, file) { Log = serverLog ?? (s => { }) }.Start();
+        host.Start();
+        Assert.True(host.RunStart(start));
+        Assert.True(GSocket.Connect("127.0.0.1", server.Port));
+        var account = JsonNode.Parse(accounts)[0];
+        TPacket.PushDWord(1019); TPacket.PushByte(1); TPacket.PushByte(0);
+        TPacket.PushString((string)account["Account"]); TPacket.PushString((string)account["Password"]); TPacket.PushByte(1);
+        GSocket.SendMsg(1, 71);
+        return (host, server);
+    }
+
+    /// <summary>A reply from the server, queued in GSocket's command ring as TPacket.SocketRead does and
+    /// dispatched by Main.Update in the next frames.</summary>
+    public static void Feed(Host host, byte msg, byte sub, byte[] b, int frames = 3)
+    {
+        ref var c = ref GSocket.Cmds;
+        c.Cmds[c.Tail] = new TNetMsg { MsgNo = msg, SubNo = sub, Value = new ByteArray { Data = b.Length == 0 ? new byte[1] : b, Size = b.Length } };
+        c.Tail = (c.Tail + 1) % c.Cmds.Length;
+        host.Tick(frames);
+    }
+}
