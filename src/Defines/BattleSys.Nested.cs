@@ -1,6 +1,6 @@
 public partial class BattleSys
 {
-    /// <summary>UI024_StarPosition page: 1..2 and 4 are its own modes, other values open the
-    /// challenge (team pick before a battle).</summary>
-    public enum eSelectMonster { TOWER = 5 }
+    /// <summary>The page UI_ID.TOWER_COUNT (UI076_Tower) opens on: TOWER is its SelectBarrier tab (1), where a
+    /// tower without a challenge count sends the accept and one with a count shows its stages.</summary>
+    public enum eSelectMonster { TOWER = 1 }
 }

@@ -58,7 +58,7 @@ public enum UI_INDEX { UI027_Role = 27, UI035_BloodUp = 35, UI044_ChooseItem = 4
 public enum UIPageIndex { UI002 = 2, UI070 = 70, UI107 = 107, UI109 = 109, UI110 = 110 }
 public enum UIPaths { IngPanel = 5 }                   // the login buttons' panel (comment at the call)
 public enum UI_ENUM { MessageBox = 1, Stage = 61, Reward = 63, StageSweepReward = 103 }
-public enum UI_ID { LOADING_UI = 4, TOWER_COUNT = 24, EVALUATE_UI = 62, TOWER_RANKING_UI = 79, CELEBRATION_UI = 107 }
+public enum UI_ID { LOADING_UI = 4, TOWER_COUNT = 76, EVALUATE_UI = 62, TOWER_RANKING_UI = 79, CELEBRATION_UI = 107 }
 public enum UI_IDs { 系統通訊 = 9, 關卡 = 61, 便當獎勵 = 63, 世界地圖 = 64, 無盡塔 = 76, 屬性選擇 = 82, 資訊彈跳 = 81, 精英競技場獎勵 = 116 }
 
 public static class CP { public const int TALK2 = 67; }       // pre-battle talk

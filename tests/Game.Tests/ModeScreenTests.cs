@@ -56,6 +56,9 @@ public class ModeScreenTests : IDisposable
 
     static string Text(string path) => GameObject.Find(path).GetComponent<UILabel>().text;
 
+    /// <summary>The texts the message box UI001 shows.</summary>
+    static string[] MessageBox() => GameObject.Find("UI001").GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+
     static T Ui<T>(int num) where T : BaseUI => (T)MonoSingleton<UIManager>.Inst.GetUIComponent(num);
 
     /// <summary>The last central message (what UI003 shows).</summary>
@@ -139,6 +142,28 @@ public class ModeScreenTests : IDisposable
         Assert.Equal("40", Text("UI079/G03/G01/G01/G02/G03/L01"));     // the list starts at the centre bar
         Assert.Equal("2", Text("UI079/G03/G01/G01/G03/G04/L01"));
         Assert.Equal("Floors 9", Text("UI079/G03/G01/G01/G03/L03"));
+    }
+
+    [Fact]
+    public void TowerStartFromTheTowerPageAsksTheCountThenSendsTheAccept()
+    {
+        Ui<UI002_Main>(2).GoCelebration((int)CelebrationSys.CelID.TOWER);
+        host.Tick(10);
+        int mark = Mark();
+        UICamera.Click(GameObject.Find("UI107/G04/G03/B02"));         // start at level 5
+        host.Tick(2);
+        Assert.Equal("The tower opens at level 8.", Central);
+        GPlayerData.Inst.SetLevel(8, 0);
+        UICamera.Click(GameObject.Find("UI107/G04/G03/B02"));         // the count of challenges: 1 to 3
+        host.Tick(2);
+        Assert.Contains("How many challenges?", MessageBox());
+        UICamera.Click(GameObject.Find("UI001/G04/B001004"));
+        host.Tick(2);
+        Assert.Contains("Challenge 1 times? 2 left today; the prizes count x1.", MessageBox());
+        Assert.Empty(SentAfter(mark));
+        UICamera.Click(GameObject.Find("UI001/G03/B001003"));         // go: the tower's stage page sends the accept
+        Assert.Contains("5,13", SentAfter(mark, "5,13"));
+        Assert.Null(Host.OpenScreen(76));                                // and leaves until the reply opens it
     }
 
     [Fact]

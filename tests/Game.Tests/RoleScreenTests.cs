@@ -289,8 +289,10 @@ public class RoleScreenTests : IDisposable
     [Fact]
     public void DisassembleTakesTheChosenEquipmentApart()
     {
-        UIManager.Inst.NextPage(37);                              // the celebration screen's disassemble button (BagSys)
+        (UIManager.Inst.GetUIComponent(2) as UI002_Main).GoCelebration((int)CelebrationSys.CelID.DISSASSEMBLE);
         host.Wait(3);
+        Assert.Equal("Take equipment apart for its materials", Text("UI107/G04/G01/L01"));
+        Click("UI107/G04/G03/B01");                               // the page's button (BagSys.OpenDisassembleEquip)
         Assert.NotNull(Host.OpenScreen(37));
         Assert.Equal("[19cfff]Ember sword[-]", Text("UI037/G03/G01/G01/G02/G02/L01"));   // the worn helm is not listed
         Assert.Equal("Growth 1.5", Text("UI037/G03/G01/G01/G02/G02/L02"));             // GrowData of its stage 5
@@ -306,7 +308,7 @@ public class RoleScreenTests : IDisposable
 
         Assert.Equal("item22012", GameObject.Find("UI037/G03/G02/G02/S01").GetComponent<UISprite>().spriteName);   // the stone's icon: the blank atlas's fallback
         Click("UI037/B037003");
-        AssertBackTo(2, 37);
+        AssertBackTo(107, 37);
     }
 
     [Fact]
