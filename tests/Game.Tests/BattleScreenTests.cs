@@ -242,10 +242,16 @@ public class BattleScreenTests : IDisposable
     public void FightBossShowsTheBossAndSendsTheFight()
     {
         Login();
+        int mark = Mark();
+        if (Host.OpenScreen(73) != null) host.Command("click UI073/G01/B073001");   // the notice board the login opens
+        host.Command("click UI002/B002023");                                 // the main screen's boss button: the boss page
+        Assert.Contains("10,1", SentAfter(mark, "10,1"));
+        var prize = GameObject.Find("UI107").transform.Find("G04/G01/L11").GetComponent<UILabel>();
         EnterBoss();
+        Assert.Equal("Kill prize: Big speaker", prize.text);                  // the boss stage's shown prize (Prize 8501)
         Assert.Equal("Sea Dragon", Text("UI042/G06/G02/L01"));
         Assert.Equal("30", Text("UI042/G01/L02"));                           // my gems
-        int mark = Mark();
+        mark = Mark();
         host.Command("click UI042/G06/G03/B01");
         Assert.Contains("10,5", SentAfter(mark, "10,5"));
         NoNewErrors();
