@@ -283,7 +283,7 @@ public sealed class Host : IDisposable
     static string F(Vector3 v) => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.##},{1:0.##},{2:0.##})", v.x, v.y, v.z);
 
     // ---- typed input ---------------------------------------------------------------------------------
-    public const string Help = "commands: click <node path> | type <node path> <text> | gui <button text> [#N] | guitype <text> | guislide <value> | drag x1 y1 x2 y2 | key escape | pause | resume | wait N | show | quit";
+    public const string Help = "commands: click <node path> | type <node path> <text> | gui <button text> [#N] | guitype <text> | guislide <value> | drag x1 y1 x2 y2 | scroll <panel path> dx dy | key escape | pause | resume | wait N | show | quit";
 
     /// <summary>Runs one input line; false once the program should end (quit, or the game quit).</summary>
     public bool Command(string line)
@@ -335,6 +335,17 @@ public sealed class Host : IDisposable
                     if (p.Length != 4 || p.Any(float.IsNaN)) { Out.WriteLine("[host] drag x1 y1 x2 y2"); return true; }
                     Input.SetMousePosition(new Vector3(p[0], p[1], 0f)); Input.PressMouse(0); Tick(1);
                     Input.SetMousePosition(new Vector3(p[2], p[3], 0f)); Input.PressMouse(0); Tick(Opt.StepFrames);
+                    break;
+                }
+            case "scroll": // a drag panel's content moved by dx dy, as a finger drags it: the panel one way, its clip the other
+                {
+                    var p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    var go = p.Length == 3 ? GameObject.Find(p[0]) : null;
+                    var panel = go == null ? null : go.GetComponent<UIPanel>();
+                    if (panel == null || !float.TryParse(p[1], out float dx) || !float.TryParse(p[2], out float dy)) { Out.WriteLine("[host] scroll <panel path> dx dy"); return true; }
+                    go.transform.localPosition += new Vector3(dx, dy, 0f);
+                    panel.clipRange -= new Vector4(dx, dy, 0f, 0f);
+                    Tick(Opt.StepFrames);
                     break;
                 }
             case "key":

@@ -289,8 +289,10 @@ public class RoleScreenTests : IDisposable
     [Fact]
     public void DisassembleTakesTheChosenEquipmentApart()
     {
-        (UIManager.Inst.GetUIComponent(2) as UI002_Main).GoCelebration((int)CelebrationSys.CelID.DISSASSEMBLE);
-        host.Wait(3);
+        Click("UI002/G04/G02/B002009");                           // the celebration: its strip scrolled to the event
+        for (int i = 0; i < 3; i++) host.Command("scroll UI107/G03 -155 0");
+        Assert.Equal("Disassemble", Text("UI107/G03/G03/L01"));
+        Click("UI107/G03/G03");
         Assert.Equal("Take equipment apart for its materials", Text("UI107/G04/G01/L01"));
         Click("UI107/G04/G03/B01");                               // the page's button (BagSys.OpenDisassembleEquip)
         Assert.NotNull(Host.OpenScreen(37));
