@@ -85,7 +85,7 @@ public class BattleScreenTests : IDisposable
         return Sent(mark);
     }
 
-    static string Text(string path) => GameObject.Find(path).GetComponent<UILabel>().text;
+    static string Text(string path) => Client.Text(path);
 
     static string Central => GameObject.Find("UI003/L003001")?.GetComponent<UILabel>().text;
 

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Text.Json.Nodes;
 using StandIn.Servers;
+using UnityEngine;
+using WelbeTec.DesignPattern;
 using Xunit;
 
 /// <summary>What the screen tests do around the game: start it with a game-server stand-in of its own (a free port)
@@ -26,6 +28,41 @@ static class Client
         TPacket.PushString((string)account["Account"]); TPacket.PushString((string)account["Password"]); TPacket.PushByte(1);
         GSocket.SendMsg(1, 71);
         return (host, server);
+    }
+
+    /// <summary>The text of a shown label.</summary>
+    public static string Text(string path)
+    {
+        var go = GameObject.Find(path);
+        Assert.True(go != null, "no shown node " + path);
+        return go.GetComponent<UILabel>().text;
+    }
+
+    /// <summary>A tap on a shown node, as the start example's "click" does.</summary>
+    public static void Click(Host host, string path)
+    {
+        Assert.True(GameObject.Find(path) != null, "no shown node " + path);
+        host.Command("click " + path);
+    }
+
+    static UI107_Celebration Cel => MonoSingleton<UIManager>.Inst.GetUIComponent(107) as UI107_Celebration;
+
+    /// <summary>The celebration screen on event id's page (UI002_Main.GoCelebration's way: NextPage(107, id)).</summary>
+    public static void OpenPage(Host host, CelebrationSys.CelID id)
+    {
+        MonoSingleton<UIManager>.Inst.NextPage(107, (int)id);
+        host.Tick(5);
+        Assert.Equal((int)id, Cel.GetNowCelID);
+    }
+
+    /// <summary>Label n of the celebration page.</summary>
+    public static string PageLabel(int n) => Text(string.Format("UI107/G04/G01/L{0:00}", n));
+
+    /// <summary>Page button n as its click reaches UI107 (ButtonCkick, the buttons' UIBtnMsg target).</summary>
+    public static void PageButton(Host host, int n)
+    {
+        Cel.ButtonCkick(Cel.transform.Find(string.Format("G04/G03/B{0:00}", n)).gameObject);
+        host.Tick(5);
     }
 
     /// <summary>A reply from the server, queued in GSocket's command ring as TPacket.SocketRead does and

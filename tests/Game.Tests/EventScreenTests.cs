@@ -43,12 +43,7 @@ public class EventScreenTests
         }
         public int Count(int msg, int sub) => Server.Received.Count(f => f.MsgNo == msg && f.SubNo == sub);
 
-        /// <summary>A click on a shown node, as the typed input "click path" does.</summary>
-        public void Click(string path)
-        {
-            Assert.True(GameObject.Find(path) != null, "no shown node " + path);
-            Host.Command("click " + path);
-        }
+        public void Click(string path) => Client.Click(Host, path);
     }
 
     /// <summary>Starts Main with the shipped files and a game-server stand-in of its own (a free port) holding one

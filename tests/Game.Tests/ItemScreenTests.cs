@@ -52,19 +52,9 @@ public class ItemScreenTests : IDisposable
     }
 
     // ---- helpers ---------------------------------------------------------------------------------------
-    static string Text(string path)
-    {
-        var go = GameObject.Find(path);
-        Assert.True(go != null, "no shown node " + path);
-        return go.GetComponent<UILabel>().text;
-    }
+    static string Text(string path) => Client.Text(path);
 
-    /// <summary>Clicks a shown node as the touch screen does (the start example's "click").</summary>
-    void Click(string path)
-    {
-        Assert.True(GameObject.Find(path) != null, "no shown node " + path);
-        host.Command("click " + path);
-    }
+    void Click(string path) => Client.Click(host, path);
 
     /// <summary>The shown label under root whose text is text (a row of a drag list, whose slots turn).</summary>
     static UILabel Row(string root, string text)

@@ -54,7 +54,7 @@ public class ModeScreenTests : IDisposable
         return Sent(mark);
     }
 
-    static string Text(string path) => GameObject.Find(path).GetComponent<UILabel>().text;
+    static string Text(string path) => Client.Text(path);
 
     /// <summary>The texts the message box UI001 shows.</summary>
     static string[] MessageBox() => GameObject.Find("UI001").GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
@@ -485,23 +485,12 @@ public class ModeScreenTests : IDisposable
     }
 
     // ---- the celebration pages of these modes (UI107 on the mode's page, as NextPage(107, id) opens it) ----
-    static UI107_Celebration Cel => Ui<UI107_Celebration>(107);
 
-    void OpenPage(CelebrationSys.CelID id)
-    {
-        MonoSingleton<UIManager>.Inst.NextPage(107, (int)id);
-        host.Tick(5);
-        Assert.Equal((int)id, Cel.GetNowCelID);
-    }
+    void OpenPage(CelebrationSys.CelID id) => Client.OpenPage(host, id);
 
-    static string PageLabel(int n) => Text(string.Format("UI107/G04/G01/L{0:00}", n));
+    static string PageLabel(int n) => Client.PageLabel(n);
 
-    /// <summary>Page button n as its click reaches UI107 (ButtonCkick, the buttons' UIBtnMsg target).</summary>
-    void PageButton(int n)
-    {
-        Cel.ButtonCkick(Cel.transform.Find(string.Format("G04/G03/B{0:00}", n)).gameObject);
-        host.Tick(5);
-    }
+    void PageButton(int n) => Client.PageButton(host, n);
 
     [Fact]
     public void TowerPageShowsTheScoresRefusesALowLevelAndOpensTheRanking()

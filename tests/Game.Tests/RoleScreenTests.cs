@@ -43,18 +43,9 @@ public class RoleScreenTests : IDisposable
     }
 
     // ---- helpers ---------------------------------------------------------------------------------------
-    static string Text(string path)
-    {
-        var go = GameObject.Find(path);
-        Assert.True(go != null, "no shown node " + path);
-        return go.GetComponent<UILabel>().text;
-    }
+    static string Text(string path) => Client.Text(path);
 
-    void Click(string path)
-    {
-        Assert.True(GameObject.Find(path) != null, "no shown node " + path);
-        host.Command("click " + path);
-    }
+    void Click(string path) => Client.Click(host, path);
 
     int Sent(byte msg, byte sub) => server.Received.Count(f => f.MsgNo == msg && f.SubNo == sub);
 

@@ -70,7 +70,7 @@ public class SocialScreenTests : IClassFixture<SocialGame>
     void Click(string path) { Assert.NotNull(GameObject.Find(path)); Assert.True(host.Command("click " + path)); }
     void Type(string path, string text) { Assert.NotNull(GameObject.Find(path)); Assert.True(host.Command("type " + path + " " + text)); }
 
-    static string Text(string path) => GameObject.Find(path).GetComponent<UILabel>().text;
+    static string Text(string path) => Client.Text(path);
 
     /// <summary>The central message shown now (UI003), empty when none.</summary>
     static string Central => GameObject.Find("UI003/L003001")?.GetComponent<UILabel>().text ?? "";

@@ -76,11 +76,10 @@ public class SweepScreenTests : IDisposable
         return Sent(mark);
     }
 
-    static string Text(string path) => GameObject.Find(path).GetComponent<UILabel>().text;
+    static string Text(string path) => Client.Text(path);
 
     static string Central => CentralMsgSys.Inst.ShowMsg;
 
-    static UI107_Celebration Cel => MonoSingleton<UIManager>.Inst.GetUIComponent(107) as UI107_Celebration;
 
     // ---- the screens --------------------------------------------------------------------------------------
     /// <summary>A tower challenge under way (floor 5) and three light marks in the bag. A challenge under way counts
@@ -143,22 +142,11 @@ public class SweepScreenTests : IDisposable
         NoNewErrors();
     }
 
-    /// <summary>The celebration screen on event id's page (UI002_Main.GoCelebration's way: NextPage(107, id)).</summary>
-    void OpenPage(CelebrationSys.CelID id)
-    {
-        MonoSingleton<UIManager>.Inst.NextPage(107, (int)id);
-        host.Tick(5);
-        Assert.Equal((int)id, Cel.GetNowCelID);
-    }
+    void OpenPage(CelebrationSys.CelID id) => Client.OpenPage(host, id);
 
-    static string PageLabel(int n) => Text(string.Format("UI107/G04/G01/L{0:00}", n));
+    static string PageLabel(int n) => Client.PageLabel(n);
 
-    /// <summary>Page button n as its click reaches UI107 (ButtonCkick, the buttons' UIBtnMsg target).</summary>
-    void PageButton(int n)
-    {
-        Cel.ButtonCkick(Cel.transform.Find(string.Format("G04/G03/B{0:00}", n)).gameObject);
-        host.Tick(5);
-    }
+    void PageButton(int n) => Client.PageButton(host, n);
 
     /// <summary>Level 6, a treasure sweep key and five star keys, treasure stage 13 reached (dynamic flag 1003),
     /// and the treasure's sweep opened to the player (flag 5027).</summary>
