@@ -342,7 +342,7 @@ public sealed class Host : IDisposable
                     var p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     var go = p.Length == 3 ? GameObject.Find(p[0]) : null;
                     var panel = go == null ? null : go.GetComponent<UIPanel>();
-                    if (panel == null || !float.TryParse(p[1], out float dx) || !float.TryParse(p[2], out float dy)) { Out.WriteLine("[host] scroll <panel path> dx dy"); return true; }
+                    if (panel == null || !float.TryParse(p[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float dx) || !float.TryParse(p[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float dy)) { Out.WriteLine("[host] scroll <panel path> dx dy"); return true; }
                     go.transform.localPosition += new Vector3(dx, dy, 0f);
                     panel.clipRange -= new Vector4(dx, dy, 0f, 0f);
                     Tick(Opt.StepFrames);
