@@ -299,6 +299,8 @@ public sealed class Host : IDisposable
                 {
                     var go = GameObject.Find(arg);
                     if (go == null) { Out.WriteLine("[host] no shown node " + arg); return true; }
+                    var collider = go.GetComponent<Collider>();
+                    if (collider != null && !collider.enabled) { Out.WriteLine("[host] " + arg + " takes no touch: its collider is off"); return true; }
                     UICamera.Click(go);
                     Tick(Opt.StepFrames);
                     break;
@@ -310,7 +312,7 @@ public sealed class Host : IDisposable
                     var go = GameObject.Find(path);
                     var input = go == null ? null : go.GetComponent<UIInput>();
                     if (input == null) { Out.WriteLine("[host] no shown text field " + path); return true; }
-                    input.value = text;
+                    input.Type(text);
                     Tick(Opt.StepFrames);
                     break;
                 }

@@ -9,6 +9,7 @@
 //   --game-port N         the game-server stand-in's port (default 15800, where the client connects; 0: start none)
 //   --redirect IP         the game server answers each account's first login with the gateway redirect to IP
 //   --serve               only run the download server (on --download-port) until the end of input
+//   --root DIR            the project's root, whose src/ is served and read (default: found from the working folder up)
 //   ToolSceneName         start that tool scene instead of Main (Host.Tools: BattleTestScene, TestUI, ...)
 using System;
 using System.IO;
@@ -35,7 +36,7 @@ public static class Program
                 case "--redirect": opt.Redirect = Next(); break;
                 case "--serve": serve = true; break;
                 case "--root": opt.Root = Next(); break;
-                case "-h": case "--help": Console.WriteLine("usage: dotnet run --project start [-- --data DIR] [--clean] [--download-port N] [--download-running] [--step N] [--game-port N] [--redirect IP] [--serve] [ToolSceneName]\n" + Host.Help); return 0;
+                case "-h": case "--help": Console.WriteLine("usage: dotnet run --project start [-- --data DIR] [--clean] [--download-port N] [--download-running] [--step N] [--game-port N] [--redirect IP] [--serve] [--root DIR] [ToolSceneName]\n" + Host.Help); return 0;
                 default:
                     if (a.StartsWith("-")) { Console.Error.WriteLine("unknown option " + a); return 2; }
                     tool = a; break;

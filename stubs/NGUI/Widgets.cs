@@ -172,4 +172,18 @@ public class UIInput : MonoBehaviour
             mValue = v;
         }
     }
+
+    /// <summary>Host hook (nothing in src/ calls it): text typed into the field, as a keyboard enters
+    /// it: each character through the validation (the game sets only Alphanumeric: ASCII letters and
+    /// digits), and no more than characterLimit characters when that is above 0.</summary>
+    public void Type(string text)
+    {
+        var typed = new System.Text.StringBuilder();
+        foreach (char ch in text ?? "")
+        {
+            if (characterLimit > 0 && typed.Length >= characterLimit) break;
+            if (validation != Validation.Alphanumeric || char.IsAsciiLetterOrDigit(ch)) typed.Append(ch);
+        }
+        value = typed.ToString();
+    }
 }

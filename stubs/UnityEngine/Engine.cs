@@ -82,11 +82,12 @@ namespace UnityEngine.StandIn
         /// <summary>Sends OnApplicationPause(paused) to the active scripts.</summary>
         public static void Pause(bool paused) { foreach (var m in behaviours.ToArray()) if (Ready(m)) Send(m, "OnApplicationPause", paused); }
 
-        /// <summary>Sends OnApplicationQuit, then destroys the scene (OnDisable, OnDestroy).</summary>
+        /// <summary>Sends OnApplicationQuit, then destroys the scene (OnDisable, OnDestroy), the roots
+        /// made last first, so that scene 0's UI root outlives the scripts whose OnDestroy still reach it.</summary>
         public static void Quit()
         {
             foreach (var m in behaviours.ToArray()) if (Ready(m)) Send(m, "OnApplicationQuit");
-            foreach (var g in Roots) DestroyNow(g);
+            foreach (var g in Enumerable.Reverse(Roots)) DestroyNow(g);
             routines.Clear(); invokes.Clear(); doomed.Clear();
         }
 
