@@ -21,10 +21,10 @@ public class BattleScreenTests : IDisposable
 
     /// <summary>Starts Main with the shipped files and logs in, on a game server of its own (a free port), a role of
     /// level 6 with 30 gems and the given stamina, one warrior (a Scout, warrior type 8101) in the first position and
-    /// stage 1-1 cleared (flag 1101); plays frames until the role is in GPlayerData, then gives the server's time.</summary>
-    void Login(int power = 20)
+    /// stage 1-1 cleared (flag 1101), or the given accounts' first; plays frames until the role is in GPlayerData, then gives the server's time.</summary>
+    void Login(int power = 20, string accounts = null)
     {
-        (host, server) = Client.Login("[{\"Account\":\"battle01\",\"Password\":\"battle1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10001,\"Name\":\"Demo\",\"Sex\":1," +
+        (host, server) = Client.Login(accounts ?? "[{\"Account\":\"battle01\",\"Password\":\"battle1234\",\"LeaderChoice\":0,\"Role\":{\"ManID\":10001,\"Name\":\"Demo\",\"Sex\":1," +
             "\"Level\":{\"Lv\":6,\"Exp\":0},\"Money\":1200,\"Power\":" + power + ",\"KeepData\":{\"GoldMoney\":{\"Real\":30,\"Fake\":0}}," +
             "\"ManAy\":[{\"ID\":8101,\"Level\":{\"Lv\":5,\"Exp\":0}}],\"Star\":{\"PosAy\":[0,-1,-1,-1,-1,-1,-1,-1,-1],\"Use\":0}},\"Flags\":[6,1101]}]", log);
         Assert.True(host.RunUntil(() => GPlayerData.Inst.GetManID() != 0, 20));
@@ -57,10 +57,10 @@ public class BattleScreenTests : IDisposable
     }
 
     /// <summary>The battle reply 5,20 (GSocket.SetBattleData): both sides' headers, the fighters block, the
-    /// rounds block, the battle kind and the win flag. Two rounds: my fighter (slot 0) beats the rival's (slot 9).</summary>
-    static Payload Battle(byte kind, bool win)
+    /// rounds block, the battle kind and the win flag. Two rounds: my fighter (slot 0, of the given model) beats the rival's (slot 9).</summary>
+    static Payload Battle(byte kind, bool win, ushort model = 1102)
     {
-        var men = new Payload().Fighter(810301, 0, 0, 1102, 120, 120, 30).Fighter(810302, 1, 0, 1103, 100, 100, 20);
+        var men = new Payload().Fighter(810301, 0, 0, model, 120, 120, 30).Fighter(810302, 1, 0, 1103, 100, 100, 20);
         var rounds = new Payload();
         rounds.B(1, 2); Attack(rounds, 0, (9, 60)); Attack(rounds, 9, (0, 20));
         rounds.B(2, 1); Attack(rounds, 0, (9, win ? 40 : 10));
@@ -158,6 +158,21 @@ public class BattleScreenTests : IDisposable
         Assert.Equal("H_ICON_11", GameObject.Find("UI062/S01").GetComponent<UISprite>().spriteName);   // won
         Assert.Equal("Star gold 150", Text("UI062/G03/L062004"));
         Assert.Equal("Rounds 2/5", Text("UI062/L062003"));
+        NoNewErrors();
+    }
+
+    [Fact]
+    public void ABattleOfTheSeedRoleWithItsFoxPlaysToItsResult()
+    {
+        // role01 of the seed accounts: its fox (warrior type 2701, model 2701) in the first position
+        var seed = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(Host.FindRoot(), "start", "accounts.json")));
+        Login(accounts: "[" + seed[1].ToJsonString() + "]");
+        StartBattle();
+        Feed(5, 20, Battle((byte)BATTLE_TYPE.MARIN_LEE, true, 2701));
+        Feed(5, 2, new Payload().B(1).W(2).D(150));
+        Assert.True(host.RunUntil(() => GameObject.Find("BattlePoint/L1/C02701") != null, 10));   // the fox stands on its point
+        Assert.True(host.RunUntil(() => Host.OpenScreen(62) != null, 60));
+        host.Quit();   // quit on the result screen: the battle's OnDestroy still reaches UIManager
         NoNewErrors();
     }
 
