@@ -19,7 +19,11 @@ public partial class BagSys : WelbeTec.DesignPattern.Singleton<BagSys>
 		Fragment,
 		Props,
 		SpecificItems,
-		Prop = Props, Sphere = Soul, Energy = Fragment, Equipment = Equip   // names UI063_Reward and UI070 use
+		// names UI063_Reward and UI070 use
+		Prop = Props,
+		Sphere = Soul,
+		Energy = Fragment,
+		Equipment = Equip
 	}
 
 	public enum eFragmentKind : byte

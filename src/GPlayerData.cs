@@ -1038,7 +1038,10 @@ public partial class GPlayerData : Singleton<GPlayerData> {
         }
         return GCheck.CheckByteFlag(flagID, Role.FlagAy);
 	}
-	public bool CheckFlagAy (uint flagID) { return CheckFlagAy((ushort)flagID); }
+	public bool CheckFlagAy (uint flagID)
+	{
+        return CheckFlagAy((ushort)flagID);
+	}
 
 	/// <summary>設定玩家旗標陣列(帶入參數)</summary>
 	public void SetFlagAy (byte[] flagAy)

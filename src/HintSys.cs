@@ -29,7 +29,9 @@ public class HintSys : Singleton<HintSys>
         EquipFragment,//裝備碎片
         GuardFragment,//護衛獸碎片
         Property,//UI108角色屬性
-        U9 = EquipFragment, U10 = GuardFragment,  // UI109_Marauder: equipment / guard fragments
+        // UI109_Marauder: equipment / guard fragments
+        U9 = EquipFragment,
+        U10 = GuardFragment,
     }
 
     UI108_HintUI mHintUI = null;

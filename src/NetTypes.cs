@@ -126,10 +126,6 @@ public struct WideChar16
 
     public static implicit operator WideChar16(string s) { return new WideChar16(s); }
     public static implicit operator string(WideChar16 w) { return w.ToString(); }
-    public static bool operator ==(WideChar16 a, WideChar16 b) { return a.ToString() == b.ToString(); }
-    public static bool operator !=(WideChar16 a, WideChar16 b) { return !(a == b); }
-    public override bool Equals(object obj) { return obj is WideChar16 && this == (WideChar16)obj; }
-    public override int GetHashCode() { return ToString().GetHashCode(); }
     public override string ToString() { return mValue ?? string.Empty; }
 }
 
@@ -144,10 +140,6 @@ public struct WideChar32
 
     public static implicit operator WideChar32(string s) { return new WideChar32(s); }
     public static implicit operator string(WideChar32 w) { return w.ToString(); }
-    public static bool operator ==(WideChar32 a, WideChar32 b) { return a.ToString() == b.ToString(); }
-    public static bool operator !=(WideChar32 a, WideChar32 b) { return !(a == b); }
-    public override bool Equals(object obj) { return obj is WideChar32 && this == (WideChar32)obj; }
-    public override int GetHashCode() { return ToString().GetHashCode(); }
     public override string ToString() { return mValue ?? string.Empty; }
 }
 
@@ -162,9 +154,5 @@ public struct WideChar64
 
     public static implicit operator WideChar64(string s) { return new WideChar64(s); }
     public static implicit operator string(WideChar64 w) { return w.ToString(); }
-    public static bool operator ==(WideChar64 a, WideChar64 b) { return a.ToString() == b.ToString(); }
-    public static bool operator !=(WideChar64 a, WideChar64 b) { return !(a == b); }
-    public override bool Equals(object obj) { return obj is WideChar64 && this == (WideChar64)obj; }
-    public override int GetHashCode() { return ToString().GetHashCode(); }
     public override string ToString() { return mValue ?? string.Empty; }
 }

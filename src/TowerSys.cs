@@ -91,7 +91,10 @@ public class TowerSys :Singleton<TowerSys>
     }
    
     //進來靠近時要求10筆
-    public void GetRankSimpleData(uint monsterNum, int page) { GetRankSimpleData((int)monsterNum, page); }
+    public void GetRankSimpleData(uint monsterNum, int page)
+    {
+        GetRankSimpleData((int)monsterNum, page);
+    }
     public void GetRankSimpleData(int monsterNum, int page)
     {
         // page is used as an entry index, not a page number. Past the end of the list nothing is
@@ -224,7 +227,10 @@ public class TowerSys :Singleton<TowerSys>
         LockTower();
     }
     //請求所有排行榜訊息   
-    public void GetTowerRankData(uint monsterNum) { GetTowerRankData((byte)monsterNum); }
+    public void GetTowerRankData(uint monsterNum)
+    {
+        GetTowerRankData((byte)monsterNum);
+    }
     public void GetTowerRankData(byte monsterNum)
     {
         if (mIsDown)
@@ -443,7 +449,10 @@ public class TowerSys :Singleton<TowerSys>
         return mMonsterList[monsterNum].Count;
     }
 
-    public sTowerRankData GetMonsterData(uint monsterNum, int index) { return GetMonsterData((int)monsterNum, index); }
+    public sTowerRankData GetMonsterData(uint monsterNum, int index)
+    {
+        return GetMonsterData((int)monsterNum, index);
+    }
     public sTowerRankData GetMonsterData(int monsterNum, int index)
     {
         // An index past the end gives a default entry with MainID 0 and no simple data.
@@ -454,7 +463,10 @@ public class TowerSys :Singleton<TowerSys>
         return mMonsterList[monsterNum][index];
     }
 
-    public sTowerRankData GetMonsterDataByID(uint monsterNum, uint ID) { return GetMonsterDataByID((int)monsterNum, ID); }
+    public sTowerRankData GetMonsterDataByID(uint monsterNum, uint ID)
+    {
+        return GetMonsterDataByID((int)monsterNum, ID);
+    }
     public sTowerRankData GetMonsterDataByID(int monsterNum, uint ID)
     {
         for (int i = 0; i < mMonsterList[monsterNum].Count; i++)

@@ -56,7 +56,11 @@ public class UI101_Bag : BaseUI
         Normal = 0x01,
         Star = 0x02,
         Star_Leader = 0x03,
-        Leader = Star_Leader, OnlyUseful = Star, STAR_LEADER = Star_Leader, STAR_COMMON = Star,   // star-slot picks (UI024, UI040)
+        // star-slot picks (UI024, UI040)
+        Leader = Star_Leader,
+        OnlyUseful = Star,
+        STAR_LEADER = Star_Leader,
+        STAR_COMMON = Star,
     }
 
     public enum eUIKind : byte

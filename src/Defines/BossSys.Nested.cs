@@ -1,5 +1,13 @@
 public partial class BossSys
 {
-    public enum eBossBtnMsg { BossFight = 1, BossBuff = 2 }                     // button index of UI042's B01/B02
-    public enum eOpenBossUI { BossHip = (int)CelebrationSys.CelID.BOSS }        // page of UI107: NextPage(107, 9) elsewhere
+    // button index of UI042's B01/B02
+    public enum eBossBtnMsg
+    {
+        BossFight = 1,
+        BossBuff = 2
+    }
+    public enum eOpenBossUI
+    {
+        BossHip = (int)CelebrationSys.CelID.BOSS    // page of UI107: NextPage(107, 9) elsewhere
+    }
 }

@@ -4,7 +4,18 @@ public partial class GData
     /// fragments and 18, 19, 28 the usable props (BagSys); the rest fill the free numbers.</summary>
     public enum eItemKind
     {
-        None = 0, Soul = 6, Star = 8, EquipFragment = 9, GuardFragment = 10, Ticket = 11, NameCodeCount = 12,
-        Consumable = 18, WarriorGift = 19, LevelBox = 27, WarehouseGift = 28, RiseItem = 29, AdventureLimitedItem = 30,
+        None = 0,
+        Soul = 6,
+        Star = 8,
+        EquipFragment = 9,
+        GuardFragment = 10,
+        Ticket = 11,
+        NameCodeCount = 12,
+        Consumable = 18,
+        WarriorGift = 19,
+        LevelBox = 27,
+        WarehouseGift = 28,
+        RiseItem = 29,
+        AdventureLimitedItem = 30,
     }
 }

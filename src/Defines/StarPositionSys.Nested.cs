@@ -1,4 +1,7 @@
 public partial class StarPositionSys
 {
-    public enum eSetType { Leader = 0 }                                         // formation slot 0 holds the leader
+    public enum eSetType
+    {
+        Leader = 0    // formation slot 0 holds the leader
+    }
 }

@@ -1,4 +1,9 @@
 public partial class StoreSys
 {
-    public enum eItemKind { Normal = 1, Warrior = 2 }                           // store entry kind
+    // store entry kind
+    public enum eItemKind
+    {
+        Normal = 1,
+        Warrior = 2
+    }
 }

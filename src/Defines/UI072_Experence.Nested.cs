@@ -1,4 +1,7 @@
 public partial class UI072_Experence
 {
-    public enum ePageId { Tab3 = 3 }
+    public enum ePageId
+    {
+        Tab3 = 3
+    }
 }

@@ -1,4 +1,7 @@
 public partial struct sDungeonTeam
 {
-    public enum eKind { NPC_RANDOM = 2 }                                        // Kind 2 = random NPC (DungeonExpeditionSys)
+    public enum eKind
+    {
+        NPC_RANDOM = 2    // Kind 2 = random NPC (DungeonExpeditionSys)
+    }
 }
