@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -28,35 +26,6 @@ public class DefinesTests
         foreach (ushort off in new ushort[] { 0, 5, 7, 9, 5005, 8193 })
             Assert.False(pd.CheckFlagAy(off), "flag " + off);
         pd.SetFlagAy(null);
-    }
-
-    [Fact]
-    public void GameSettingRowsAreParsedByGDataLoaderFromTheDownloadFolder()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "gdata_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Path.Combine(dir, "1019", "Data"));
-        var ms = new MemoryStream();
-        using (var z = new ZLibStream(ms, CompressionLevel.Optimal, true))
-            z.Write(Encoding.UTF8.GetBytes("[{\"ID\":1,\"Value\":60},{\"ID\":2,\"Value\":300}]"));
-        File.WriteAllBytes(Path.Combine(dir, "1019", "Data", "GameSetting.jnz"), ms.ToArray());
-        string oldPath = RMSGlobal.SERVER_PATH;
-        RMSGlobal.SERVER_PATH = new Uri(dir + "/").AbsoluteUri;
-        try
-        {
-            TestScene.Reset();
-            var load = (Action<sGameSetType[]>)Delegate.CreateDelegate(typeof(Action<sGameSetType[]>), GData.Inst, "LoadGameSetting");
-            bool done = false;
-            CoroutineManager.StartCoroutineEx(GData.Inst.Load_Data<sGameSetType[]>("GameSetting", true, rows => { load(rows); done = true; }));
-            TestScene.TickUntil(() => done);
-            Assert.Equal(60, GData.Inst.GetPlayerMaxLv());
-            Assert.Equal(255, GData.Inst.GetAndroidSystemSetting());   // 300 is capped to a byte
-            Assert.Empty(UnityEngine.StandIn.Engine.Errors);
-        }
-        finally
-        {
-            RMSGlobal.SERVER_PATH = oldPath;
-            Directory.Delete(dir, true);
-        }
     }
 
     static string Norm(string s) => s.Replace("_", "").ToUpperInvariant();

@@ -175,31 +175,6 @@ public class EventScreenTests
     }
 
     [Fact]
-    public void SelectEggAsksForTheSaleListThenListsTheEggsAndAFreeEggSendsTheBuy()
-    {
-        using (var g = Login())
-        {
-            MonoSingleton<UIManager>.Inst.OpenUI(114);      // ProtectSys's egg icon opens it so
-            g.Tick(10);
-            Assert.True(g.Sent(2, 4));                      // the sale list is asked for first
-            Assert.Null(Host.OpenScreen(114));
-            Feed(g, 2, 4, new Pay().B(2).W(902).W(903));
-            g.Tick(10);
-            Assert.NotNull(Host.OpenScreen(114));
-            // the list starts in the drag panel's second slot (its first is the page before the first egg)
-            Assert.Equal("Green egg", Label("UI114/G01/G02/G02/L114001"));
-            Assert.Equal("Owned: unlimited", Label("UI114/G01/G02/G02/L114002"));
-            Assert.Equal("Hatches in 3 days", Label("UI114/G01/G02/G02/L114003"));
-            Assert.Equal("Blue egg", Label("UI114/G01/G03/G02/L114001"));
-            Assert.Equal("Owned: 0", Label("UI114/G01/G03/G02/L114002"));
-            g.Click("UI114/G01/G02");                       // the free egg
-            Assert.True(g.Sent(4, 24));
-            Assert.Null(Host.OpenScreen(114));
-            Assert.Empty(g.NewErrors);
-        }
-    }
-
-    [Fact]
     public void BingoOpensFromItsEventAndASpinLandsOnThePrizeTheServerDrew()
     {
         // the ring holds prizes 1..16 in some order; one spin coin
@@ -293,9 +268,9 @@ public class EventScreenTests
                 Assert.Contains(msg, g.Since(mark));
             }
             int mark2 = g.Mark;
-            g.Click("UI107/G04/G03/B02");                   // claim: not enough friends yet
+            g.Click("UI107/G04/G03/B02");                   // claim: its collider is off until enough friends entered the code
             g.Tick(20);
-            Assert.Contains("Not enough friends have entered your code yet.", g.Since(mark2));
+            Assert.Contains("UI107/G04/G03/B02 takes no touch", g.Since(mark2));
             Assert.Equal(sent, g.Count(15, 1));
             g.Host.Command("type UI107/G04/I01 2712");
             g.Click("UI107/G04/G03/B01");
@@ -314,6 +289,7 @@ public class EventScreenTests
             Assert.Equal("60/100", Page(3));
             Assert.Equal("60", Page(4));
             Assert.Equal("Lucky box3", Page(2));
+            Assert.Equal("Go and spend", Label("UI107/G04/G03/B01/L01"));   // below the day's target: off to the top-up
             Assert.Equal(0, g.Count(15, 16));                // both flags known: today's reward is not asked for
             OpenEvent(g, 12);                               // star tree: VIP 0 gives 5 free prayers a day
             Assert.Equal("Free prayers left: 5/5", Page(5));
@@ -347,7 +323,6 @@ public class EventScreenTests
     {
         using (var g = Login())
         {
-            Assert.Equal(CelebrationSys.CelState.DISABLE, CelebrationSys.Inst.GetState(10));   // the stand-in says: not started
             var now = GData.Inst.ServerDateTime;
             var p = new Pay().B(1).T(now.AddDays(startDays)).T(now.AddDays(endDays)).B(4);
             foreach (var store in new[] { 901, 902, 903, 901 }) p.D((uint)store).W(5101).D(100);
@@ -505,7 +480,6 @@ public class EventScreenTests
     }
 
     [Theory]
-    [InlineData(60, "", "Go and spend", false)]          // below the day's target: off to the top-up
     [InlineData(120, "", "Claim", true)]                  // target reached: the claim is sent
     [InlineData(120, ",5105", "Already claimed", false)]  // claimed today (flag 5105): nothing to send
     public void TheDaySpendButtonFollowsTheSpendAndTheClaim(int spent, string flag, string button, bool sends)

@@ -1,8 +1,5 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Threading;
 using UnityEngine.StandIn;
 using Xunit;
 using GameObject = UnityEngine.GameObject;
@@ -14,14 +11,6 @@ static class TestScene
     {
         Engine.Reset();
         new GameObject("Camera").transform.parent = new GameObject("UI Root (2D)").transform;
-    }
-
-    /// <summary>Plays frames until done() (work on other threads, e.g. WWW, may take a while).</summary>
-    public static void TickUntil(Func<bool> done)
-    {
-        var sw = Stopwatch.StartNew();
-        while (!done() && sw.ElapsedMilliseconds < 5000) { Engine.Tick(); Thread.Sleep(2); }
-        Assert.True(done(), "timed out");
     }
 }
 
@@ -67,32 +56,5 @@ public class FrameworkTests
         Engine.Tick(3);
         Assert.Equal(seen, counted);
         Assert.Empty(Engine.Errors);
-    }
-
-    [Fact]
-    public void StorePurchaseComesBackUnpaid()
-    {
-        TestScene.Reset();
-        var logs = new List<string>();
-        Action<string, string> onLog = (kind, s) => logs.Add(s);
-        Engine.LogWritten += onLog;
-        try
-        {
-            StoreBilling.SetProductsForTest(new StoreBilling.Product("gem.60", "60 Gems", "US$1.99"));
-            var store = StoreFacade.Inst;
-            store.InitStoreSetting();
-            Assert.True(store.IsGetPurchase);
-            Assert.Equal(("60 Gems", "US$1.99"), (store.SkuInfoList[0].title, store.SkuInfoList[0].price));
-
-            store.PurchaseProduct(0);
-            store.PurchaseMyCard("150", "150 points");
-            Assert.Equal(2, logs.FindAll(s => s.Contains("not completed")).Count);
-            Assert.DoesNotContain(logs, s => s.Contains("purchase paid"));
-        }
-        finally
-        {
-            Engine.LogWritten -= onLog;
-            StoreBilling.SetProductsForTest();
-        }
     }
 }

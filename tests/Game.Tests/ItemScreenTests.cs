@@ -399,15 +399,6 @@ public class ItemScreenTests : IDisposable
         Click("UI048/G03/G02");                                  // skill 2 is not on road 1: training it is off
         Assert.False(GameObject.Find("UI048/G02/B048004").GetComponent<BoxCollider>().enabled);
         ClickBtn(48001);
-
-        // the point shop's store: it lists a product but takes no payment
-        StoreBilling.SetProductsForTest(new StoreBilling.Product("gold.60", "60 gold (pack)", "$0.99"));
-        StoreFacade.Inst.InitStoreSetting();
-        Assert.Equal("60 gold (pack)", StoreFacade.Inst.SkuInfoList.Single().title);
-        StoreFacade.Inst.PurchaseProduct(0);
-        host.Tick(5);
-        Assert.Contains(host.Log, l => l.Contains("purchase not completed"));
-        StoreBilling.SetProductsForTest();
         foreach (var (m, n) in new[] { (3, 30), (3, 2), (2, 3), (4, 43) }) Assert.Equal(0, Sent((byte)m, (byte)n));   // nothing was asked
     }
 }

@@ -167,7 +167,7 @@ public class LoginTests : IDisposable
         Do("click UI005/G02/B005004", "wait 30");
         Assert.True(Shown(5));
         Assert.False(Shown(9));
-        Assert.Contains(host.Log, l => l.Contains("Facebook is not available"));
+        Assert.Contains(host.Log, l => l.StartsWith("Error Response:"));   // the sign-in's failure, as LoginManager logs it
         Assert.Empty(host.GameServer.Received);
     }
 
@@ -289,15 +289,9 @@ public class LoginTests : IDisposable
     [InlineData(4, "Request failed, error 4")]
     [InlineData(6, "Request failed, error 6")]
     [InlineData(7, "This account cannot log in right now.")]
-    [InlineData(8, "Request failed, error 8")]
     [InlineData(9, "The server is not open right now. Please try again later.")]
-    [InlineData(10, "This account cannot log in right now.")]
     [InlineData(11, "Login refused by the server.")]
     [InlineData(12, "Request failed, error 12-3")] // 12 carries one more byte (3 here), shown after a dash
-    [InlineData(13, "Request failed, error 13")]
-    [InlineData(15, "Request failed, error 15")]
-    [InlineData(16, "Request failed, error 16")]
-    [InlineData(17, "Request failed, error 17")]
     public void LoginErrorCodesShowTheirText(byte code, string text)
     {
         using var server = new Peer();

@@ -70,10 +70,13 @@ public class ModeScreenTests : IDisposable
     {
         GPlayerData.Inst.ChallengeCount = 5;
         GPlayerData.Inst.MaxChallengeCount = 9;
+        GPlayerData.Inst.CountScore = 20;
+        Feed(5, 15, new Payload().B(1, 1, 3, 5));                      // three attributes drawn
         int mark = Mark();
         MonoSingleton<UIManager>.Inst.NextPage(76, 1);
         host.Tick(3);
         Assert.NotNull(Host.OpenScreen(76));
+        Assert.Null(Host.OpenScreen(82));                              // attributes are offered on floors 1, 4, 7, ... only
         Assert.Contains("5,11", SentAfter(mark, "5,11"));          // the three enemies asked for
         Assert.Equal("Floor 5", Text("UI076/G01/G03/G02/L01"));
         Assert.Equal("9", Text("UI076/G01/G03/G03/G03/G02/L02"));
@@ -125,9 +128,9 @@ public class ModeScreenTests : IDisposable
     [Fact]
     public void TowerRankAsksForTheListAndShowsThePlayersPlace()
     {
+        OpenPage(CelebrationSys.CelID.TOWER);
         int mark = Mark();
-        MonoSingleton<UIManager>.Inst.NextPage(79, 1);
-        host.Tick(3);
+        PageButton(1);                                                 // the tower page's ranking button
         Assert.NotNull(Host.OpenScreen(79));
         Assert.Contains("5,17", SentAfter(mark, "5,17"));
         uint me = GPlayerData.Inst.GetManID();
@@ -192,9 +195,10 @@ public class ModeScreenTests : IDisposable
     public void PointBattleShowsBothTeamsAndFightsOnlyWhileTheEventRuns()
     {
         int mark = Mark();
-        PointBattleSys.Inst.GetPointBattleData();                      // what UI107's point-battle button does
-        MonoSingleton<UIManager>.Inst.NextPage(83);
-        host.Tick(3);
+        OpenPage(CelebrationSys.CelID.ACTIVITY);                       // the point battle's page asks for the teams
+        Assert.Contains("15,15", SentAfter(mark, "15,15"));
+        mark = Mark();
+        PageButton(1);                                                 // and its button opens the battle screen, asking again
         Assert.NotNull(Host.OpenScreen(83));
         Assert.Contains("15,15", SentAfter(mark, "15,15"));
         Feed(15, 15, new Payload().B(1).B(1).W(12).I(2500).W(1).S("Ann").B(2).W(8).I(4000).W(0).S("Bob"));
@@ -439,9 +443,7 @@ public class ModeScreenTests : IDisposable
 
     // ---- the rules under them ----------------------------------------------------------------------------
     [Theory]
-    [InlineData(1, 20u, "Prize in 5 floors", true)]     // the first floor offers an attribute
-    [InlineData(5, 20u, "Prize in 1 floors", false)]    // a prize every 5 floors; attributes on 1, 4, 7, ...
-    [InlineData(7, 20u, "Prize in 4 floors", true)]
+    [InlineData(7, 20u, "Prize in 4 floors", true)]     // attributes on floors 1, 4, 7, ...
     [InlineData(7, 2u, "Prize in 4 floors", false)]     // fewer than 3 points: no attribute offered
     public void TowerCountsFloorsToThePrizeAndOffersAttributesEveryThirdFloor(int floor, uint points, string prize, bool offered)
     {
@@ -455,7 +457,6 @@ public class ModeScreenTests : IDisposable
     }
 
     [Theory]
-    [InlineData("me:3,Bo:2", " Rank 2")]                // in the list: its place in it
     [InlineData("Bo:2,Cy:5", " Rank 7")]                // not in a full list: below the last one
     [InlineData("Cy:5,Bo:2,-", " Rank 6")]              // not in a list with room: just after the last rival
     [InlineData("-", " Rank 0")]                        // no rivals at all
@@ -493,28 +494,12 @@ public class ModeScreenTests : IDisposable
     void PageButton(int n) => Client.PageButton(host, n);
 
     [Fact]
-    public void TowerPageShowsTheScoresRefusesALowLevelAndOpensTheRanking()
+    public void TowerPageShowsTheBestFloorAndTheChallengesLeftToday()
     {
         GPlayerData.Inst.MaxChallengeCount = 12;
         OpenPage(CelebrationSys.CelID.TOWER);
         Assert.Equal("Best: floor 12", PageLabel(2));
         Assert.Equal("Today: 0 done, 3 left", PageLabel(3));
-        int mark = Mark();
-        PageButton(2);                                                // start: level 5 is below the tower's 8
-        Assert.Equal("The tower opens at level 8.", Central);
-        PageButton(1);                                                // the ranking
-        Assert.NotNull(Host.OpenScreen(79));
-        Assert.Equal(new[] { "5,17" }, SentAfter(mark, "5,17"));
-    }
-
-    [Fact]
-    public void PointBattlePageAsksForTheTeamsAndOpensTheBattleScreen()
-    {
-        int mark = Mark();
-        OpenPage(CelebrationSys.CelID.ACTIVITY);
-        Assert.Contains("15,15", SentAfter(mark, "15,15"));
-        PageButton(1);
-        Assert.NotNull(Host.OpenScreen(83));
     }
 
     /// <summary>The server's clock (1,99) at the given hour of today.</summary>

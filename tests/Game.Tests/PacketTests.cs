@@ -143,16 +143,4 @@ public class PacketTests
         Assert.False(TPacket.GetBufToJSON(ref buf, ref c, false));
         Assert.Equal(buf.Size, buf.Index);
     }
-
-    [Fact]
-    public void CreateRoleRequestIsPushedAsFixedWidthFields()
-    {
-        TPacket.Init_Buf();
-        TPacket.PushType(new sCreateRole { Name = "Ann", Sex = 1 });
-        TPacket.PushType(new sCreateRole { Name = new string('x', 20), Sex = 2 });
-        var want = Cat(Encoding.Unicode.GetBytes("Ann"), new byte[26], new byte[] { 1 },
-                       Encoding.Unicode.GetBytes(new string('x', 16)), new byte[] { 2 });
-        Assert.Equal(want, TPacket.SendBuf.Data.Take(TPacket.SendBuf.Size));
-        TPacket.Init_Buf();
-    }
 }

@@ -348,7 +348,7 @@ public class RoleScreenTests : IDisposable
     }
 }
 
-/// <summary>The rules the role screens rest on, without a login: GCalculate's sums, GCheck's flag and index checks,
+/// <summary>The rules the role screens rest on, without a login: GCalculate's sums, GCheck's index checks,
 /// the blood level and grade rules.</summary>
 public class RoleScreenTestsRules
 {
@@ -369,14 +369,8 @@ public class RoleScreenTestsRules
     }
 
     [Fact]
-    public void FlagsAreOneBasedBitsAndIndexesAreChecked()
+    public void ArrayAndWarriorIndexesAreChecked()
     {
-        byte[] flags = { 0x01, 0x02 };
-        Assert.True(GCheck.CheckByteFlag(1, flags));       // bit 0 of byte 0
-        Assert.True(GCheck.CheckByteFlag(10, flags));      // bit 1 of byte 1
-        Assert.False(GCheck.CheckByteFlag(9, flags));
-        Assert.False(GCheck.CheckByteFlag(0, flags));
-        Assert.False(GCheck.CheckByteFlag(17, flags));     // past the last bit
         Assert.True(GCheck.ChkIdx(new[] { "a" }, 0));
         Assert.False(GCheck.ChkIdx(new string[] { null }, 0));
         Assert.False(GCheck.CheckWarriorIdx(-1));

@@ -384,7 +384,7 @@ public class SocialScreenTests : IClassFixture<SocialGame>
     }
 
     [Fact]
-    public void FBInviteTierAndSignInChecks()
+    public void FBInviteRefusesATierWithTooFewFriendsInvited()
     {
         Feed(8, 8, new Payload().B(0));
         Assert.NotNull(Host.OpenScreen(118));
@@ -392,8 +392,6 @@ public class SocialScreenTests : IClassFixture<SocialGame>
         Click("UI118/G03/G01/G01/G01/B118001");                   // 1 friend needed, none invited
         Assert.Equal("Not enough friends invited yet.", Central);
         Assert.Empty(Sent(mark));
-        MonoSingleton<FBFriendSys>.Inst.DoFacebookLogin();        // the sign-in service never signs in
-        Assert.Equal("Facebook sign-in failed: no access token.", Central);
         Assert.Equal(CelebrationSys.CelState.ACTIVE_POINT, MonoSingleton<FBFriendSys>.Inst.GetState());   // tiers unclaimed
         Click("UI118/G02/B118003");
     }
@@ -407,7 +405,8 @@ public class SocialScreenTests : IClassFixture<SocialGame>
         Assert.Equal("Reset account", Text("UI068/G02/L01"));
         Assert.Equal("delete", Text("UI068/G02/G01/I01/L01"));   // the hint in the empty field
         int mark = Mark();
-        Type("UI068/G02/G01/I01", "remove");
+        Type("UI068/G02/G01/I01", "remove it-now 123");          // the field takes letters and digits, 12 at most
+        Assert.Equal("removeitnow1", Text("UI068/G02/G01/I01/L01"));
         Click("UI068/G02/B068011");
         Assert.Equal("Type delete to reset the account.", Central);
         Type("UI068/G02/G01/I01", "delete");

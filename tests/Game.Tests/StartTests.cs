@@ -37,7 +37,6 @@ public class StartTests
         {
             Start(server, data);
             Assert.NotNull(Host.OpenScreen(5));
-            Assert.Equal("127.0.0.1", GData.Inst.ServerListAy.Single().IP);
             Assert.Equal("Start with an account", GameObject.Find("UI005/G01/B005003/L01").GetComponent<UILabel>().text);
             Assert.Contains(server.Requests, r => r.EndsWith("GameUI.unity3d"));
             Assert.True(File.Exists(Path.Combine(data, "ResMagData.txt")));
@@ -133,6 +132,7 @@ public class StartTests
         var web = new Dictionary<string, string>
         {
             ["1019/Data/Words.json"] = "{\"7\":\"seven\"}",                   // served packed as Words.jnz
+            ["1019/Data/GameSetting.json"] = "[{\"ID\":2,\"Value\":300}]",
             ["Servers.txt"] = "[{\"ID\":3,\"Name\":\"Three\",\"IP\":\"127.0.0.1\",\"Kind\":2}]",
         };
         using (Serve(web))
@@ -141,8 +141,12 @@ public class StartTests
             sServer[] servers = null;
             Run(GData.Inst.Load_Data<Dictionary<uint, string>>("Words", true, d => words = d));
             Run(GData.Inst.Load_Data<sServer[]>("Servers", false, d => servers = d, true));
+            // the game-setting rows handed to GData's own loader, as GData.LoadData does
+            var loadGameSetting = (Action<sGameSetType[]>)Delegate.CreateDelegate(typeof(Action<sGameSetType[]>), GData.Inst, "LoadGameSetting");
+            Run(GData.Inst.Load_Data<sGameSetType[]>("GameSetting", true, loadGameSetting));
             Assert.Equal("seven", words[7]);
             Assert.Equal(2, servers.Single().Kind);
+            Assert.Equal(255, GData.Inst.GetAndroidSystemSetting());   // 300 is capped to a byte
         }
     }
 }

@@ -219,6 +219,8 @@ public class SweepScreenTests : IDisposable
         Feed(2, 4, new Payload().B(2).W(902).W(903));
         Assert.True(host.RunUntil(() => Host.OpenScreen(114) != null, 5));
         Assert.Equal("Green egg", Text("UI114/G01/G02/G02/L114001"));
+        Assert.Equal("Owned: unlimited", Text("UI114/G01/G02/G02/L114002"));   // a store egg: no count of its own
+        Assert.Equal("Owned: 0", Text("UI114/G01/G03/G02/L114002"));           // an egg the bag does not hold
         mark = Mark();
         host.Command("click UI114/G01/G02");                                // the free egg
         Assert.Contains("4,24", SentAfter(mark, "4,24"));

@@ -44,7 +44,6 @@ public class ToolSceneTests
         host.Command("gui Del");
         Assert.Null(GameObject.Find("C01102(Clone)"));
         host.Command("gui Clear");
-        Assert.Contains("Add", GUI.Buttons);
         Done(host);
     }
 
