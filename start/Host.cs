@@ -299,9 +299,7 @@ public sealed class Host : IDisposable
                 {
                     var go = GameObject.Find(arg);
                     if (go == null) { Out.WriteLine("[host] no shown node " + arg); return true; }
-                    var collider = go.GetComponent<Collider>();
-                    if (collider != null && !collider.enabled) { Out.WriteLine("[host] " + arg + " takes no touch: its collider is off"); return true; }
-                    UICamera.Click(go);
+                    if (!UICamera.Click(go)) { Out.WriteLine("[host] " + arg + " takes no touch: its collider is off"); return true; }
                     Tick(Opt.StepFrames);
                     break;
                 }

@@ -15,13 +15,17 @@ public class UICamera : MonoBehaviour
     public KeyCode submitKey1 = KeyCode.JoystickButton0;
 
     /// <summary>Host hook (nothing in src/ calls it): a tap on go. lastHit is set to it, then it gets
-    /// OnPress(true), OnPress(false) and OnClick, as NGUI delivers a touch.</summary>
-    public static void Click(GameObject go)
+    /// OnPress(true), OnPress(false) and OnClick, as NGUI delivers a touch; false, and nothing sent, when
+    /// go's collider is switched off, since a touch hits only enabled colliders.</summary>
+    public static bool Click(GameObject go)
     {
-        lastHit = new RaycastHit { collider = go.GetComponent<Collider>() };
+        var collider = go.GetComponent<Collider>();
+        if (collider != null && !collider.enabled) return false;
+        lastHit = new RaycastHit { collider = collider };
         go.SendMessage("OnPress", true);
         go.SendMessage("OnPress", false);
         go.SendMessage("OnClick");
+        return true;
     }
 }
 

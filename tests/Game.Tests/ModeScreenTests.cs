@@ -289,6 +289,7 @@ public class ModeScreenTests : IDisposable
     [Fact]
     public void ArenaPrizeShowsYesterdaysRankAndClaimsIt()
     {
+        GPlayerData.Inst.AddFlag(5006);   // the daily prize open, as the day's reset sets it from level 6: else the claim button takes no tap
         OpenArena();
         UICamera.Click(GameObject.Find("UI105/B105003"));
         host.Tick(2);
