@@ -282,6 +282,9 @@ public sealed class Host : IDisposable
 
     static string F(Vector3 v) => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.##},{1:0.##},{2:0.##})", v.x, v.y, v.z);
 
+    /// <summary>A typed number, read in the invariant culture as the typed commands' examples write it.</summary>
+    static bool Number(string s, out float f) => float.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f);
+
     // ---- typed input ---------------------------------------------------------------------------------
     public const string Help = "commands: click <node path> | type <node path> <text> | gui <button text> [#N] | guitype <text> | guislide <value> | drag x1 y1 x2 y2 | scroll <panel path> dx dy | key escape | pause | resume | wait N | show | quit";
 
@@ -324,14 +327,14 @@ public sealed class Host : IDisposable
             case "guitype": GUI.TypeText(arg); Tick(Opt.StepFrames); break;
             case "guislide":
                 {
-                    if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v)) { Out.WriteLine("[host] guislide <value>"); return true; }
+                    if (!Number(arg, out float v)) { Out.WriteLine("[host] guislide <value>"); return true; }
                     GUI.Slide(v);
                     Tick(Opt.StepFrames);
                     break;
                 }
             case "drag": // left button down at (x1, y1), held and moved to (x2, y2) in the next frame, released
                 {
-                    var p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => float.TryParse(x, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : float.NaN).ToArray();
+                    var p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => Number(x, out float f) ? f : float.NaN).ToArray();
                     if (p.Length != 4 || p.Any(float.IsNaN)) { Out.WriteLine("[host] drag x1 y1 x2 y2"); return true; }
                     Input.SetMousePosition(new Vector3(p[0], p[1], 0f)); Input.PressMouse(0); Tick(1);
                     Input.SetMousePosition(new Vector3(p[2], p[3], 0f)); Input.PressMouse(0); Tick(Opt.StepFrames);
@@ -342,7 +345,7 @@ public sealed class Host : IDisposable
                     var p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     var go = p.Length == 3 ? GameObject.Find(p[0]) : null;
                     var panel = go == null ? null : go.GetComponent<UIPanel>();
-                    if (panel == null || !float.TryParse(p[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float dx) || !float.TryParse(p[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float dy)) { Out.WriteLine("[host] scroll <panel path> dx dy"); return true; }
+                    if (panel == null || !Number(p[1], out float dx) || !Number(p[2], out float dy)) { Out.WriteLine("[host] scroll <panel path> dx dy"); return true; }
                     go.transform.localPosition += new Vector3(dx, dy, 0f);
                     panel.clipRange -= new Vector4(dx, dy, 0f, 0f);
                     Tick(Opt.StepFrames);
