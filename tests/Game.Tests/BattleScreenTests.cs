@@ -165,7 +165,7 @@ public class BattleScreenTests : IDisposable
     public void ABattleOfTheSeedRoleWithItsFoxPlaysToItsResult()
     {
         // role01 of the seed accounts: its fox (warrior type 2701, model 2701) in the first position
-        var seed = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(Host.FindRoot(), "start", "accounts.json")));
+        var seed = Client.SeedAccounts();
         Login(accounts: "[" + seed[1].ToJsonString() + "]");
         StartBattle();
         Feed(5, 20, Battle((byte)BATTLE_TYPE.MARIN_LEE, true, 2701));

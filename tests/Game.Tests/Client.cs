@@ -30,6 +30,9 @@ static class Client
         return (host, server);
     }
 
+    /// <summary>The seed accounts of the start example (start/accounts.json): demo01, then role01.</summary>
+    public static JsonNode SeedAccounts() => JsonNode.Parse(File.ReadAllText(Path.Combine(Host.FindRoot(), "start", "accounts.json")));
+
     /// <summary>The text of a shown label.</summary>
     public static string Text(string path)
     {
@@ -42,7 +45,7 @@ static class Client
     public static void Click(Host host, string path)
     {
         Assert.True(GameObject.Find(path) != null, "no shown node " + path);
-        host.Command("click " + path);
+        Assert.True(host.Command("click " + path));
     }
 
     static UI107_Celebration Cel => MonoSingleton<UIManager>.Inst.GetUIComponent(107) as UI107_Celebration;

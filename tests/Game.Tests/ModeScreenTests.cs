@@ -22,7 +22,7 @@ public class ModeScreenTests : IDisposable
     public ModeScreenTests()
     {
         // the seed account, with one friend (20005) on its war paper and the marauder's tutorial seen (flag 5030)
-        var seed = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(Host.FindRoot(), "start", "accounts.json")));
+        var seed = Client.SeedAccounts();
         seed[0]["Role"]["FriendsAy"] = new System.Text.Json.Nodes.JsonArray(20005, 0);
         seed[0]["Flags"].AsArray().Add(5030);
         (host, server) = Client.Login(seed.ToJsonString());

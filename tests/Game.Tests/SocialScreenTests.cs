@@ -67,7 +67,7 @@ public class SocialScreenTests : IClassFixture<SocialGame>
         return now();
     }
 
-    void Click(string path) { Assert.NotNull(GameObject.Find(path)); Assert.True(host.Command("click " + path)); }
+    void Click(string path) => Client.Click(host, path);
     void Type(string path, string text) { Assert.NotNull(GameObject.Find(path)); Assert.True(host.Command("type " + path + " " + text)); }
 
     static string Text(string path) => Client.Text(path);

@@ -24,7 +24,7 @@ public class SweepScreenTests : IDisposable
     /// server of its own (a free port); plays frames until the role and the server's clock are in.</summary>
     void Login(Action<JsonNode> seed = null)
     {
-        var account = JsonNode.Parse(File.ReadAllText(Path.Combine(Host.FindRoot(), "start", "accounts.json")));
+        var account = Client.SeedAccounts();
         seed?.Invoke(account[0]);
         (host, server) = Client.Login(account.ToJsonString());
         Assert.True(host.RunUntil(() => GPlayerData.Inst.GetManID() != 0 && GData.Inst.CheckServerTime(), 20));
