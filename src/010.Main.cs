@@ -11,7 +11,7 @@ public class Main : MonoBehaviour {
 	private bool   isConnect    = false;
 	private bool   isFirstStart = false;
 
-	private System.DateTime pauseTrueTime;
+	private System.DateTime pauseTrueTime = System.DateTime.Now;
 	private System.DateTime pauseFalseTime;
 
 	/// <summary>
@@ -189,9 +189,9 @@ public class Main : MonoBehaviour {
 		GSocket.OnSocketRead();
 		TPacket.Handle_Commands(ref GSocket.Cmds);
 
-		// GetKey is true on every frame the key is held, so AndroidBackBtn is called repeatedly
-		// while Back is pressed.
-		if (Input.GetKey(KeyCode.Escape)) {
+		// GetKeyDown is true only on the frame the key goes down, so AndroidBackBtn is called once
+		// per press of Back.
+		if (Input.GetKeyDown(KeyCode.Escape)) {
 			WelbeTec.DesignPattern.Singleton<LoginManager>.Inst.AndroidBackBtn();
 		}
 	}

@@ -2,7 +2,8 @@
 // host feeds them.
 //
 // Host API (nothing in src/ calls these); "the next frame" is the next UnityEngine.StandIn.Engine.Tick frame:
-//   Input.PressKey(KeyCode key)        the key is held during the next frame only (GetKey is true in it).
+//   Input.PressKey(KeyCode key)        the key is held during the next frame only (GetKey is true in it), and goes
+//                                      down in it (GetKeyDown too).
 //   Input.PressMouse(int button)       the button is held during the next frame only; it goes down in it unless it
 //                                      was held in the frame before (a press in each of two frames is a drag).
 //   Input.SetMousePosition(Vector3 p)  the pointer position in pixels (bottom-left origin), kept until changed.
@@ -25,6 +26,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
 
         public static bool GetKey(KeyCode key) => sKeys.TryGetValue(key, out int f) && f + 1 == Engine.Frame;
+        public static bool GetKeyDown(KeyCode key) => GetKey(key);
         public static bool GetMouseButton(int button) => sButtons.TryGetValue(button, out int f) && f + 1 == Engine.Frame;
         public static bool GetMouseButtonDown(int button) => GetMouseButton(button) && !(sHeld.TryGetValue(button, out int f) && f + 2 == Engine.Frame);
 
