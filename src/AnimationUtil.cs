@@ -33,7 +33,7 @@ public class AnimationUtil : MonoBehaviour {
                     mAni.Play(mClipName);  
                 }
             }
-            else
+            else if (!mAni.isPlaying)
             { 
                 //Time Up
                 mAni = null;
