@@ -93,7 +93,7 @@ public class ArenaSys : MonoSingleton<ArenaSys>
     public  void SendChallenge(int index)
     {
         // The index is checked before the lock and rival checks, because it indexes mRivalData.
-        if(index <= -1 || index >= MAX_RIVAL_LENGTH)
+        if(index <= -1 || index >= mRivalData.Length)
         {
             return;
         }
@@ -257,7 +257,7 @@ public class ArenaSys : MonoSingleton<ArenaSys>
 
   
         // The arrays are replaced with sorted copies, so mRivalData may end up shorter than
-        // MAX_RIVAL_LENGTH. SendChallenge still checks against MAX_RIVAL_LENGTH, not this length.
+        // MAX_RIVAL_LENGTH. SendChallenge checks against this length.
         mRivalData = tempRival.ToArray();
 
 
