@@ -81,7 +81,7 @@ public class BattlePositionControl : MonoBehaviour
             BgObj.transform.parent = CharacterPointAy[index].transform;
             BgObj.transform.localPosition = Vector3.zero;
             BgObj.transform.localScale = Vector3.one;
-            BgObj.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            BgObj.transform.localRotation = Quaternion.identity;
         }, null)).coroutine;
     }
 
