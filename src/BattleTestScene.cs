@@ -73,7 +73,7 @@ public class BattleTestScene : MonoBehaviour
         {
             cour.BattleSceneCon.BattleCamera.fieldOfView = 32;
         }
-        yield return CoroutineManager.StartCoroutineEx(cour.ChangeBattleScene(3));
+        yield return CoroutineManager.StartCoroutineEx(cour.ChangeBattleScene(3)).coroutine;
 
         mMyModelName = ModelNameList[0];
         yield return CoroutineManager.StartCoroutineEx(LoadModel(mMyModelName, 0)).coroutine;
