@@ -139,9 +139,9 @@ public partial class BingoSys : Singleton<BingoSys> {
 				// An item already in the list only grows while its stack still has more than the
 				// amount picked; either way the call reports success without adding a second
 				// entry.
-				if(data.StackNum - mSendItemData[i].Num > 0)
+				if(data.StackNum - mSendItemData[i].Num > 0 && mSendItemData[i].Num + num <= 255)
 				{
-					// Num is a byte, so the sum wraps above 255.
+					// Num is a byte, so a sum above 255 is not added.
 					mSendItemData[i] = new SendItem{Index = mSendItemData[i].Index, ID = mSendItemData[i].ID, Num = (byte)(mSendItemData[i].Num + num) };
 				}
 				Add = true;
