@@ -477,7 +477,7 @@ public partial class BossSys : MonoSingleton<BossSys>
         {
             if (ui107.GetNowCelID != UIDefines.UI_107_CELEBRATION_BOSS)
             {
-                FightBossCDUnsubscribe();
+                BossInfoCDUnsubscribe();
                 return;
             }
         }
