@@ -395,7 +395,7 @@ public class BtnAutoSubscribe : UIButtonMessage
 		}
 		else
 		{
-            spriteName = mFocusNormal;
+            spriteName = (mFocused && !mLocked) ? mFocusNormal : mUnfocusNormal;
 		}
 
 		if (mSprite)
