@@ -54,7 +54,11 @@ public struct BtnNum
 	public void SetLab(string str)
 	{
 		Visible(true);
-		mlb.text = str;
+
+		if (mlb != null)
+		{
+			mlb.text = str;
+		}
 	}
 
 	public void SetSprite(string sprName)
