@@ -596,19 +596,21 @@ public class CMController : MonoBehaviour {
 		if (mAniEndEvent != null) {
 			if (!mAniComp.IsPlaying(mAniName)) {
 				// mAniName is cleared before the callback runs, so a callback that starts a new
-				// clip is not wiped out by the lines after it. mAniEndEvent, however, is set to
-				// null after the callback, which drops any end event that callback registered.
+				// clip is not wiped out by the lines after it. mAniEndEvent is likewise set to
+				// null before the callback, so an end event that callback registers is kept.
 				mAniName = string.Empty;
-				mAniEndEvent();
+				Action endEvent = mAniEndEvent;
 				mAniEndEvent = null;
+				endEvent();
 			}
 			else {
 				if (mLockTime <= 0f)
 				{
 					mLockTime = 0f;
 					mAniName = string.Empty;
-					mAniEndEvent();
+					Action endEvent = mAniEndEvent;
 					mAniEndEvent = null;
+					endEvent();
 				}
 				else
 				{
@@ -622,11 +624,11 @@ public class CMController : MonoBehaviour {
 		if(mReAniType != TPlayAniType.Invalid) {
 			mDelayTime += Time.deltaTime;
 			
-			// Once mDelayTime reaches mAniTime it is never reset, so mLoopNum drops by one every
-			// frame from then on. With loopNum 3 and a 1.0 s clip, the follow-up clip starts about
-			// two frames after the first second.
+			// Each time mDelayTime reaches mAniTime one pass is counted and the timer restarts, so
+			// with loopNum 3 and a 1.0 s clip the follow-up clip starts after about three seconds.
 			if (mDelayTime >= mAniTime) {
 				mLoopNum --;
+				mDelayTime = 0f;
 			}
 			
 			if (mLoopNum > 0) {
@@ -776,7 +778,16 @@ public class CMController : MonoBehaviour {
 		material.shader = MMS.ModelShader;
 		material.color = MMS.Inst.ModelColor;
 		SkinnedMeshRenderer meshRender = null;
+		bool isShow = gameObject.activeInHierarchy;
+		if(!isShow)
+		{
+			gameObject.SetActive(true);
+		}
 		meshRender = gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
+		if(!isShow)
+		{
+			gameObject.SetActive(false);
+		}
 		
 		if(meshRender == null) 
 		{
@@ -1078,10 +1089,11 @@ public class ModelFadeOut : MonoBehaviour {
 		}
 
 		// This timer ends the fade after 5 s no matter what alpha has been reached, so that the
-		// fade always finishes. EndTrigger destroys the component, but the rest of this Update
-		// still runs once.
+		// fade always finishes. Update returns right after EndTrigger, which destroys the
+		// component.
 		if(mSafeyCount <= 0f) {
 			EndTrigger();
+			return;
 		}
 		else {
 			mSafeyCount -= Time.deltaTime;
