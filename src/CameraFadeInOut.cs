@@ -21,7 +21,8 @@ public class CameraFadeInOut : MonoBehaviour
 
         // Alpha moves by FadeSpeed per second in mFadeDir's direction; at speed 1 a full fade
         // takes one second, clamped to the 0 to 1 range.
-        mAplpha += mFadeDir * FadeSpeed * Time.deltaTime;
+        if (Event.current.type == EventType.Repaint)
+            mAplpha += mFadeDir * FadeSpeed * Time.deltaTime;
         mAplpha = Mathf.Clamp01(mAplpha);
 
         GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, mAplpha);

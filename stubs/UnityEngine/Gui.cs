@@ -68,6 +68,16 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image) { }
     }
 
+    public enum EventType { Repaint = 7 }
+
+    /// <summary>The event an OnGUI call handles: the stand-in sends OnGUI once a frame, for its one pass, which
+    /// draws, so the current event is always the repaint.</summary>
+    public sealed class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type => EventType.Repaint;
+    }
+
     /// <summary>A layout size hint; kept and unused.</summary>
     public sealed class GUILayoutOption
     {
