@@ -34,8 +34,7 @@ public class DragPanelManager : MonoBehaviour
    private USeKind mKind;
 
     /// <summary>
-    /// Does nothing until an Init overload sets hasInit; the Init taking no callback never sets it,
-    /// so Normal mode stays idle here.
+    /// Does nothing until an Init overload sets hasInit; every Init overload sets it.
     /// </summary>
     void Update()
     {
@@ -747,30 +746,31 @@ public class DragPanelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Snaps the panel to a whole number of units. The group position uses floor while the clip
-    /// uses rounding, so the two can differ by one unit when the clip sits past a half unit.
+    /// Snaps the panel to a whole number of units. The group position and the clip both use
+    /// rounding, so the two always land on the same unit.
     /// </summary>
     public void ReCenterObj()
     {
         if (mKind == USeKind.Horizen)
         {
-            TransformUtil.SetLocalPositionX(mPanel.gameObject.transform, -Mathf.FloorToInt(mPanel.clipRange.x / mUnitLength) * mUnitLength);
+            TransformUtil.SetLocalPositionX(mPanel.gameObject.transform, -Mathf.RoundToInt(mPanel.clipRange.x / mUnitLength) * mUnitLength);
             mPanel.clipRange = new Vector4(Mathf.RoundToInt(mPanel.clipRange.x / mUnitLength) * mUnitLength, mPanel.clipRange.y, mPanel.clipRange.z, mPanel.clipRange.w);
         }
         else
         {
-            TransformUtil.SetLocalPositionY(mPanel.gameObject.transform, -Mathf.FloorToInt(mPanel.clipRange.y / mUnitLength) * mUnitLength);
+            TransformUtil.SetLocalPositionY(mPanel.gameObject.transform, -Mathf.RoundToInt(mPanel.clipRange.y / mUnitLength) * mUnitLength);
             mPanel.clipRange = new Vector4(mPanel.clipRange.x, Mathf.RoundToInt(mPanel.clipRange.y / mUnitLength) * mUnitLength, mPanel.clipRange.z, mPanel.clipRange.w);
         }
     }
 
     #region
     /// <summary>
-    /// Normal mode keeps only the slots near the current index active. It neither sets hasInit nor
-    /// reads child names.
+    /// Normal mode keeps only the slots near the current index active. It sets hasInit but does
+    /// not read child names.
     /// </summary>
     public void Init(GameObject groupObj, float unitLength, bool isHorizen)
     {
+        hasInit = true;
         if (isHorizen)
             mKind = USeKind.Horizen;
         else
