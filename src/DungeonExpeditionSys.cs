@@ -820,6 +820,8 @@ public partial class DungeonExpeditionSys : MonoSingleton<DungeonExpeditionSys>
         // log stops there. mFailFlag must be set before SetBattleAllStr reads it.
         mIsOver = false;
 
+        mFailFlag = false;
+
         if (mChallengeFailCount == 0 && mTotalFloorCount != mPastTimeCount)
         {
             mFailFlag = false;
@@ -906,10 +908,6 @@ public partial class DungeonExpeditionSys : MonoSingleton<DungeonExpeditionSys>
         }
 
         GetDungeonUI().SetBattleStr(AllBattleStr);
-
-        // Reset after rendering. This makes IsCanDoAward depend on the next InitBattleStr call
-        // rather than on the stale failure state.
-        mFailFlag = false;
     }
 
     /// <summary>
