@@ -223,7 +223,7 @@ public class EncyclopediaSys : Singleton<EncyclopediaSys>
     /// </summary>
     private bool CheckStepWillChange(int kind, int collectAdd)
     {
-        if (kind < 0 || kind > MAX_COLLECT_KIND - 1)
+        if (kind < 0 || kind > MAX_COLLECT_KIND - 1 || CheckCompleteCollect(kind))
             return false;
         // Works on a copy, so the real count is unchanged. collectAdd is the amount about to be
         // added.
@@ -248,7 +248,7 @@ public class EncyclopediaSys : Singleton<EncyclopediaSys>
     }
     public sEncyclopediaValueType GetNextStepInfo(int kind)
     {
-        if (kind < 0 || kind > MAX_COLLECT_KIND - 1)
+        if (kind < 0 || kind > MAX_COLLECT_KIND - 1 || CheckCompleteCollect(kind))
             return new sEncyclopediaValueType();
         return GData.Inst.GetEncyclopediaValue(mIndexAy[kind][mStep[kind]]);
     }
