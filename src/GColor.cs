@@ -57,10 +57,9 @@ public class GColor
     public static Color OutlineBlue = new Color(13, 100, 188, 255) / 255f;
     public static Color ParserBlue = new Color(1, 66, 253, 255) / 255f;
     /// <summary>
-    /// Uses the three-argument constructor, whose alpha is 1, so after the division alpha is about
-    /// 0.004 rather than opaque.
+    /// Alpha 255 gives full opacity after the division.
     /// </summary>
-    public static Color EquipGrowBlue = new Color(40, 192, 248) / 255f;
+    public static Color EquipGrowBlue = new Color(40, 192, 248, 255) / 255f;
 
     public static Color LightPurple = new Color(234, 207, 255, 255) / 255f;
     public static Color Purple = new Color(157, 83, 227, 255) / 255f;
