@@ -119,7 +119,7 @@ public partial class GData : Singleton<GData> {
     /// <param name="serverNo"></param>
     private void ReSetCompoundData(ushort serverNo) {
         Dictionary<ushort, sCompoundItemType> compoundAy = new Dictionary<ushort, sCompoundItemType>();
-        sCompoundItemType[] strAy = mCompoundItemAy.Values.ToArray();
+        sCompoundItemType[] strAy = mAllCompoundItemAy.Values.ToArray();
         for(int i = 0; i < strAy.Length; ++i) {
             if(strAy[i].ServerUseKind == 0 || strAy[i].ServerUseKind == serverNo || serverNo == 96) {
                 compoundAy.Add(strAy[i].ID, strAy[i]);
@@ -1005,6 +1005,7 @@ public partial class GData : Singleton<GData> {
     }
 
     Dictionary<ushort, sCompoundItemType> mCompoundItemAy;
+    Dictionary<ushort, sCompoundItemType> mAllCompoundItemAy;
     void LoadCompoundItemAy(sCompoundItemType[] data) {
         if(data.Length <= 0) {
             return;
@@ -1015,6 +1016,7 @@ public partial class GData : Singleton<GData> {
                 mCompoundItemAy.Add(data[i].ID, data[i]);
             }
         }
+        mAllCompoundItemAy = new Dictionary<ushort, sCompoundItemType>(mCompoundItemAy);
     }
 
     public sRandomName[] RandomNameAy;
@@ -1435,7 +1437,7 @@ public partial class GData : Singleton<GData> {
     }
 
     public ushort GetVIPData(byte vipLv, byte kind) {
-        if(!mVIPDataTypeAy.ContainsKey(vipLv) || kind >= mVIPDataTypeAy[vipLv].DataAy.Length) {
+        if(!mVIPDataTypeAy.ContainsKey(vipLv) || kind == 0 || kind > mVIPDataTypeAy[vipLv].DataAy.Length) {
             return 0;
         }
         return mVIPDataTypeAy[vipLv].DataAy[kind - 1];
