@@ -1141,7 +1141,7 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 		if(!GCheck.ChkIdx(ss.PosAy,pos)) return;
 		
 		ss.PosAy[pos]=idx;
-		SetSaveStar(ss);
+		SetSaveStar(ss, starNum);
 	}
 
     /// <summary>檢查此陣容位置是否有被占用</summary>
@@ -1257,6 +1257,7 @@ public partial class GPlayerData : Singleton<GPlayerData> {
         sSaveStar ss = GetSaveStar(starNum);
         for (byte j = 0; j < 2; j++) // 兩陣容
         {
+            ss = GetSaveStar(j);
             for (byte i = 0; i < ss.PosAy.Length; i++)   // 陣容人數
             {
                 if (ss.PosAy[i] == idx)
