@@ -12,6 +12,7 @@ public partial class GSocket : TPacket
     private const int MaxCmds = 1024;
     private static TGateHeader FRecHeader;
     private static ByteArray FRecBuf;
+    private static ByteArray FUdpRecBuf;
     private static byte[] FSendHeader = new byte[6];
     public static TCommands Cmds;
     public static Socket FSocket = null;
@@ -73,10 +74,10 @@ public partial class GSocket : TPacket
 
     public static void OnSocketRead()
     {
-        // TCP and UDP both feed the same FRecBuf and Cmds through the same decoder. Both reads run
-        // on every call.
+        // TCP and UDP each use their own receive buffer and feed the same Cmds through the same
+        // decoder. Both reads run on every call.
         TPacket.SocketRead(ref FSocket, ref Cmds, ref FRecBuf, Decode_Packet, 0);
-        TPacket.UdpSocketRead(ref FUdpListener, ref Cmds, ref FRecBuf, Decode_Packet, 0, FIPEndPoint);
+        TPacket.UdpSocketRead(ref FUdpListener, ref Cmds, ref FUdpRecBuf, Decode_Packet, 0, FIPEndPoint);
     }
 
     /// <summary>
@@ -212,6 +213,8 @@ public partial class GSocket : TPacket
         FSocket.ReceiveBufferSize = GSocket.Max_SendBuf;
         TPacket.Init_Buf();
         FRecBuf.Data = new byte[MaxRecBuf];
+        FUdpRecBuf.Data = new byte[MaxRecBuf];
+        FUdpRecBuf.Size = 0;
         // Handlers are indexed by [MsgNo, SubNo]. The bounds are 255, so a message with MsgNo or
         // SubNo equal to 255 falls outside the table.
         Cmds.NetMsgProcs = new TNetMessageProc[255, 255];
@@ -408,6 +411,7 @@ public partial class GSocket : TPacket
         Disconnect();
         TPacket.Free_Buf();
         FRecBuf.Data = null;
+        FUdpRecBuf.Data = null;
         Cmds.NetMsgProcs = null;
         Cmds.Cmds = null;
     }
