@@ -45,11 +45,11 @@ public class HeapPrizeSys : Singleton<HeapPrizeSys>{
 	
 	public void SetData(TDateTime startDate,TDateTime endDate,byte storeNum,uint[] prize,uint[] storeID,ushort[] openFlag,OpenType type,byte dataType)
 	{
-		// Prices are shared, so the last SetData call sets them for both events.
-		mItemPrize = prize;
+		// Prices are kept per event and picked up by InitPrizeData for the shown event.
 		switch(type)
 		{
 			case OpenType.RESERVE:
+				mReservePrize = prize;
 				mReserveStoreID = storeID;
 				mReserveOpenFlag = openFlag;
 				mReserveStartDate = startDate;
@@ -57,6 +57,7 @@ public class HeapPrizeSys : Singleton<HeapPrizeSys>{
 				mReserveType = dataType;
 			break;
 			case OpenType.SPEND:
+				mSpendPrize = prize;
 				mSpendStoreID = storeID;
 				mSpendOpenFlag = openFlag;
 				mSpendStartDate = startDate;
@@ -235,6 +236,8 @@ public class HeapPrizeSys : Singleton<HeapPrizeSys>{
 	private ushort[] mItemID = new ushort[4];
 	private ushort[] mPrizeID = new ushort[4];
 	private uint[] mItemPrize = new uint[4];
+	private uint[] mReservePrize = new uint[4];
+	private uint[] mSpendPrize = new uint[4];
 
 	private TDateTime mReserveStartDate = new TDateTime(0);
 	private TDateTime mReserveEndDate = new TDateTime(0);
@@ -254,9 +257,11 @@ public class HeapPrizeSys : Singleton<HeapPrizeSys>{
 		{
 			case OpenType.RESERVE:
 				mStoreID = mReserveStoreID;
+				mItemPrize = mReservePrize;
 			break;
 			case OpenType.SPEND:
 				mStoreID = mSpendStoreID;
+				mItemPrize = mSpendPrize;
 			break;
 			default:
 				return;
