@@ -125,11 +125,11 @@ public class LoadModelInfo
     }
 
     /// <summary>
-    /// This overload never assigns mMaterialID, so it stays 0 rather than the default of 1 used by
-    /// the others.
+    /// This overload uses the default material of 1, as the others do.
     /// </summary>
     public LoadModelInfo(int modid, System.Action<CMController> sysact)
     {
+        mMaterialID = 1;
         mModelID = modid;
         mPosition = Vector3.zero;
         mRotation = Vector3.zero;
