@@ -108,7 +108,7 @@ public class MMS : MonoSingleton<MMS>
 
 	private void InitNewInGameModelAsync(UnityEngine.Object modgo, GameObject rootgo, LoadModelInfo lminfo)
 	{
-		if (!rootgo)
+		if (!rootgo || !modgo)
 		{
 			if (lminfo.SysAction != null)
 				lminfo.SysAction(null);
@@ -186,6 +186,11 @@ public class MMS : MonoSingleton<MMS>
 		{
 			switch (mrodata.State)
 			{
+				case ModelLoadState.Error:
+					if (lminfo.SysAction != null)
+						lminfo.SysAction(null);
+					break;
+
 				// A request for a model that is already loading is queued and served by
 				// CheckLoadQueue when the first load for that ID finishes.
 				case ModelLoadState.Loading:
@@ -271,13 +276,21 @@ public class MMS : MonoSingleton<MMS>
 
 					yield break;
 
-				// Polls once per frame until another load of the same model marks it Done; the
-				// coroutine waits here until that happens.
+				// Polls once per frame until another load of the same model marks it Done or Error,
+				// or its entry is removed.
 				case ModelLoadState.Loading:
 					bool isLoaded = false;
 					while (!isLoaded)
 					{
 						var chkmrodata = FindModelFormROLis(lminfo.ModelID);
+
+						if (chkmrodata == null || chkmrodata.State == ModelLoadState.Error)
+						{
+							if (lminfo.SysAction != null)
+								lminfo.SysAction(null);
+
+							yield break;
+						}
 
 						if (chkmrodata.State != ModelLoadState.Done)
 						{
@@ -302,15 +315,15 @@ public class MMS : MonoSingleton<MMS>
 			mrodata = NewModelSource(lminfo.ModelID);
 			ResObj rObj = new ResObj();
 			yield return CoroutineManager.StartCoroutineEx(RMS.Inst.LoadEx(GetModelName(lminfo.ModelID), rObj)).coroutine;
-			// This also creates a separate root through LoadModelEx, alongside the instance made
-			// below.
-			yield return LoadModelEx(lminfo);
 
 			// A missing resource marks the entry Error, so later coroutine and LoadModelEx
 			// requests for this ID return null without loading again.
 			if (rObj.Obj == null)
 			{
 				mrodata.State = ModelLoadState.Error;
+				if (lminfo.SysAction != null)
+					lminfo.SysAction(null);
+				CheckLoadQueue(lminfo.ModelID);
 				yield break;
 			}
 
@@ -401,6 +414,9 @@ public class MMS : MonoSingleton<MMS>
 				if (obj == null)
 				{
 					mrodata.State = ModelLoadState.Error;
+					if (lminfo.SysAction != null)
+						lminfo.SysAction(null);
+					CheckLoadQueue(lminfo.ModelID);
 					return;
 				}
 
@@ -619,7 +635,7 @@ public class MMS : MonoSingleton<MMS>
 
 		ResObj resObj = new ResObj();
 		yield return RMS.Inst.LoadEx(materialName, resObj);
-		if (resObj.Obj != null)
+		if (resObj.Obj != null && !mMaterialDic.ContainsKey(materialName))
 		{
 			mMaterialDic.Add(materialName, resObj);
 		}
