@@ -74,7 +74,7 @@ public class MoveableTextSys : MonoSingleton<MoveableTextSys> {
     }
 
     public float GetAdjustPos(UILabel label) {
-        Vector3 temp = MonoSingleton<UIManager>.Inst.UICameraObj.camera.WorldToScreenPoint(label.transform.position);
+        Vector3 temp = MonoSingleton<UIManager>.Inst.UICameraObj.camera.WorldToViewportPoint(label.transform.position);
         float oH = WelbeTec.DesignPattern.Singleton<GData>.Inst.UIScreenHeight;
         float oW = WelbeTec.DesignPattern.Singleton<GData>.Inst.UIScreenWidth;
 
