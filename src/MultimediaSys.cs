@@ -245,9 +245,10 @@ public class MultimediaSys : MonoSingleton<MultimediaSys>
 
             if (audioKind == Kind.Music)
             {
-                // Music only receives its clip here; playback starts only when isPlay is true.
+                // Music only receives its clip here when isPlay is true, and playback starts only then.
                 MonoSingleton<MusicBox>.Inst.BGSong.volume = mMusicVol;
-                MonoSingleton<MusicBox>.Inst.BGSong.clip = MediaAy[index].Clip;
+                if (isPlay)
+                    MonoSingleton<MusicBox>.Inst.BGSong.clip = MediaAy[index].Clip;
 
             }
             else if (audioKind == Kind.Sound)
