@@ -57,6 +57,7 @@ public class MusicBox : MonoSingleton<MusicBox>
         }
         else
         {
+            LoopPlay = false;
             BGSong.Stop();
         }
     }
