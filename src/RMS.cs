@@ -240,7 +240,22 @@ public class RMS : WelbeTec.DesignPattern.Singleton<RMS> {
 				yield return www;
 				mWWWList.Remove(path);
 				
-				ab.Bundle = www.assetBundle;
+				if(string.IsNullOrEmpty(www.error)){
+					ab.Bundle = www.assetBundle;
+				}
+				
+				if(!ab.Bundle){
+					ab.ABType = ABLoadType.New;
+					mABList.Remove(path);
+					www.Dispose();
+					www = null;
+					D.warn(string.Format("LoadBundleError : {0}", path));
+					if(errorevent != null){
+						errorevent(ErrorType.Error);
+					}
+					yield break;
+				}
+				
 				ab.ABType = ABLoadType.Ok;
 				
 				www.Dispose();
@@ -261,14 +276,19 @@ public class RMS : WelbeTec.DesignPattern.Singleton<RMS> {
 				break;
 			case ABLoadType.Loading:
 				D.log("RMS_Loading "+name);
-				// With a callback, the request is queued and answered by SendTempData once the
-				// bundle finishes. That happens only on the web player. Without a callback, this
-				// coroutine polls each frame until the bundle is set.
-				if(endevent != null){
+				// On the web player, a request with a callback is queued and answered by
+				// SendTempData once the bundle finishes. Otherwise, this coroutine polls each
+				// frame until the download ends, and loads again if the bundle is gone by then.
+				if(endevent != null && RMSGlobal.ChkWebPlayer()){
 					mTempList.Add(new TempData(path, name, endevent));
 				}else{
-					while(!ab.Bundle){
+					while(ab.ABType == ABLoadType.Loading){
 						yield return null;	
+					}
+					
+					if(!ab.Bundle){
+						yield return CoroutineManager.StartCoroutineEx(LoadEx(name, obj, endevent, errorevent)).coroutine;
+						yield break;
 					}
 					
 					reObj = ab.Bundle.Load(name);
