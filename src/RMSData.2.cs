@@ -292,7 +292,15 @@ public partial class RMSData
                             // The bundle file is written before its entries are added to
                             // mDataInfo, so the saved list never names a bundle that is not on
                             // disk.
-                            RMSGlobal.SaveWWW(www.bytes, loadList[i].AstName + RMSGlobal.ASSETBUNDLE_EXT, true);
+                            if (false == RMSGlobal.SaveWWW(www.bytes, loadList[i].AstName + RMSGlobal.ASSETBUNDLE_EXT, true))
+                            {
+                                D.error(string.Format("Save Error : {0}", loadList[i].AstName));
+                                www.Dispose();
+                                www = null;
+                                mLoadInfo.Clear();
+                                mLoadKind = 4;
+                                yield break;
+                            }
                         }
                         else
                         {
@@ -391,10 +399,9 @@ public partial class RMSData
             www.Dispose();
             www = null;
 
-            // A failed web fetch leaves mWebList as it was, so this count check needs a list from
-            // an earlier assignment or a fresh one; an empty web list ends the call with no
-            // download.
-            if (0 == mWebList.DataList.Count)
+            // A failed web fetch leaves mWebList as it was; a missing or empty web list ends the
+            // call with no download.
+            if (null == mWebList || 0 == mWebList.DataList.Count)
             {
                 Debug.Log("Load RMSData Error");
                 yield break;
@@ -575,8 +582,8 @@ public partial class RMSData
         www.Dispose();
         www = null;
 
-        // A null mWebList after a failed fetch is not guarded against here.
-        if (0 == mWebList.DataList.Count)
+        // A null mWebList after a failed fetch ends the call here, as an empty list does.
+        if (null == mWebList || 0 == mWebList.DataList.Count)
         {
             Debug.Log("NewestBasePackage Error");
             yield break;
@@ -692,7 +699,7 @@ public partial class RMSData
     bool DeBasePackage(WWW www)
     {
         // Every object in the bundle is cast to TextAsset; an object of another type throws, the
-        // catch ends the loop, and the method still returns true.
+        // catch ends the loop, and the method returns false.
         UnityEngine.Object[] loadAy = www.assetBundle.LoadAll();
 
         TextAsset t = new TextAsset();
@@ -723,6 +730,7 @@ public partial class RMSData
         catch
         {
             Debug.Log(string.Empty);
+            return false;
         }
 
         loadAy = null;
@@ -784,6 +792,12 @@ public partial class RMSData
         {
             yield return CoroutineManager.StartCoroutineEx(LoadFormWeb()).coroutine;
             int oldversion = mDataInfo.DataVersion;
+
+            if (string.IsNullOrEmpty(mWebInfo))
+            {
+                mLoadKind = 3;
+                yield break;
+            }
 
             mDataInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<RMSDataInfo>(mWebInfo);
 
