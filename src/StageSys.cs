@@ -321,8 +321,9 @@ public class StageSys : Singleton<StageSys>
 
 	public bool CanChallengeStage( byte stageNo )
 	{
-		// A stage can be played while either daily or bought attempts remain.
-		return (GetStageBuyChallenge(stageNo) > 0 || GetStageChallenge(stageNo) > 0);
+		// A stage can be played while either daily or bought attempts remain, or when it has no attempt limit.
+		return (GetStageBuyChallenge(stageNo) > 0 || GetStageChallenge(stageNo) > 0 ||
+			(mStageAy != null && mStageAy.ContainsKey( stageNo ) && GetStageMaxChallenge(stageNo) == 0));
 	}
 
 	public bool IsStageBtnMask( byte stageNo )
@@ -1314,8 +1315,8 @@ public class StageSys : Singleton<StageSys>
 		
 		if( stageMaxChallege > stageChallege )
 		{
-			// Strictly greater: with 5 left, Count 5 fails and Count 4 passes.
-			return (stageMaxChallege - stageChallege > Count);
+			// Greater or equal: with 5 left, Count 5 passes and Count 6 fails.
+			return (stageMaxChallege - stageChallege >= Count);
 		}
 		
 		return false;
