@@ -33,6 +33,7 @@ public class TxtCacheMgr : Singleton<TxtCacheMgr> {
 		// Preloading a name that already has an entry, in any state, does nothing.
 		if( this.mTextures.ContainsKey( txtName ) ){ yield break;}
 		TextureCache tmp = new TextureCache();
+		tmp.State = TextureState.Downloading;
 		this.mTextures.Add( txtName, tmp );
 
 		ResObj resObj = new ResObj();
