@@ -479,16 +479,16 @@ public class UI001_MessageBox : BaseUI
 
 	void DoInput()
 	{
-		// The text is read from the input's label, not from its value.
+		// The text is read from the input's value, not from its label.
 		if (MsgBoxSys.Inst.MsgContentList[0].inputAct != null)
-			MsgBoxSys.Inst.MsgContentList[0].inputAct(mInput2.label.text);
+			MsgBoxSys.Inst.MsgContentList[0].inputAct(mInput2.value);
 		Clear();
 	}
 
 	void DoMin()
 	{
 		// 설정이 수치를 넘었다면
-		if ((int)(mCount - 10) < 1)
+		if ((int)(mCount - 10) < (int)mContent.minCount)
 		{
 			ReSetCount(mContent.minCount);
 		}
