@@ -38,6 +38,8 @@ public class UI004_Loading : BaseUI
     /// </summary>
     private void Update()
     {
+        if (!mIsFirst) return;
+
         mTimeCount -= Time.deltaTime;
 
         if (mTimeCount <= 0)
