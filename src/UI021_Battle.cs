@@ -1543,10 +1543,11 @@ public class UI021_Battle : BaseUI
 		mInTiesStep = false;
 		mTiesWait = 0;
 		mTiesindex = 0;
-		if (mEndEvent != null)
+		System.Action endEvent = mEndEvent;
+		mEndEvent = null;
+		if (endEvent != null)
 		{
-			mEndEvent();
-			mEndEvent = null;
+			endEvent();
 		}
 		return 0f;
 	}
