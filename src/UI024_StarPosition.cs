@@ -2364,8 +2364,8 @@ public class UI024_StarPosition : BaseUI
 
     private void ToStore()
     {
-        // Store item 22066 opens only for DoRecovery; every other action opens 22067.
-        if (mParnterType == eParnterType.DoRecovery)
+        // Store item 22066 opens only for DoTransform; every other action opens 22067.
+        if (mParnterType == eParnterType.DoTransform)
         {
             StoreSys.Inst.OpenStoreUI((ushort)22066);
         }
