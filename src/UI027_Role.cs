@@ -837,9 +837,9 @@ public partial class UI027_Role : BaseUI
         {
             sItemType type = new sItemType(true);
             int page = mDragPanel.GetNowPage();
-            // Rival equipment is read from the rival data by the panel's current page, not from
-            // the list entry. Items of kind 14 have no preview.
-            type = Singleton<GData>.Inst.GetItemData(mRivalData.Info.ManEquipAy[page].EquipInfo[index].ID);
+            // Rival equipment is read from the list entry of the role being shown. Items of kind
+            // 14 have no preview.
+            type = Singleton<GData>.Inst.GetItemData(mRole.Equip.EquipInfo[index].ID);
             if (type.Kind == 14)
             {
                 return;
