@@ -719,7 +719,7 @@ public class UI037_Disassemble : BaseUI {
 		if (mTablist.Count == 0) mEmptyObj.SetActive(true);
 		else mEmptyObj.SetActive(false);
 		if (GetTablistData(page, ref data)) {
-			mItemGroup[flag].mParentObj.SetActive(false);
+			mItemGroup[flag].mParentObj.SetActive(true);
 			//背包裝備table列表
 			ItemSys.SetItemSprite(mItemGroup[flag].mIcon, data.ItemData);
 			ItemSys.Inst.SetColor(mItemGroup[flag].mIconColor, data.ItemData.ColorLv);
