@@ -913,9 +913,9 @@ public class UI040_WarriorDetail : BaseUI
         /* 角色數值 */
         sEvoData tevoData = Singleton<GPlayerData>.Inst.GetEvoData((byte)mManIdx);
         // Evolution kind 3 or above uses the evolved base stats. This looks up save slot mManIdx,
-        // which encyclopedia entries never set, so a stale index from an earlier opening can apply
-        // here.
-        if (tevoData.Kind >= 3)
+        // which encyclopedia entries never set, so the encyclopedia view always uses the base
+        // stats.
+        if (mShowType != ShowType.EncyHint && tevoData.Kind >= 3)
         {
             GCalculate.GetEvoBaseManTemp((int)1, mWarType, ref tManTemp);
         }
