@@ -31,9 +31,9 @@ public class UI043_BossPrize : BaseUI
 
     private void CleanTopTen()
     {
-        // This loop is bounded by the server's TopTen length but indexes the view arrays, which
-        // have TOP_TEN entries. The loop also runs before the null check used in DoShowTopTen.
-        for (int i = 0; i < BossSys.Inst.TopTen.FightBossSort.TopTen.Length; i++)
+        // This loop is bounded by the view arrays, which have TOP_TEN entries, so it does not
+        // depend on the server's TopTen list, which DoShowTopTen checks for null.
+        for (int i = 0; i < mTopTenView.Length; i++)
         {
             mTopTenView[i].Name.text   = string.Empty;
             mTopTenView[i].Damage.text = string.Empty;
@@ -43,7 +43,7 @@ public class UI043_BossPrize : BaseUI
 
     private void DoShowTopTen()
     {
-        string tKillerName = BossSys.Inst.TopTen.FightBossSort.Killer.ToString();
+        string tKillerName = BossSys.Inst.TopTen.FightBossSort.Killer;
         mKillerNameLab.text = string.IsNullOrEmpty(tKillerName) ? GTextConst.Inst[GTextConst.eNo._NoKillerName] : tKillerName;
 
         float tBossTotalHp = 0;
