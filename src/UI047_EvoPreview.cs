@@ -213,11 +213,11 @@ public class UI047_EvoPreview : BaseUI
 		this.mDragUnit[flag].Atr2Lab.text = lable2;
 		this.mDragUnit[flag].LevelLab.text = string.Format(Singleton<GTextConst>.Inst[22721u], num);
 		sEvoData evoData = Singleton<GPlayerData>.Inst.GetEvoData(Singleton<EvolutionSys>.Inst.NowManIdx);
-		// For kinds 0, 3 and 4 no color is set and false is returned, after the row text is
+		// For kinds 0, 3 and 4 no color is set and true is returned, after the row text is
 		// already filled.
 		if (evoData.Kind == 0 || evoData.Kind == 3 || evoData.Kind == 4)
 		{
-			return false;
+			return true;
 		}
 		// Level splits into a reached page and a stage within it: level 65 gives page 2 and stage
 		// 5, so on page 2 stages 1 to 5 are yellow and the rest gray.
