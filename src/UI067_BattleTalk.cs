@@ -104,9 +104,8 @@ public class UI067_BattleTalk : BaseUI
             this.mRivalTalkGroup[i].TalkLabel = ComponentUtil.GetComponent<UILabel>(str + "/L01");
             this.mRivalTalkGroup[i].SpeakerName = ComponentUtil.GetComponent<UILabel>(str + "/L02");
             this.mRivalTalkGroup[i].SetVisible(false);
-            // Sets Index on mMyTalkGroup, not the rival group, so every group keeps Index 0 and
-            // the rival expression copies go unused.
-            this.mMyTalkGroup[i].Index = 1;
+            // Rival groups use Index 1 so they pick the rival expression copies.
+            this.mRivalTalkGroup[i].Index = 1;
         }
         UIBtnMsg uibtnMsg = ComponentUtil.AddUIBtnMsg(base.gameObject, this.ResName, "DoNext", 0);
         mTrigger = uibtnMsg.collider as BoxCollider;
@@ -299,6 +298,7 @@ public class UI067_BattleTalk : BaseUI
             if (!isVisible && !this.From.Equals(string.Empty))
             {
                 Singleton<TxtCacheMgr>.Inst.Drop(this.Head.mainTexture.name, this.From, this.Head.material);
+                this.From = string.Empty;
             }
         }
 
