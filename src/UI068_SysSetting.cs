@@ -37,9 +37,9 @@ public class UI068_SysSetting : BaseUI
     private void ProcessBodyStr()
     {
         string severName = Singleton<GData>.Inst.GetSeverName(Singleton<GPlayerData>.Inst.LastServerID);
-        string text = WWW.EscapeURL(SystemInfo.deviceModel);
-        string text2 = WWW.EscapeURL(SystemInfo.operatingSystem);
-        // Device model and OS are URL-escaped because the body goes into a mailto link.
+        string text = SystemInfo.deviceModel;
+        string text2 = SystemInfo.operatingSystem;
+        // The whole body is URL-escaped in CustomerService because it goes into a mailto link.
         mBody = Singleton<GTextConst>.Inst[24087U] + string.Format(Singleton<GTextConst>.Inst[24088U], text, text2, severName, Singleton<GPlayerData>.Inst.GetManID(), Singleton<GPlayerData>.Inst.GetName());
     }
 
@@ -146,9 +146,8 @@ public class UI068_SysSetting : BaseUI
     public void CustomerService()
     {
         ProcessBodyStr();
-        // Title and body are placed into the link as is; the body's device fields are the only
-        // escaped parts.
-        string url = string.Format("{0}{1}{2}{3}{4}{5}", "mailto:", GConst.EMAIL_ADDRESS, "?subject=", mTitle, "&body=", mBody);
+        // Title and body are each URL-escaped as a whole before being placed into the link.
+        string url = string.Format("{0}{1}{2}{3}{4}{5}", "mailto:", GConst.EMAIL_ADDRESS, "?subject=", Uri.EscapeDataString(mTitle), "&body=", Uri.EscapeDataString(mBody));
         Application.OpenURL(url);
     }
 
