@@ -327,6 +327,18 @@ public class UI073_Announcement : BaseUI
                     if (DateTime.Compare(ServerTime, opendate) >= 0)
                     {
                     }
+                    else if (beforeCheckAnnouncementAy[index].CloseMon != 0 &&
+                             beforeCheckAnnouncementAy[index].CloseDay != 0 &&
+                             DateTime.Compare(opendate, new DateTime(
+                                 ServerTime.Year,
+                                 beforeCheckAnnouncementAy[index].CloseMon,
+                                 beforeCheckAnnouncementAy[index].CloseDay,
+                                 beforeCheckAnnouncementAy[index].CloseHour,
+                                 beforeCheckAnnouncementAy[index].CloseMin,
+                                 0)) >= 0)
+                    {
+                        // 기간이 해를 넘기면 지난 해에 시작한 것으로 보고 종료일만 검사한다.
+                    }
                     else continue;
                 }
 
@@ -352,8 +364,9 @@ public class UI073_Announcement : BaseUI
                             beforeCheckAnnouncementAy[index].OpenMin,
                                 0);
                         
-                        // 시작일이 종료일 이후라면 종료일은 다음 해로 본다.
-                        if (DateTime.Compare(opendate, closedate) >= 0)
+                        // 시작일이 종료일 이후이고 시작일이 지났다면 종료일은 다음 해로 본다.
+                        if (DateTime.Compare(opendate, closedate) >= 0 &&
+                            DateTime.Compare(ServerTime, opendate) >= 0)
                             closedate = closedate.AddYears(1);
                     }
 
