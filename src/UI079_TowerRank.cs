@@ -339,6 +339,7 @@ public class UI079_TowerRank : BaseUI
 		int index = MonoSingleton< UIFuncMgr >.Inst.GetBtnIndex;
 		// Switching tab always starts the list from the top.
 		DragPanelMan.SetNowPage(0);
+		mNowPage = 0;
 
 		if(mUseKind == eUseKind.Tower){
 			switch((eBtn)index)
