@@ -262,8 +262,8 @@ public class UI083_PointBattle : BaseUI
             SetActBtnFocus(3, false);
         }
 
-        // Camps other than 1 use team index 0, so any value besides 1 is treated as team 0.
-        if (Data.ActCamp == 1)
+        // Camps other than 2 use team index 0, so any value besides 2 is treated as team 0.
+        if (Data.ActCamp == 2)
         {
             SetShipAptColor(1, Data.ActKind);
             SetTeamIconShow(1, true);
