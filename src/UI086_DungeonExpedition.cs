@@ -217,9 +217,12 @@ public class UI086_DungeonExpedition : BaseUI
 
                 SetBtnMutliStr( Singleton<GTextConst>.Inst[20000/* Texts */] );
 
-                // Sets the default stage to the first one in sorted order after InitLevelData.
-                // This overwrites the ID that SetLevelInfoData chose.
-                mSelectDungeonID = GetFirstDungeonID();
+                // Sets the default stage to the first one in sorted order after InitLevelData when
+                // no stage was saved. Otherwise the ID that SetLevelInfoData chose is kept.
+                if ( Singleton<GPlayerData>.Inst.DungeonExpedition.DungeonID == 0 )
+                {
+                    mSelectDungeonID = GetFirstDungeonID();
+                }
                 break;
 
             case eUIKind.SelectFriend:
