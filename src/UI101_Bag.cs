@@ -1097,6 +1097,10 @@ public class UI101_Bag : BaseUI
 
     void DoTabBack()
     {
+        if (IsHonourStore())
+        {
+            ReSetG05ChildActive();
+        }
         StopAutoOpenBox();
         UIManager.Inst.LastPage();
     }
