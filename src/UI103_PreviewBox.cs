@@ -1082,7 +1082,7 @@ public class UI103_PreviewBox : BaseUI
 				for(int i = 0; i < MAX_GROUP_NUM; ++i)
     			{
     				mDragonFeastivalBtn[i].gameObject.SetActive(!isActive);
-    				mTreasureRight[i].SetActive(!isActive);
+    				mTreasureRight[i].SetActive(mCurUIKind == eUIKind.Treasure ? isActive : !isActive);
     			}
 				break;
 			case eUIKind.TreasureWipeOut:
