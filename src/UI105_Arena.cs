@@ -194,7 +194,7 @@ public class UI105_Arena : BaseUI
 					MonoSingleton<ArenaSys>.Inst.MyRank = 0u;
 					break;
 				}
-				MonoSingleton<ArenaSys>.Inst.MyRank = MonoSingleton<ArenaSys>.Inst.RivalData[i - 1u].TotalRank + 1u;
+				MonoSingleton<ArenaSys>.Inst.MyRank = MonoSingleton<ArenaSys>.Inst.RivalData[i - 1u].TotalRank + 2u;
 				break;
 			}
 			// Runs on every pass that finds neither the player nor an empty slot, so a full list

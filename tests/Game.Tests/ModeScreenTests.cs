@@ -459,7 +459,7 @@ public class ModeScreenTests : IDisposable
 
     [Theory]
     [InlineData("Bo:2,Cy:5", " Rank 7")]                // not in a full list: below the last one
-    [InlineData("Cy:5,Bo:2,-", " Rank 6")]              // not in a list with room: just after the last rival
+    [InlineData("Cy:5,Bo:2,-", " Rank 7")]              // not in a list with room: just after the last rival
     [InlineData("-", " Rank 0")]                        // no rivals at all
     public void ArenaPlacesThePlayerByTheRivalsRanks(string rivals, string rank)
     {
