@@ -787,7 +787,7 @@ public partial class UI107_Celebration : BaseUI
 		// The same 6-wide clamp is applied against the number of open events.
 		if (nowIndex > CelebrationSys.Inst.GetOpenCelebrationNum() - 6)
 		{
-			nowIndex = CelebrationSys.Inst.GetOpenCelebrationNum() - 6;
+			nowIndex = Mathf.Max(0, CelebrationSys.Inst.GetOpenCelebrationNum() - 6);
 		}
 
 		mDragPanel.InitDataByOne(nowIndex);	
@@ -798,7 +798,7 @@ public partial class UI107_Celebration : BaseUI
 		int nowIndex = CelebrationSys.Inst.GetCelebrationIdx(celID);
 		if (nowIndex > CelebrationSys.Inst.GetOpenCelebrationNum() - 6)
 		{
-			nowIndex = CelebrationSys.Inst.GetOpenCelebrationNum() - 6;
+			nowIndex = Mathf.Max(0, CelebrationSys.Inst.GetOpenCelebrationNum() - 6);
 		}
 
 		mDragPanel.InitDataByOne(nowIndex);	
@@ -839,7 +839,7 @@ public partial class UI107_Celebration : BaseUI
         #endregion
         #region 設定UI
         // Set before UIInfoInit, because event logic may read GetNowCelID while it starts.
-        mNowCelID = type.ID;
+        mNowCelID = celebrationID;
         sCelLabel lab;
         sCelSprite spr;
         sCelButton but;

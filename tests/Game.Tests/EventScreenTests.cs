@@ -102,7 +102,7 @@ public class EventScreenTests
             (MonoSingleton<UIManager>.Inst.GetUIComponent(2) as UI002_Main).GoCelebration(id);
             g.Tick(10);
         }
-        Assert.Equal(Math.Min(id, 25), Cel.GetNowCelID);     // a blessing slot's page (25 + slot) is row 25
+        Assert.Equal(id, Cel.GetNowCelID);
     }
 
     // ---- the jobs, as the program joins them -------------------------------------------------------------
