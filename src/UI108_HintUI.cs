@@ -1042,6 +1042,7 @@ public class UI108_HintUI : BaseUI
 	public void OpenSkill(int slot, ushort manIdx)
 	{
 		sSaveMan saveMan = Singleton<GPlayerData>.Inst.GetSaveMan(manIdx);
+		mManIdx = manIdx;
 		sBatTemp batTemp = Singleton<GPlayerData>.Inst.GetBatTemp(manIdx);
 		sWarriorType warriorType = Singleton<GData>.Inst.GetWarriorType(saveMan.ID);
 		sSkillType skillType = Singleton<GData>.Inst.GetSkillType(warriorType.Skill[slot].Id);
