@@ -156,7 +156,7 @@ public class UI109_Marauder : BaseUI
 	void ShowSelectInfo()
 	{
 		ReSetAllLab();
-		if (mSelectIndex > mFragmentList.BagList.Count || mSelectIndex < 0)
+		if (mSelectIndex >= mFragmentList.BagList.Count || mSelectIndex < 0)
 		{
 			return;
 		}
