@@ -131,7 +131,7 @@ public class UI110_MarFight : BaseUI
                     // A slot is hidden when the rival's ModelID yields no head text.
                     if (!String.IsNullOrEmpty(model))
                     {
-                        mMarRivalData[i].RivalData[j].HeadIcon.sprite.spriteName = StringUtil.GetSmallHeadText(warrior.Module);
+                        mMarRivalData[i].RivalData[j].HeadIcon.sprite.spriteName = model;
                         mMarRivalData[i].RivalData[j].ColorSp.sprite.color = color;
                             
                         mMarRivalData[i].RivalData[j].HeadIcon.gameObject.SetActive(true);
