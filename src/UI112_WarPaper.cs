@@ -416,9 +416,9 @@ public class UI112_WarPaper : BaseUI
 		// row 0 maps to storage index 9 and row 9 maps to index 0.
 		sMailData warMailData = Singleton<GPlayerData>.Inst.GetWarMailData(warMailCount - page - 1);
 		// Text holds a URL-escaped number that is parsed up front for every kind. Kinds 3 and 4
-		// still pass through this parse, so their text must also be numeric or Convert throws
-		// before the switch is reached.
-		uint num = Convert.ToUInt32(WWW.UnEscapeURL((string)warMailData.Text));
+		// still pass through this parse, and text that is not numeric leaves num at 0.
+		uint num;
+		uint.TryParse(WWW.UnEscapeURL((string)warMailData.Text), out num);
 		switch (warMailData.Kind)
 		{
 		case 1:
@@ -551,7 +551,7 @@ public class UI112_WarPaper : BaseUI
 		switch (normalMailData.Kind)
 		{
 		case 11:
-			warBarAy[nowFlag].Mail.Kind.text = string.Format(Singleton<GTextConst>.Inst[26229u] + "  " + (string)WWW.UnEscapeURL((string)normalMailData.SendName));
+			warBarAy[nowFlag].Mail.Kind.text = string.Format(Singleton<GTextConst>.Inst[26229u] + "  {0}", (string)WWW.UnEscapeURL((string)normalMailData.SendName));
 			warBarAy[nowFlag].Mail.Content.text = (string)WWW.UnEscapeURL((string)normalMailData.Text);
 			warBarAy[nowFlag].Mail.WriteBtn.gameObject.SetActive(true);
 			warBarAy[nowFlag].Mail.WriteBtnLabel.text = Singleton<GTextConst>.Inst[26250u];
