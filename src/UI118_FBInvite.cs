@@ -29,6 +29,7 @@ public class UI118_FBInvite : BaseUI
             sFBInfo _item = MonoSingleton<FBFriendSys>.Inst.FriendAy[page];
             WWW www = new WWW(_item.Pic.Data.Url.ToString());
             yield return www;
+            if (Btn.Index != page) yield break;
             this.Pic.mainTexture = www.texture;
             this.ID = item.ID;
             this.Name.text = item.Name;
