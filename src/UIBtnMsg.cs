@@ -329,7 +329,7 @@ public class UIBtnMsg : UIButtonMessage
         }
         else
         {
-            spriteName = mFocusNormal;
+            spriteName = (mFocused && !mLocked) ? mFocusNormal : mUnfocusNormal;
         }
 
         if (mSprite)
