@@ -44,12 +44,16 @@ public class UIEffectControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Unity only calls a method named OnDestroy, so this method name is never invoked by the
-    /// engine.
+    /// Unity only calls a method named OnDestroy, which forwards to this one.
     /// </summary>
     void OnDestory()
     {
         DestoryRmsObject();
+    }
+
+    void OnDestroy()
+    {
+        OnDestory();
     }
 
     private void DestoryRmsObject()
