@@ -327,7 +327,7 @@ public partial class UIManager : MonoSingleton<UIManager>
       return;
     }
 
-    string uiName = string.Format("UI{0:000}", index);
+    string uiName = ((UINum)index).ToString();
     // Screens not loaded yet are loaded asynchronously. That load path does not call Show or
     // AutoBack, and it drops the page arguments.
     if (mComAy.ContainsKey(index))
@@ -710,23 +710,24 @@ public partial class UIManager : MonoSingleton<UIManager>
     List<int> list = new List<int>(mWaitStack.ToArray());
     List<int> temp = new List<int>();
     // The bound i shrinks on each match while j still walks the original array, so the loop does
-    // not see the last entries after a removal. RemoveAt(j) uses the original index on a list that
-    // has already lost earlier items.
+    // not see the last entries after a removal. Each match removes the first remaining tutorial
+    // entry from the list.
     for (int i = array.Length, j = 0; j < i; j++)
     {
       if (array[j] == (int)UINum.UI071_FollowToturial)
       {
-        list.RemoveAt(j);
+        list.Remove((int)UINum.UI071_FollowToturial);
         temp.Add((int)UINum.UI071_FollowToturial);
         i--;
         continue;
       }
     }
+    list.Reverse();
     list.AddRange(temp);
     ClearWaitUI();
     // Building a Stack from a list pushes it in list order, so the last list item ends up on top.
-    // ToArray returned the entries top first, so this reverses the remaining entries, and any
-    // moved tutorial entries are popped first.
+    // ToArray returned the entries top first, so the list is reversed first to keep the remaining
+    // entries in order, and any moved tutorial entries are popped first.
     mWaitStack = new Stack<int>(list);
   }
 
