@@ -294,7 +294,7 @@ public class UI105_Arena : BaseUI
 		}
 		else
 		{
-			if (MonoSingleton<ArenaSys>.Inst.RivalData[msgButtonIndex].Info.ManID <= 0u)
+			if (!MonoSingleton<ArenaSys>.Inst.CheckRivalRange(msgButtonIndex) || MonoSingleton<ArenaSys>.Inst.RivalData[msgButtonIndex].Info.ManID <= 0u)
 			{
 				return;
 			}
