@@ -882,7 +882,7 @@ public partial class UI107_Celebration : BaseUI
                 continue;
             }
             // Clears any rotation left by SetSpriteRotate on a previous page.
-            mSprite[i].transform.rotation = new Quaternion(0, 0, 0, 0);
+            mSprite[i].transform.rotation = Quaternion.identity;
             mSprite[i].alpha = 1;
             mSprite[i].spriteName = spr.SpriteName;
             mSprite[i].type = (UISprite.Type)spr.SprInfo.SpriteKind;
