@@ -230,11 +230,13 @@ public class EventScreenTests
         string slot = "{\"ID\":0,\"PrizeKind\":0,\"WIdx\":0,\"CDTime\":0,\"IsBuy\":false}";
         using (var g = Login("\"ManBlessingAy\":[" + slot + "," + slot + "," + slot + "]"))
         {
+            MonoSingleton<UIManager>.Inst.AddWaitUI(68);    // a screen queued before the blessing's
             // a blessing of warrior 0 for prize kind 2 (gold), running for another hour
             Feed(g, 4, 26, new Pay().B(10).B(0).B(0).W(901).B(0).B(2).T(GData.Inst.ServerDateTime.AddHours(1)));
             Assert.True(MonoSingleton<UIManager>.Inst.OpenWaitUI());
             g.Tick(10);
-            Assert.NotNull(Host.OpenScreen(117));
+            Assert.NotNull(Host.OpenScreen(117));           // the last queued opens first
+            Assert.Null(Host.OpenScreen(68));
             Assert.Equal("Red Dragon has left you a blessing!", Label("UI117/G01/B117002/L117002"));
             g.Click("UI117/G01/B117002");                   // to the blessing's page: UI002.GoCelebration(25 + slot)
             Assert.Null(Host.OpenScreen(117));

@@ -197,6 +197,8 @@ public class LoginTests : IDisposable
     public void APauseOfThreeMinutesGoesBackToLoginAndAShortOneStays()
     {
         LogIn();
+        Do("resume");                                // a resume with no pause before it, as the app's first start sends
+        Assert.True(Shown(2));
         Do("pause", "resume");
         Assert.True(Until(() => Count(1, 10) == 1)); // the pause tells the server
         Assert.True(Shown(2));

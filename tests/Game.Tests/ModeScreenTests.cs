@@ -313,6 +313,9 @@ public class ModeScreenTests : IDisposable
         Assert.Equal(-1, ArenaSys.Inst.CurrentSelect);
         ArenaSys.Inst.SendChallenge(2);                                // an empty slot
         ArenaSys.Inst.SendChallenge(7);                                // out of range
+        ArenaSys.Inst.SendChallenge(3);                                // past the three rivals
+        UICamera.Click(GameObject.Find("UI105/G02/G04"));             // the row past them: nothing happens
+        Assert.Equal(-1, ArenaSys.Inst.CurrentSelect);
         GSocket.ProtocalFlag = true;                                   // a request in flight
         ArenaSys.Inst.SendChallenge(0);
         ArenaSys.Inst.SendOpenArenaUI();
@@ -393,6 +396,16 @@ public class ModeScreenTests : IDisposable
         UICamera.Click(GameObject.Find("UI112/G03/G01/G02/G03/B01"));  // fight Eve: the battle request
         Assert.Contains("6,4", SentAfter(mark, "6,4"));
         Assert.True(WarSys.Inst.IsDown);
+    }
+
+    [Fact]
+    public void WarPaperShowsAReportWhoseTextIsAName()
+    {
+        // a won duel (kind 3) carries the rival's name as its text, where the other kinds carry a text id
+        Feed(8, 51, new Payload().J("{\"Kind\":3,\"Text\":\"Eve\",\"SendManID\":20005,\"SendName\":\"Eve\",\"Lv\":14}"));
+        MonoSingleton<UIManager>.Inst.NextPage(112, 1);
+        host.Tick(3);
+        Assert.Contains(GameObject.Find("UI112").GetComponentsInChildren<UILabel>(), l => l.text == "You beat Eve.");
     }
 
     [Fact]
