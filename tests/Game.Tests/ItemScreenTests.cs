@@ -206,6 +206,8 @@ public class ItemScreenTests : IDisposable
         ClickBtn(38001);                                         // back to the experience screen
         Assert.Null(Host.OpenScreen(38));
         Assert.NotNull(Host.OpenScreen(72));
+        Feed(18, 10, new Payload().B(1).W(7056));                // a monster of the second kind, which has no steps
+        Assert.Equal(1, EncyclopediaSys.Inst.GetKindCollectCount(1));
     }
 
     [Fact]
