@@ -9,7 +9,7 @@ using WelbeTec.DesignPattern;
 ///   forgets the growth.
 /// Kind 3/4 - evolved, training: Road (1..15, GConst.EvoRoadAy) is the path through the ten
 ///   training skills and Level the levels trained along it, 30 per skill (SendLearnEvoSkill).
-/// The server answers with the new sEvoData (4,2) and the results (4,40..4,44, GSocket.4).
+/// The server answers with the new sEvoData (4,2) and the results (4,40..4,44, GSocket.EvolutionBattle.cs).
 /// </summary>
 public class EvolutionSys : Singleton<EvolutionSys>
 {
@@ -367,7 +367,7 @@ public class EvolutionSys : Singleton<EvolutionSys>
 
     #endregion
 
-    #region 封包 (requests; the server answers on the same numbers, GSocket.4 4,40..4,44)
+    #region 封包 (requests; the server answers on the same numbers, GSocket.EvolutionBattle.cs 4,40..4,44)
 
     /// <summary>Picks evolution type `kind` (1/2) for the warrior.</summary>
     public void SendChooseMsg(byte manIdx, byte kind)

@@ -52,7 +52,7 @@ public struct TGateHeader
     public byte SubNo;
 }
 
-/// <summary>Protocol numbers named by the main scene (010.Main.cs).</summary>
+/// <summary>Protocol numbers named by the main scene (Main.cs).</summary>
 public static class Game_Enum
 {
     public enum PT : byte

@@ -77,7 +77,7 @@ public static class ErrorType
     public const int Error = 1;    // ErrorEvent takes an int
 }
 // RMSData.LoadKind: 0 download done, 1 no update, 2 version mismatch, 3 no network/version data
-// (comment in RMSData.2.cs).
+// (comment in RMSData.cs).
 public static class RMS_FLAG
 {
     public const byte LoadSceneEnd_New = 0;
