@@ -9,7 +9,7 @@ using UnityEngine.StandIn;
 using WelbeTec.DesignPattern;
 using Xunit;
 
-// Issue 8, the stage and battle side: the stage screen, a battle played from fed data to its result, the
+// The stage and battle side: the stage screen, a battle played from fed data to its result, the
 // boss and the sweeps; each opened from a logged-in game, its request sent to the game-server stand-in,
 // the reply fed through GSocket's own dispatch; then the rules they rest on.
 public class BattleScreenTests : IDisposable

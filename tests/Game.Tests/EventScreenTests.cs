@@ -9,7 +9,7 @@ using UnityEngine.StandIn;
 using WelbeTec.DesignPattern;
 using Xunit;
 
-// Issue 9, event side: UI107 celebration and its events, UI113 continuous login, UI114 select egg, UI120 bingo and
+// The event side: UI107 celebration and its events, UI113 continuous login, UI114 select egg, UI120 bingo and
 // UI117 blessing, each reached from a logged-in game; replies the game-server stand-in does not give are fed
 // through GSocket's own command ring.
 public class EventScreenTests

@@ -8,7 +8,7 @@ using UnityEngine.StandIn;
 using Xunit;
 using Xunit.Abstractions;
 
-// Issue 7, item side: the evolution, item, collection, bag, VIP, experience, announcement, hint and message screens
+// The item side: the evolution, item, collection, bag, VIP, experience, announcement, hint and message screens
 // (UI047, UI048, UI044, UI045, UI038, UI039, UI101, UI102, UI072, UI073, UI108, UI003, UI001) on a role logged in
 // through the game-server stand-in.
 public class ItemScreenTests : IDisposable

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// Login to the main screen (issue 6): Main with the download server and the game-server stand-in on 127.0.0.1:15800,
+// Login to the main screen: Main with the download server and the game-server stand-in on 127.0.0.1:15800,
 // driven by the start example's typed input; the seed account demo01 is start/accounts.json.
 public class LoginTests : IDisposable
 {

@@ -9,7 +9,7 @@ using UnityEngine.StandIn;
 using WelbeTec.DesignPattern;
 using Xunit;
 
-// The game modes of issue 8 (tower, point battle, ranking, dungeon expedition, arena, marauder, war):
+// The game modes (tower, point battle, ranking, dungeon expedition, arena, marauder, war):
 // each screen opened through UIManager from a logged-in game, its request sent to the game-server
 // stand-in, the reply fed through GSocket's own dispatch; then the rules they rest on.
 public class ModeScreenTests : IDisposable

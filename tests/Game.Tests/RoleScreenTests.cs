@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// Issue 7, role side: the player info, star position, role, warrior detail, rank-up, blood, eat-soul, disassemble
+// The role side: the player info, star position, role, warrior detail, rank-up, blood, eat-soul, disassemble
 // and wash-equipment screens (UI030, UI024, UI027, UI040, UI041, UI035, UI036, UI046, UI037, UI034) on a role
 // logged in through the game-server stand-in, and the rules under them (GCalculate, GCheck, the systems).
 public class RoleScreenTests : IDisposable

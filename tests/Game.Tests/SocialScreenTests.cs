@@ -35,7 +35,7 @@ public sealed class SocialGame : IDisposable
     }
 }
 
-// Issue 9, social side: the preview box and MyCard, talk, Facebook invite, the web view and the web callbacks on
+// The social side: the preview box and MyCard, talk, Facebook invite, the web view and the web callbacks on
 // Main, notifications, account reset, floating and central messages, countdowns and screen switches; each run
 // from the logged-in game, its request sent to the game-server stand-in, a reply fed through GSocket's dispatch.
 public class SocialScreenTests : IClassFixture<SocialGame>

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The start path (issue 5): Main on the stand-in engine with the shipped files, and the rules it rests on.
+// The start path: Main on the stand-in engine with the shipped files, and the rules it rests on.
 public class StartTests
 {
     static string NewDir()

@@ -10,7 +10,7 @@ using UnityEngine.StandIn;
 using WelbeTec.DesignPattern;
 using Xunit;
 
-// Issue 8, the rest: the tower sweep (TowerSweep, TowerSweepView in UI076), the treasure sweep (TreasureSweep,
+// The sweeps and the pages beside them: the tower sweep (TowerSweep, TowerSweepView in UI076), the treasure sweep (TreasureSweep,
 // TreasureSweepView in UI103), the treasure page's request (TreasureSys), the protection page's egg choice
 // (ProtectSys → UI114) and the mahjong page's request (MachiSys); each from a logged-in game, its request
 // sent to the game-server stand-in, the reply fed through GSocket's own dispatch; then the rules they rest on.

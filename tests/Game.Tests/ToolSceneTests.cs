@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The tool scenes (issue 10): each started by its class name as the start example does, driven through
+// The tool scenes: each started by its class name as the start example does, driven through
 // its OnGUI controls by the typed input, and checked by the state its own code changed.
 public class ToolSceneTests
 {
