@@ -56,7 +56,7 @@ public static class BattleRD
         
 
         //演算下一個座標
-        rdIndex += (byte)rdRange;
+        rdIndex += rdRange;
         return returnValue;
 
     }

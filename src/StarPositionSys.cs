@@ -84,7 +84,7 @@ public partial class StarPositionSys : Singleton<StarPositionSys>
         GSocket.SendMsg(4,10);
         // The positions and warrior index recorded here are what the StarInfoUpdate methods apply
         // once the server answers.
-        mOriPos = (int)index;
+        mOriPos = index;
         mIsSending = true;
         GSocket.ProtocalFlag = true;
         return true;
@@ -101,11 +101,11 @@ public partial class StarPositionSys : Singleton<StarPositionSys>
         TPacket.PushByte((byte)index);//位置
         TPacket.PushByte((byte)manIndex);
         GSocket.SendMsg(4,10);
-        mOriPos = (int)index;
+        mOriPos = index;
         // A target of 0 marks that this request involves one slot only. Only the swap request
         // (kind 3) records a real second position.
         mTargetPos = 0;
-        mWarriorIndex = (int)manIndex;
+        mWarriorIndex = manIndex;
 
         GSocket.ProtocalFlag = true;
         mIsSending = true;
@@ -128,8 +128,8 @@ public partial class StarPositionSys : Singleton<StarPositionSys>
         TPacket.PushByte((byte)id);//位置1
         TPacket.PushByte((byte)targetId);//位置2
         GSocket.SendMsg(4,10);
-        mOriPos = (int)id;
-        mTargetPos = (int)targetId;
+        mOriPos = id;
+        mTargetPos = targetId;
 
         mIsSending = true;
         GSocket.ProtocalFlag = true;
@@ -147,9 +147,9 @@ public partial class StarPositionSys : Singleton<StarPositionSys>
         TPacket.PushByte((byte)index);//位置
         TPacket.PushByte((byte)manIndex);
         GSocket.SendMsg(4,10);
-        mOriPos = (int)index;
+        mOriPos = index;
         mTargetPos = 0;
-        mWarriorIndex = (int)manIndex;
+        mWarriorIndex = manIndex;
 
         GSocket.ProtocalFlag = true;
         mIsSending = true;

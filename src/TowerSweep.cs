@@ -211,7 +211,7 @@ public class TowerSweep : Singleton<TowerSweep> , ISweep
 
 		// The count is already decremented even if sending fails. The state then stays unchanged,
 		// so the next interval tries again with one fewer.
-		bool isSucceeded = TowerSys.Inst.SendBarrier( (byte)mTowerDifficult );
+		bool isSucceeded = TowerSys.Inst.SendBarrier( mTowerDifficult );
 		if(isSucceeded == false)
 			return;
 

@@ -116,12 +116,12 @@ public class UI001_MessageBox : BaseUI
 
 		if (mBackGround)
 		{
-			mBackGround.height = ((int)317 + size);
+			mBackGround.height = (317 + size);
 		}
 
 		if (mBackFrame)
 		{
-			mBackFrame.height = ((int)300 + size);
+			mBackFrame.height = (300 + size);
 		}
 
 		if (mBackGround2)

@@ -99,7 +99,7 @@ public class UI004_Loading : BaseUI
 
         UIManager.Inst.SetLabelText(LOADING_INFO, infoText);
 
-        var spritePec = (float)progress;
+        var spritePec = progress;
 
         UIManager.Inst.SetSpriteAmount(SPRITE_BAR, spritePec);
     }

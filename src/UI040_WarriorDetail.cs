@@ -917,11 +917,11 @@ public class UI040_WarriorDetail : BaseUI
         // stats.
         if (mShowType != ShowType.EncyHint && tevoData.Kind >= 3)
         {
-            GCalculate.GetEvoBaseManTemp((int)1, mWarType, ref tManTemp);
+            GCalculate.GetEvoBaseManTemp(1, mWarType, ref tManTemp);
         }
         else
         {
-            GCalculate.GetBaseManTemp((int)1, mWarType, ref tManTemp);
+            GCalculate.GetBaseManTemp(1, mWarType, ref tManTemp);
         }
         GCalculate.CountManTemp2(ref tManTemp, tManTemp2);
         SetWarValueData(tManTemp);
@@ -1034,7 +1034,7 @@ public class UI040_WarriorDetail : BaseUI
             // The encyclopedia path builds level-one stats from the type data alone, since there
             // is no save record.
             battemp = new sBatTemp();
-            GCalculate.GetBaseManTemp((int)1, mWarType, ref battemp.ManTemp);
+            GCalculate.GetBaseManTemp(1, mWarType, ref battemp.ManTemp);
             GCalculate.CountManTemp2(ref battemp.ManTemp, new sManTemp2());
         }
         SetWarValueData(battemp.ManTemp);

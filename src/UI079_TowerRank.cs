@@ -578,12 +578,12 @@ public class UI079_TowerRank : BaseUI
 			break;
 		}
 
-		if(page >= (int)num - 3){
-			if((int)num - 3 < 0){
+		if(page >= num - 3){
+			if(num - 3 < 0){
 				setPage = 0;
 			}
 			else{
-				setPage = (int)num - 3;
+				setPage = num - 3;
 			}
 		}
 		else{

@@ -143,7 +143,7 @@ public partial class UI107_Celebration : BaseUI
     public void UIInfoInit()
     {
         // Rebuilds the current event's logic without re-laying-out the page widgets.
-        UIInfoInit((int)mNowCelID);
+        UIInfoInit(mNowCelID);
     }
     #endregion
     #region 離開介面清除
@@ -668,7 +668,7 @@ public partial class UI107_Celebration : BaseUI
         // The slot keeps the event ID. Clicking it sends this ID to SetCelebrationUI.
         mCelBtn[nowFlag].Index = cebIdx.ID;
         //設定聚焦
-        if (cebIdx.ID == (int)mNowCelID)
+        if (cebIdx.ID == mNowCelID)
             mCelFocusIcon[nowFlag].SetActive(true);
         else
             mCelFocusIcon[nowFlag].SetActive(false);
@@ -716,10 +716,10 @@ public partial class UI107_Celebration : BaseUI
     {
         int celebrationID = 0;
         // Blessing pages share help entry 25.
-        if ((int)mNowCelID >= 25)
+        if (mNowCelID >= 25)
             celebrationID = 25;
         else
-            celebrationID = (int)mNowCelID;
+            celebrationID = mNowCelID;
         MonoSingleton<UIManager>.Inst.OpenLightBook(107, celebrationID);
     }
 
@@ -1065,7 +1065,7 @@ public partial class UI107_Celebration : BaseUI
     #endregion
     public int GetNowCelID
     {
-        get { return (int)mNowCelID; }
+        get { return mNowCelID; }
     }
 
     public GameObject GetLoginPrizeBtn()

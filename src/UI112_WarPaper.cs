@@ -434,12 +434,12 @@ public class UI112_WarPaper : BaseUI
 		case 3:
 			warBarAy[nowFlag].WarResult.Kind.text = Singleton<GTextConst>.Inst[26235u];
 			warBarAy[nowFlag].WarResult.KindSprite.spriteName = "H_ICON_11";
-			warBarAy[nowFlag].WarResult.Content.text = string.Format(Singleton<GTextConst>.Inst[26233u], (string)WWW.UnEscapeURL((string)warMailData.Text));
+			warBarAy[nowFlag].WarResult.Content.text = string.Format(Singleton<GTextConst>.Inst[26233u], WWW.UnEscapeURL((string)warMailData.Text));
 			break;
 		case 4:
 			warBarAy[nowFlag].WarResult.Kind.text = Singleton<GTextConst>.Inst[26235u];
 			warBarAy[nowFlag].WarResult.KindSprite.spriteName = "H_ICON_10";
-			warBarAy[nowFlag].WarResult.Content.text = string.Format(Singleton<GTextConst>.Inst[26234u], (string)WWW.UnEscapeURL((string)warMailData.Text));
+			warBarAy[nowFlag].WarResult.Content.text = string.Format(Singleton<GTextConst>.Inst[26234u], WWW.UnEscapeURL((string)warMailData.Text));
 			break;
 		case 5:
 			warBarAy[nowFlag].WarResult.Kind.text = Singleton<GTextConst>.Inst[20004u];
@@ -456,7 +456,7 @@ public class UI112_WarPaper : BaseUI
 			warBarAy[nowFlag].WarResult.KindSprite.spriteName = string.Empty;
 			// For kind 7, the parsed Text number is used as the format string id rather than as an
 			// argument. The format gets the name of item 28020 and the sender's name.
-			warBarAy[nowFlag].WarResult.Content.text = string.Format(Singleton<GTextConst>.Inst[num], Singleton<GTextConst>.Inst[Singleton<GData>.Inst.GetItemData(28020).NameNo], (string)WWW.UnEscapeURL((string)warMailData.SendName));
+			warBarAy[nowFlag].WarResult.Content.text = string.Format(Singleton<GTextConst>.Inst[num], Singleton<GTextConst>.Inst[Singleton<GData>.Inst.GetItemData(28020).NameNo], WWW.UnEscapeURL((string)warMailData.SendName));
 			break;
 		default:
 			warBarAy[nowFlag].WarResult.Kind.text = string.Empty;
@@ -551,8 +551,8 @@ public class UI112_WarPaper : BaseUI
 		switch (normalMailData.Kind)
 		{
 		case 11:
-			warBarAy[nowFlag].Mail.Kind.text = string.Format(Singleton<GTextConst>.Inst[26229u] + "  {0}", (string)WWW.UnEscapeURL((string)normalMailData.SendName));
-			warBarAy[nowFlag].Mail.Content.text = (string)WWW.UnEscapeURL((string)normalMailData.Text);
+			warBarAy[nowFlag].Mail.Kind.text = string.Format(Singleton<GTextConst>.Inst[26229u] + "  {0}", WWW.UnEscapeURL((string)normalMailData.SendName));
+			warBarAy[nowFlag].Mail.Content.text = WWW.UnEscapeURL((string)normalMailData.Text);
 			warBarAy[nowFlag].Mail.WriteBtn.gameObject.SetActive(true);
 			warBarAy[nowFlag].Mail.WriteBtnLabel.text = Singleton<GTextConst>.Inst[26250u];
 			warBarAy[nowFlag].Mail.WriteBtn.Index = (int)normalMailData.SendManID;
@@ -563,7 +563,7 @@ public class UI112_WarPaper : BaseUI
 			break;
 		case 13:
 			warBarAy[nowFlag].Mail.Kind.text = Singleton<GTextConst>.Inst[26579u];
-			warBarAy[nowFlag].Mail.Content.text = (string)WWW.UnEscapeURL((string)normalMailData.Text);
+			warBarAy[nowFlag].Mail.Content.text = WWW.UnEscapeURL((string)normalMailData.Text);
 			warBarAy[nowFlag].Mail.WriteBtn.gameObject.SetActive(true);
 			warBarAy[nowFlag].Mail.WriteBtnLabel.text = Singleton<GTextConst>.Inst[24066u];
 			// Index 0 sends WriteMail to the customer-service screen instead of composing a player

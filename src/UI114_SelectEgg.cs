@@ -85,7 +85,7 @@ public class UI114_SelectEgg : BaseUI
 
         TPacket.PushByte((byte)(PlayerStatus.Advancement)); //狀態改變 0:查看, 1:進化, 2:強化, 3:放生, 4:通靈
 		TPacket.PushByte((byte)(PlayerAdvance.BuyRandomEgg));
-        TPacket.PushByte((byte)mBuyEggNo);
+        TPacket.PushByte(mBuyEggNo);
         GSocket.SendMsg((int)MainProtocol.Status, 24);
         MonoSingleton<UIManager>.Inst.CloseUI(UIDef.UISelectEggId);
         CelebrationUI.SetCelebrationUI(UI107_Celebration.MODE_OPEN_EGG);
@@ -106,7 +106,7 @@ public class UI114_SelectEgg : BaseUI
 
 		TPacket.PushByte((byte)(PlayerStatus.Advancement)); //狀態改變 0:查看, 1:進化, 2:強化, 3:放生, 4:通靈
 		TPacket.PushByte((byte)(PlayerAdvance.BuyRandomEgg));
-        TPacket.PushByte((byte)mBuyEggNo);
+        TPacket.PushByte(mBuyEggNo);
         GSocket.SendMsg((int)MainProtocol.Status, 24);
         MonoSingleton<UIManager>.Inst.CloseUI(UIDef.UISelectEggId);
         CelebrationUI.SetCelebrationUI(UI107_Celebration.MODE_OPEN_EGG);
