@@ -189,7 +189,7 @@ public partial class GSocket : TPacket
                 WelbeTec.DesignPattern.Singleton<GMessage>.Inst.ShowCentralMsg(WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[24004u]);
                 break;
             case 3:
-                MonoSingleton<UIManager>.Inst.NextPage(8, new int[0]);
+                MonoSingleton<UIManager>.Inst.NextPage(8);
                 break;
             case 4:
                 WelbeTec.DesignPattern.Singleton<GMessage>.Inst.ShowCentralMsg(string.Format(WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[20137u], code));
@@ -334,7 +334,7 @@ public partial class GSocket : TPacket
             CoroutineManager.StartCoroutineEx(MonoSingleton<BattleSys>.Inst.PreLoadMyTeamModel());
             MonoSingleton<MultimediaSys>.Inst.PlayAudio(2);
             MonoSingleton<UIManager>.Inst.OpenMainUI();
-            MonoSingleton<UIManager>.Inst.OpenUI(64, new int[0]);
+            MonoSingleton<UIManager>.Inst.OpenUI(64);
             // UI 64 is opened first, so its component exists before it is cast and focused.
             UI064_BigMap uI064_BigMap = MonoSingleton<UIManager>.Inst.GetUIComponent(64) as UI064_BigMap;
             uI064_BigMap.FocusRecentProgress();

@@ -90,7 +90,7 @@ public partial class GSocket: TPacket
 				var Num = GetBufToDWord (ref Msg.Value);
 				RewardSys.Inst.SetItemData (ItemClsno, Num); // 設定獎勵
 				// 顯示便當獎勵
-				MonoSingleton<UIManager>.Inst.OpenUI((int)UI_IDs.便當獎勵, new int[0]);
+				MonoSingleton<UIManager>.Inst.OpenUI((int)UI_IDs.便當獎勵);
 				// Unlike 5-8, this does not check that the stage UI is visible, so the stage UI
 				// must exist when a successful reward arrives.
 				var ui061 = MonoSingleton<UIManager>.Inst.GetUIComponent ((int)UI_IDs.關卡) as UI061_Stage;
@@ -437,7 +437,7 @@ public partial class GSocket: TPacket
 				TowerSys.Inst.Money = Money;
 				uint Gold = GetBufToDWord (ref Msg.Value);
 				TowerSys.Inst.Gold = Gold;
-				MonoSingleton<UIManager>.Inst.OpenUI((int)UI_IDs.資訊彈跳, new int[0]);
+				MonoSingleton<UIManager>.Inst.OpenUI((int)UI_IDs.資訊彈跳);
 				// Clearing RankingReward before refreshing the tower UI and the celebration button
 				// keeps the claimed reward from showing again.
 				GPlayerData.Inst.RankingReward = 0;
@@ -801,7 +801,7 @@ public partial class GSocket: TPacket
 				//取得獎勵
 				GMessage.Inst.ShowCentralMsg (string.Format( GTextConst.Inst[26214], MonoSingleton<ArenaSys>.Inst.RewardMoney));
 				WelbeTec.DesignPattern.Singleton<GPlayerData>.Inst.DaylyRewardTake = true;
-				MonoSingleton<UIManager>.Inst.OpenUI ((int)UI_IDs.精英競技場獎勵, new int[0]);
+				MonoSingleton<UIManager>.Inst.OpenUI ((int)UI_IDs.精英競技場獎勵);
 				break;
 
 			}

@@ -169,7 +169,7 @@ public partial class GSocket : TPacket
         if (WelbeTec.DesignPattern.Singleton<SelectEggSys>.Inst.OpenSelectUIFlag)
         {
             WelbeTec.DesignPattern.Singleton<SelectEggSys>.Inst.OpenSelectUIFlag = false;
-            MonoSingleton<UIManager>.Inst.OpenUI(114, new int[0]);
+            MonoSingleton<UIManager>.Inst.OpenUI(114);
         }
     }
     /// <summary>

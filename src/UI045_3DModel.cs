@@ -92,7 +92,7 @@ public class UI045_3DModel : BaseUI
 		{
 			yield break;
 		}
-		MonoSingleton<UIManager>.Inst.OpenUI(9, new int[0]);
+		MonoSingleton<UIManager>.Inst.OpenUI(9);
 		sWarriorType warrior = Singleton<GData>.Inst.GetWarriorType(wID);
 		int useBackGroundNum = this.GetWarriorBackGround(warrior.Attribute);
 		// The texture is reloaded only when the background number changes; 0 before the first

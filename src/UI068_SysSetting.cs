@@ -198,7 +198,7 @@ public class UI068_SysSetting : BaseUI
     public void SuccessResetAccount()
     {
         MonoSingleton<UIManager>.Inst.ReturnToLogoin();
-        MonoSingleton<UIManager>.Inst.NextPage(8, new int[0]);
+        MonoSingleton<UIManager>.Inst.NextPage(8);
     }
 
     /// <summary>

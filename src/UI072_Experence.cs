@@ -204,7 +204,7 @@ public partial class UI072_Experence : BaseUI
 					MonoSingleton<ArenaSys>.Inst.SendOpenArenaUI();
 				}	
 			} else if (dayMissionData.UI == 115) {
-				MonoSingleton<UIManager>.Inst.NextPage(dayMissionData.UI, new int[0]);
+				MonoSingleton<UIManager>.Inst.NextPage(dayMissionData.UI);
 			} else {
 				int goAsistantBar = 0;
 				// 好友助陣
@@ -563,7 +563,7 @@ public partial class UI072_Experence : BaseUI
 
 	private void OpenMonsterPicture()
 	{
-		MonoSingleton<UIManager>.Inst.NextPage(38, new int[0]);
+		MonoSingleton<UIManager>.Inst.NextPage(38);
 	}
 
 	private void CloseWnd()

@@ -523,7 +523,7 @@ public class UI076_Tower : BaseUI
         mAttributeLabel[(int)eAttributeLabel.Str].text = string.Format(GTextConst.Inst[24118], GTextConst.Inst[24172], GPlayerData.Inst.GetAttributeCountByIndex(0));
 		if(GPlayerData.Inst.GetAttributeCountByIndex(0) > 0)
 		{
-			mAttributeLabel[(int)eAttributeLabel.Str].color = new Color32((byte)24,(byte)231,(byte)162,(byte)255);
+			mAttributeLabel[(int)eAttributeLabel.Str].color = new Color32(24,231,162,255);
 		}
 		else
 		{
@@ -533,7 +533,7 @@ public class UI076_Tower : BaseUI
         mAttributeLabel[(int)eAttributeLabel.Air].text = string.Format(GTextConst.Inst[24118], GTextConst.Inst[24174], GPlayerData.Inst.GetAttributeCountByIndex(3));
 		if(GPlayerData.Inst.GetAttributeCountByIndex(3) > 0)
 		{
-			mAttributeLabel[(int)eAttributeLabel.Air].color = new Color32((byte)24,(byte)231,(byte)162,(byte)255);
+			mAttributeLabel[(int)eAttributeLabel.Air].color = new Color32(24,231,162,255);
 		}
 		else
 		{
@@ -542,7 +542,7 @@ public class UI076_Tower : BaseUI
         mAttributeLabel[(int)eAttributeLabel.Agi].text = string.Format(GTextConst.Inst[24118], GTextConst.Inst[24173], GPlayerData.Inst.GetAttributeCountByIndex(2));
 		if(GPlayerData.Inst.GetAttributeCountByIndex(2) > 0)
 		{
-			mAttributeLabel[(int)eAttributeLabel.Agi].color = new Color32((byte)24,(byte)231,(byte)162,(byte)255);
+			mAttributeLabel[(int)eAttributeLabel.Agi].color = new Color32(24,231,162,255);
 		}
 		else
 		{
@@ -551,7 +551,7 @@ public class UI076_Tower : BaseUI
         mAttributeLabel[(int)eAttributeLabel.Hp].text = string.Format(GTextConst.Inst[24118], GTextConst.Inst[24176], GPlayerData.Inst.GetAttributeCountByIndex(4));
 		if(GPlayerData.Inst.GetAttributeCountByIndex(4) > 0)
 		{
-			mAttributeLabel[(int)eAttributeLabel.Hp].color = new Color32((byte)24,(byte)231,(byte)162,(byte)255);
+			mAttributeLabel[(int)eAttributeLabel.Hp].color = new Color32(24,231,162,255);
 		}
 		else
 		{
@@ -560,7 +560,7 @@ public class UI076_Tower : BaseUI
         mAttributeLabel[(int)eAttributeLabel.Vit].text = string.Format(GTextConst.Inst[24118], GTextConst.Inst[24175], GPlayerData.Inst.GetAttributeCountByIndex(1));
 		if(GPlayerData.Inst.GetAttributeCountByIndex(1) > 0)
 		{
-			mAttributeLabel[(int)eAttributeLabel.Vit].color = new Color32((byte)24,(byte)231,(byte)162,(byte)255);
+			mAttributeLabel[(int)eAttributeLabel.Vit].color = new Color32(24,231,162,255);
 		}
 		else
 		{

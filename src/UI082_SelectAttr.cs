@@ -295,7 +295,7 @@ public class UI082_SelectAttr : BaseUI
         // after a count drops to 0 also resets the colour.
         if (GPlayerData.Inst.GetAttributeCountByIndex(0) > 0)
         {
-            this.mAttributeLabel[(Int32)eAttributeLabel.Str].color = new Color32((byte)24, (byte)231, (byte)162, (byte)255);
+            this.mAttributeLabel[(Int32)eAttributeLabel.Str].color = new Color32(24, 231, 162, 255);
         }
         else
         {
@@ -307,7 +307,7 @@ public class UI082_SelectAttr : BaseUI
 
         if (GPlayerData.Inst.GetAttributeCountByIndex(3) > 0)
         {
-            this.mAttributeLabel[(Int32)eAttributeLabel.Air].color = new Color32((byte)24, (byte)231, (byte)162, (byte)255);
+            this.mAttributeLabel[(Int32)eAttributeLabel.Air].color = new Color32(24, 231, 162, 255);
         }
         else
         {
@@ -319,7 +319,7 @@ public class UI082_SelectAttr : BaseUI
 
         if (GPlayerData.Inst.GetAttributeCountByIndex(2) > 0)
         {
-            this.mAttributeLabel[(Int32)eAttributeLabel.Agi].color = new Color32((byte)24, (byte)231, (byte)162, (byte)255);
+            this.mAttributeLabel[(Int32)eAttributeLabel.Agi].color = new Color32(24, 231, 162, 255);
         }
         else
         {
@@ -333,7 +333,7 @@ public class UI082_SelectAttr : BaseUI
 
         if (GPlayerData.Inst.GetAttributeCountByIndex(4) > 0)
         {
-            this.mAttributeLabel[(Int32)eAttributeLabel.Hp].color = new Color32((byte)24, (byte)231, (byte)162, (byte)255);
+            this.mAttributeLabel[(Int32)eAttributeLabel.Hp].color = new Color32(24, 231, 162, 255);
         }
         else
         {
@@ -345,7 +345,7 @@ public class UI082_SelectAttr : BaseUI
 
         if (GPlayerData.Inst.GetAttributeCountByIndex(1) > 0)
         {
-            this.mAttributeLabel[(Int32)eAttributeLabel.Vit].color = new Color32((byte)24, (byte)231, (byte)162, (byte)255);
+            this.mAttributeLabel[(Int32)eAttributeLabel.Vit].color = new Color32(24, 231, 162, 255);
         }
         else
         {
@@ -384,15 +384,15 @@ public class UI082_SelectAttr : BaseUI
         switch (attr)
         {
             case 1:
-                return new Color32((byte)244, (byte)23, (byte)23, (byte)255);
+                return new Color32(244, 23, 23, 255);
             case 2:
-                return new Color32((byte)227, (byte)170, (byte)45, (byte)255);
+                return new Color32(227, 170, 45, 255);
             case 3:
-                return new Color32((byte)45, (byte)171, (byte)14, (byte)255);
+                return new Color32(45, 171, 14, 255);
             case 4:
-                return new Color32((byte)23, (byte)116, (byte)244, (byte)255);
+                return new Color32(23, 116, 244, 255);
             case 5:
-                return new Color32((byte)188, (byte)13, (byte)216, (byte)255);
+                return new Color32(188, 13, 216, 255);
         }
 
         return Color.white;

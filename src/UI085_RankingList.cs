@@ -304,7 +304,7 @@ public class UI085_RankingList : BaseUI
 		                                 (byte)15,
 		                                 (byte)18);
 
-		UIManager.Inst.OpenUI(9, new int[0]);
+		UIManager.Inst.OpenUI(9);
 	}
 
 	private void Final(GameObject obj)
@@ -323,7 +323,7 @@ public class UI085_RankingList : BaseUI
 		                                 (byte)15,
 		                                 (byte)18);
 
-		UIManager.Inst.OpenUI(9, new int[0]);
+		UIManager.Inst.OpenUI(9);
 	}
 
 	private void DoAward(GameObject obj)

@@ -279,7 +279,7 @@ public class UI103_PreviewBox : BaseUI
 				if(data.Kind == 6)
 				{
 				  UI040_WarriorDetail.SetWarriorDetailFromEncy(data.BaseKind);
-					UIManager.Inst.OpenUI((int)eUIID.UI040, new int[0]);
+					UIManager.Inst.OpenUI((int)eUIID.UI040);
 					return;
 				}
 				break;

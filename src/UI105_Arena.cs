@@ -269,7 +269,7 @@ public class UI105_Arena : BaseUI
 
 	private void DoGetPrize()
 	{
-		MonoSingleton<UIManager>.Inst.OpenUI(116, new int[0]);
+		MonoSingleton<UIManager>.Inst.OpenUI(116);
 	}
 
 	private void DoSelect(GameObject obj)
@@ -311,7 +311,7 @@ public class UI105_Arena : BaseUI
 			return;
 		}
 		UI024_StarPosition.mOpenMode = UI024_StarPosition.OpenMode.Challenge;
-		MonoSingleton<UIManager>.Inst.NextPage(24, new int[0]);
+		MonoSingleton<UIManager>.Inst.NextPage(24);
 	}
 
 	private void DoClose()
@@ -327,7 +327,7 @@ public class UI105_Arena : BaseUI
 		// The chat mark is hidden when chat opens. ArenaSys holds the same object and can show it
 		// again.
 		this.mTalkExclMark.SetActive(false);
-		MonoSingleton<UIManager>.Inst.NextPage(115, new int[0]);
+		MonoSingleton<UIManager>.Inst.NextPage(115);
 	}
 
 	/// <summary>
@@ -407,7 +407,7 @@ public class UI105_Arena : BaseUI
 	{
 		UI024_StarPosition.mOpenMode = UI024_StarPosition.OpenMode.StarPosUI;
 		MonoSingleton<ArenaSys>.Inst.OpenSartPosByArena = true;
-		MonoSingleton<UIManager>.Inst.NextPage(24, new int[0]);
+		MonoSingleton<UIManager>.Inst.NextPage(24);
 	}
 
 	private IEnumerator LoadBG()
