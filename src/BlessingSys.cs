@@ -458,9 +458,7 @@ public class BlessingSys : Singleton<BlessingSys>
 			prizeValue = prizeValue * 2;
 		}
 
-		string warriorValue = string.Format(GTextConst.Inst[getID], GTextConst.Inst[warriorItemData.Name], getKindStr, prizeValue);
-
-		return warriorValue;
+		return string.Format(GTextConst.Inst[getID], GTextConst.Inst[warriorItemData.Name], getKindStr, prizeValue);
 	}
 
 	public bool CheckBlessFull()

@@ -347,9 +347,7 @@ public class BloodSys : WelbeTec.DesignPattern.Singleton<BloodSys>
     {
         // Exp grows linearly with both level and aptitude. For example, level 3 at aptitude 2
         // needs 3 * 50 * 2 = 300.
-        int nExp = lv * 50 * apt;
-
-        return nExp;
+        return lv * 50 * apt;
     }
 
     // INFO:取得特定資訊中武魂資訊取得後增加的經驗值

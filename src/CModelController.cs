@@ -231,8 +231,7 @@ public class CMController : MonoBehaviour {
 
 	// 获得动作名称
 	private string GetAniName(TPlayAniType planitype) {
-		string aniname = GetWarriorAni(planitype);
-		return aniname;
+		return GetWarriorAni(planitype);
 	}
 
 	// 初始化动作

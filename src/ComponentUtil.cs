@@ -46,9 +46,7 @@ public static class ComponentUtil
             D.warn("Can not find " + gameObjectName);
             return null;
         }
-        var component= go.AddComponent<T>(); 
-
-        return component;
+        return go.AddComponent<T>();
     }
 
     /// <summary>

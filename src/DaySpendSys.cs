@@ -297,8 +297,7 @@ public class DaySpendSys : Singleton<DaySpendSys>
             launch = launch.AddDays(1);
         }
 
-        TDateTime tTdateTime = new TDateTime(launch);
-        return tTdateTime;
+        return new TDateTime(launch);
     }
 
     //累積消費--更新===========================

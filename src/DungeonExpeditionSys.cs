@@ -689,9 +689,7 @@ public partial class DungeonExpeditionSys : MonoSingleton<DungeonExpeditionSys>
             UnSub();
         }
 
-        TDateTime Date = new TDateTime(mTotalTime);
-
-        return Date;
+        return new TDateTime(mTotalTime);
     }
 
     /// <summary>
@@ -1132,8 +1130,7 @@ public partial class DungeonExpeditionSys : MonoSingleton<DungeonExpeditionSys>
         // always 0.
         TimeSpan t = date.TimeOfDay;
 
-        string Time = string.Format("{0}:{1}:{2}", StringUtil.PadLeftZero(t.Days * 24 + t.Hours, 2), StringUtil.PadLeftZero(t.Minutes, 2), StringUtil.PadLeftZero(t.Seconds, 2));
-        return Time;
+        return string.Format("{0}:{1}:{2}", StringUtil.PadLeftZero(t.Days * 24 + t.Hours, 2), StringUtil.PadLeftZero(t.Minutes, 2), StringUtil.PadLeftZero(t.Seconds, 2));
     }
 
     /// <summary>
@@ -1598,9 +1595,7 @@ public partial class DungeonExpeditionSys : MonoSingleton<DungeonExpeditionSys>
 
         TimeSpan time = TimeSpan.FromSeconds(tatolTime - failCount);
 
-        string str = string.Format("{0}:{1}:{2}", StringUtil.PadLeftZero(time.Days * 24 + time.Hours, 2), StringUtil.PadLeftZero(time.Minutes, 2), StringUtil.PadLeftZero(time.Seconds, 2));
-
-        return str;
+        return string.Format("{0}:{1}:{2}", StringUtil.PadLeftZero(time.Days * 24 + time.Hours, 2), StringUtil.PadLeftZero(time.Minutes, 2), StringUtil.PadLeftZero(time.Seconds, 2));
     }
 
     /// <summary>

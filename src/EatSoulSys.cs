@@ -598,8 +598,7 @@ public class EatSoulSys : Singleton<EatSoulSys>
         int allNum = Singleton<BagSys>.Inst.GetItemNum(itemID);
         int tempNum = GetUseExpPill(itemID);
         // Pills already chosen in the UI are subtracted, so the value shows the pills still free.
-        int result = allNum - tempNum;
-        return result;
+        return allNum - tempNum;
     }
 
     public int GetUseExpPill(ushort itemID)

@@ -1652,9 +1652,7 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 	{
 		BagSys.Inst.InitBag();
 
-		int idx = BagSys.Inst.BagList.FindIndex(t=>t.RealIndex == realIdx);
-
-		return idx;
+		return BagSys.Inst.BagList.FindIndex(t=>t.RealIndex == realIdx);
 	}
 
     //#################################################
@@ -2338,8 +2336,7 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 			if (!PlayerPrefs.HasKey(tempName))
 				return 0;
 
-			int count = PlayerPrefs.GetInt(tempName);
-			return count;
+			return PlayerPrefs.GetInt(tempName);
 		}
 		set
 		{
@@ -2361,8 +2358,7 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 			if(!PlayerPrefs.HasKey(tempName))
 				return 0;
 
-			int count = PlayerPrefs.GetInt(tempName);
-			return count;
+			return PlayerPrefs.GetInt(tempName);
 			
 		}
 		set
@@ -2503,8 +2499,7 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 				return 0;
 			
 			
-			int count = PlayerPrefs.GetInt(tempName);
-			return count;
+			return PlayerPrefs.GetInt(tempName);
 		}
 		set
 		{
@@ -2527,8 +2522,7 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 				return 0;
 			
 			
-			int count = PlayerPrefs.GetInt(tempName);
-			return count;
+			return PlayerPrefs.GetInt(tempName);
 			
 		}
 		set

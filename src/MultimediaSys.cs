@@ -315,9 +315,7 @@ public class MultimediaSys : MonoSingleton<MultimediaSys>
     private bool CheckIsNumber(string checkString)
     {
         int num = 0;
-        bool isNumber = Int32.TryParse(checkString, out num);
-
-        return isNumber;
+        return Int32.TryParse(checkString, out num);
     }
     #endregion SE轉資料
 

@@ -672,8 +672,7 @@ public class PointBattleSys : Singleton<PointBattleSys> {
 		{
 			nextTime = nextTime.AddHours( nextActIdx );
 		}
-		TDateTime cdTime = new TDateTime( nextTime );
-		return cdTime;
+		return new TDateTime( nextTime );
 	}
 	private int GetNextActIdx()
 	{

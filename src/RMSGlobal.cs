@@ -567,8 +567,7 @@ public class RMSGlobal
     {
         // A plain file system path for File and FileStream calls; WWW needs GetSaveDataUrl
         // instead.
-        string pathStr = Application.persistentDataPath + "/" + name;
-        return pathStr;
+        return Application.persistentDataPath + "/" + name;
     }
 
     /// <summary>

@@ -321,8 +321,7 @@ public partial class StarPositionSys : Singleton<StarPositionSys>
         // Chance is (1 / (3 * 2^lv1)) * 1.5^(att2 - att1 + lv2 - 1). For example, with att1=1,
         // lv1=0, att2=1, lv2=1 the exponent is 0, so the result is 1/3. Each extra level on the
         // target halves the chance.
-        double value = (1f / (float)(3 * Math.Pow(2, lv1)) * Math.Pow(1.5, att2 - att1 + lv2 - 1));
-        return value;
+        return (1f / (float)(3 * Math.Pow(2, lv1)) * Math.Pow(1.5, att2 - att1 + lv2 - 1));
     }
 
     /// <summary>計算升星機率</summary>

@@ -202,8 +202,7 @@ public class StarTreeSys : Singleton<StarTreeSys>
 		//玩家等級
 		uint playerLv = GPlayerData.Inst.GetLevel().Lv;
         // For example, at level 10 the cost is 10000 + 100*100 + 10*2000 = 40000.
-        uint money = (uint)(SLIVER_CARDINAL + Math.Pow(playerLv, 2) * 100 + playerLv * 2000u);
-        return money;
+        return (uint)(SLIVER_CARDINAL + Math.Pow(playerLv, 2) * 100 + playerLv * 2000u);
     }
 	private void ShowSpendSilverMoney()
 	{

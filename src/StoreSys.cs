@@ -186,8 +186,7 @@ public partial class StoreSys : Singleton<StoreSys> {
 	StoreInfo GetMonthVIPItem(ushort itemID) {
 		// If an id is not found, List.Find returns the default struct (ID 0, default fields), and
 		// that entry is still added to the list.
-		StoreInfo mVipItem = mMonthVIP.Find( s => s.ID == itemID );
-		return mVipItem;
+		return mMonthVIP.Find( s => s.ID == itemID );
 	}
 
 	//custom sort showstoretype

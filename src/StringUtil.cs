@@ -434,8 +434,7 @@ public static class StringUtil
 	public static string GetSkillSprName(ushort num)
 	{
 		// At least three digits, so 7 gives "skill_007".
-		string sprName = string.Format("skill_{0}", num.ToString("D3"));
-		return sprName;
+		return string.Format("skill_{0}", num.ToString("D3"));
 	}
 
 	public static string GetPropertySpriteName(byte no)

@@ -488,8 +488,7 @@ public class UI002_Main : BaseUI
 	{
 		sDynamicFlag flag = GPlayerData.Inst.GetDynamicFlag (3);
 		// Opened if flag 6 is set or dynamic flag 3 has reached 70.
-		bool isOpened = GPlayerData.Inst.CheckFlagAy (6)  || ( flag.Status >= 70 );
-		return isOpened;
+		return GPlayerData.Inst.CheckFlagAy (6)  || ( flag.Status >= 70 );
 	}
 
 	void CheckLv ()

@@ -83,9 +83,7 @@ public class UI008_CreateRole : BaseUI
 
     private int GetRandomInt(int maxRange)
     {
-        int tmpRandInt = Random.Range(GConst.C_0_INT, maxRange);
-
-        return tmpRandInt;
+        return Random.Range(GConst.C_0_INT, maxRange);
     }
 
     private void DoBack()

@@ -509,8 +509,7 @@ public class UI024_StarPosition : BaseUI
         if (mOpenMode == OpenMode.Challenge)
             return false;
 
-        bool ret = GPlayerData.Inst.CheckStarPosOccu(id, mTeamNum);
-        return ret;
+        return GPlayerData.Inst.CheckStarPosOccu(id, mTeamNum);
     }
 
     bool CheckCanDropChange(int id, int targetId)

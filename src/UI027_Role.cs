@@ -502,9 +502,7 @@ public partial class UI027_Role : BaseUI
 
     public bool SetData(int page, int flag) // <- 裝備 血脈 資訊 定格
     {
-        bool result = SetRoleInfo(page, flag);
-        
-        return result;
+        return SetRoleInfo(page, flag);
     }
 
     public GameObject GetEquipmentPageBtn()

@@ -263,8 +263,7 @@ public partial class UIManager : MonoSingleton<UIManager>
   bool CheckIsNumber(string checkString)
   {
     int r = 0;
-    bool it = int.TryParse(checkString, out r);
-    return it;
+    return int.TryParse(checkString, out r);
   }
 
   public void NextPage(int index, params int[] page)
