@@ -287,7 +287,7 @@ public class ArenaSys : MonoSingleton<ArenaSys>
 
     public void OpenArenaUI()
     {
-        MonoSingleton<UIManager>.Inst.NextPage(105);
+        MonoSingleton<UIManager>.Inst.NextPage((int)UINum.UI105_Arena);
     }
 
     /// <summary>

@@ -185,10 +185,10 @@ public class BattleResultSys : Singleton<BattleResultSys>
 
 	void SetBattleResultProcess()
 	{
-		UIManager.Inst.OpenUI( 64 );
+		UIManager.Inst.OpenUI( (int)UINum.UI064_BigMap );
 		Singleton<BattleResultSys>.Inst.IsWin = MonoSingleton<BattleSys>.Inst.IsWin;
 
-		UIManager.Inst.InsteadOfLast( 62 );
+		UIManager.Inst.InsteadOfLast( (int)UINum.UI062_BattleResult );
 		// Cleared so the next battle waits for its own server reply before opening a result.
 		CanOpenResult = false;
     }

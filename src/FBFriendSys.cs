@@ -156,7 +156,7 @@ public class FBFriendSys : MonoSingleton<FBFriendSys>{
 			
 		yield return www;
 		if(string.IsNullOrEmpty(www.text.ToString()))
-			MonoSingleton<UIManager>.Inst.CloseUI(9);
+			MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI009_BusyLoading);
 		else
 		{
 			var dict = Json.Deserialize(www.text.ToString()) as Dictionary<string, object>;
@@ -217,7 +217,7 @@ public class FBFriendSys : MonoSingleton<FBFriendSys>{
 	private UI107_Celebration GetCeleUI()
 	{
 		if(mCeleUI == null)
-			mCeleUI = MonoSingleton<UIManager>.Inst.GetUIComponent(107) as UI107_Celebration;
+			mCeleUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI107_Celebration) as UI107_Celebration;
 		return mCeleUI;
 	}
 
@@ -343,7 +343,7 @@ public class FBFriendSys : MonoSingleton<FBFriendSys>{
 
 	private void FBLoginCB(FBResult result)
 	{
-		MonoSingleton<UIManager>.Inst.CloseUI(9);
+		MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI009_BusyLoading);
 		if(result.Error != null)
 		{
 			D.log("Error Response:\n" + result.Error);
@@ -355,7 +355,7 @@ public class FBFriendSys : MonoSingleton<FBFriendSys>{
 
 	public void DoFacebookLogin()
 	{
-		MonoSingleton<UIManager>.Inst.CloseUI(9);
+		MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI009_BusyLoading);
 		if(CheckToken())
 		{
 			GMessage.Inst.ShowCentralMsg(GTextConst.Inst[24192u]);

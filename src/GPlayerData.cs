@@ -282,16 +282,16 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 	private void ReSetPowerUI ()
 	{
 		//如果主角訊息位於開啟中,則要跟著調整
-		if(MonoSingleton<UIManager>.Inst.IsUIVisible(30))
+		if(MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI030_PlayerInfo))
 		{
-			UI030_PlayerInfo ui = MonoSingleton<UIManager>.Inst.GetUIComponent(30) as UI030_PlayerInfo;
+			UI030_PlayerInfo ui = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI030_PlayerInfo) as UI030_PlayerInfo;
 			ui.UpdatePowerSprite();
 		}
 		
 		//快速過關介面是否有開啟
-		if(MonoSingleton<UIManager>.Inst.IsUIVisible(61))
+		if(MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI061_Stage))
 		{
-			UI061_Stage ui = MonoSingleton<UIManager>.Inst.GetUIComponent(61) as UI061_Stage;
+			UI061_Stage ui = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI061_Stage) as UI061_Stage;
 			ui.SetPowerLabel();
 		}
 	}
@@ -311,14 +311,14 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 	private void ReSetSoulUI ()
 	{
 		//如果主角訊息位於開啟中,則要跟著調整
-		if(MonoSingleton<UIManager>.Inst.IsUIVisible(30))
+		if(MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI030_PlayerInfo))
 		{
-			UI030_PlayerInfo ui = MonoSingleton<UIManager>.Inst.GetUIComponent(30) as UI030_PlayerInfo;
+			UI030_PlayerInfo ui = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI030_PlayerInfo) as UI030_PlayerInfo;
 			ui.UpdateSoulSprite();
 		}
-		if(MonoSingleton<UIManager>.Inst.IsUIVisible(110))
+		if(MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI110_MarFight))
 		{
-			UI110_MarFight ui = MonoSingleton<UIManager>.Inst.GetUIComponent(110) as UI110_MarFight;
+			UI110_MarFight ui = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI110_MarFight) as UI110_MarFight;
 			ui.ShowSoul();
 		}
 	}
@@ -1373,7 +1373,7 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 		case (int)GDefine.ManAdjustCause.ManAdjustCause_SysGet:
 			//合成武將顯示該武將介紹頁
 			UI040_WarriorDetail.SetWarriorDetail((ushort)manIdx);
-			MonoSingleton<UIManager>.Inst.OpenUI(40);
+			MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI040_WarriorDetail);
 			break;
 		case (int)GDefine.ManAdjustCause.ManAdjustCause_SysGiftEggGetOK:
 		case (int)GDefine.ManAdjustCause.ManAdjustCause_MarauderGiftEggGetOK:
@@ -2149,13 +2149,13 @@ public partial class GPlayerData : Singleton<GPlayerData> {
         Role.ManBlessingAy[idx] = data;
 
         // 檢查是否跳出來
-        var ui = MonoSingleton<UIManager>.Inst.GetUIComponent(117) as UI117_Blessing;
+        var ui = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI117_Blessing) as UI117_Blessing;
 
         if (ui && data.ID > 0 && !data.IsBuy)
         {
 
             ui.ShowIdx = idx;
-            MonoSingleton<UIManager>.Inst.AddWaitUI(117);     //伙伴印象
+            MonoSingleton<UIManager>.Inst.AddWaitUI((int)UINum.UI117_Blessing);     //伙伴印象
         }
     }
 
@@ -2661,19 +2661,19 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 		StoreSys.Inst.ActivitySaleList.Clear();
         StoreSys.Inst.ActivitySale = false;
 
-        if (MonoSingleton<UIManager>.Inst.IsUIVisible(101))     //自爆者塔
+        if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI101_Bag))     //自爆者塔
             MonoSingleton<UIManager>.Inst.ReturnToMainUI();
         if (CelebrationSys.Inst.GetNowCelID() == 18)
             DragonFestivalSys.Inst.InitUI();
 
-        UI103_PreviewBox ui103 = MonoSingleton<UIManager>.Inst.GetUIComponent(103) as UI103_PreviewBox;
-        if (MonoSingleton<UIManager>.Inst.IsUIVisible(103) && ui103.CurUIKind == UI103_PreviewBox.eUIKind.DragonAward)
+        UI103_PreviewBox ui103 = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI103_PreviewBox) as UI103_PreviewBox;
+        if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI103_PreviewBox) && ui103.CurUIKind == UI103_PreviewBox.eUIKind.DragonAward)
         {
             MonoSingleton<UIManager>.Inst.ReturnToMainUI();
-            MonoSingleton<UIManager>.Inst.NextPage(107, 18);
+            MonoSingleton<UIManager>.Inst.NextPage((int)UINum.UI107_Celebration, 18);
         }
 
-		if (MonoSingleton<UIManager>.Inst.IsUIVisible(85))			// 魔界離隊遠征
+		if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI085_RankingList))			// 魔界離隊遠征
 			MonoSingleton<UIManager>.Inst.LastPage();	
 
         //魔界離隊遠征相關
@@ -2684,27 +2684,27 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 
 	public void UpdateVisibleUI()
 	{
-		if (MonoSingleton<UIManager>.Inst.IsUIVisible(107))
+		if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI107_Celebration))
 		{
 			CelebrationSys.Inst.RefreshUI();
 		}
 		
-		if (MonoSingleton<UIManager>.Inst.IsUIVisible(76))
+		if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI076_Tower))
 			MonoSingleton<UIManager>.Inst.ReturnToUI(107);
 		
-		if (MonoSingleton<UIManager>.Inst.IsUIVisible(79))
+		if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI079_TowerRank))
 			MonoSingleton<UIManager>.Inst.ReturnToUI(107);
 		
-		if (MonoSingleton<UIManager>.Inst.IsUIVisible(77))
-			MonoSingleton<UIManager>.Inst.CloseUI(77);
+		if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI077_TowerReWard))
+			MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI077_TowerReWard);
 		
-		if (MonoSingleton<UIManager>.Inst.IsUIVisible(82))
-			MonoSingleton<UIManager>.Inst.CloseUI(82);
+		if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI082_SelectAttr))
+			MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI082_SelectAttr);
 	
-		if (MonoSingleton<UIManager>.Inst.IsUIVisible(101))		//自爆者塔
+		if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI101_Bag))		//自爆者塔
 			MonoSingleton<UIManager>.Inst.ReturnToMainUI();
 		
-		if (MonoSingleton<UIManager>.Inst.IsUIVisible(61))			// 快速過關
+		if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI061_Stage))			// 快速過關
 			MonoSingleton<UIManager>.Inst.LastPage();
 	}
 
@@ -2974,7 +2974,7 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 	public void DayResetBingoFresh()
 	{
         Role.BingoReFresh = 0;
-		if (MonoSingleton<UIManager>.Inst.IsUIVisible(120))   // Bingo主介面
+		if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI120_Bingo))   // Bingo主介面
 			BingoSys.Inst.BingoUI.ResetBingoUI();
 	}
 

@@ -189,7 +189,7 @@ public partial class GSocket : TPacket
                 WelbeTec.DesignPattern.Singleton<GMessage>.Inst.ShowCentralMsg(WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[24004u]);
                 break;
             case 3:
-                MonoSingleton<UIManager>.Inst.NextPage(8);
+                MonoSingleton<UIManager>.Inst.NextPage((int)UINum.UI008_CreateRole);
                 break;
             case 4:
                 WelbeTec.DesignPattern.Singleton<GMessage>.Inst.ShowCentralMsg(string.Format(WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[20137u], code));
@@ -239,7 +239,7 @@ public partial class GSocket : TPacket
         // UI 9 is closed for every result except 1. On success, that UI stays open.
         if (code != 1)
         {
-            MonoSingleton<UIManager>.Inst.CloseUI(9);
+            MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI009_BusyLoading);
         }
     }
     /// <summary>
@@ -334,9 +334,9 @@ public partial class GSocket : TPacket
             CoroutineManager.StartCoroutineEx(MonoSingleton<BattleSys>.Inst.PreLoadMyTeamModel());
             MonoSingleton<MultimediaSys>.Inst.PlayAudio(2);
             MonoSingleton<UIManager>.Inst.OpenMainUI();
-            MonoSingleton<UIManager>.Inst.OpenUI(64);
+            MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI064_BigMap);
             // UI 64 is opened first, so its component exists before it is cast and focused.
-            UI064_BigMap uI064_BigMap = MonoSingleton<UIManager>.Inst.GetUIComponent(64) as UI064_BigMap;
+            UI064_BigMap uI064_BigMap = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI064_BigMap) as UI064_BigMap;
             uI064_BigMap.FocusRecentProgress();
             // The tutorial mask layer is applied only while player flag 6 is unset.
             if (!WelbeTec.DesignPattern.Singleton<GPlayerData>.Inst.CheckFlagAy(6))
@@ -359,31 +359,31 @@ public partial class GSocket : TPacket
             return;
         }
         WelbeTec.DesignPattern.Singleton<GData>.Inst.ServerTime = bufToDouble;
-        UI002_Main uI002_Main = MonoSingleton<UIManager>.Inst.GetUIComponent(2) as UI002_Main;
+        UI002_Main uI002_Main = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI002_Main) as UI002_Main;
         // CheckPoint runs only while the main UI is active in the hierarchy.
         if (uI002_Main.gameObject.activeInHierarchy)
         {
             uI002_Main.CheckPoint();
         }
         // UI 1 is closed on every valid sync.
-        MonoSingleton<UIManager>.Inst.CloseUI(1);
-        if (MonoSingleton<UIManager>.Inst.IsUIVisible(73))
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI001_MessageBox);
+        if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI073_Announcement))
         {
-            UI073_Announcement uI = MonoSingleton<UIManager>.Inst.GetUIComponent(73) as UI073_Announcement;
+            UI073_Announcement uI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI073_Announcement) as UI073_Announcement;
             uI.RefreshAnnouncement();
         }
         // Each open time-dependent screen is refreshed against the new server time. Hidden ones
         // are skipped.
-        if (MonoSingleton<UIManager>.Inst.IsUIVisible(101))
+        if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI101_Bag))
         {
-            UI101_Bag uI101_Bag = MonoSingleton<UIManager>.Inst.GetUIComponent(101) as UI101_Bag;
+            UI101_Bag uI101_Bag = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI101_Bag) as UI101_Bag;
             uI101_Bag.RenewBag();
         }
-        if (MonoSingleton<UIManager>.Inst.IsUIVisible(107))
+        if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI107_Celebration))
         {
             WelbeTec.DesignPattern.Singleton<CelebrationSys>.Inst.RefreshUI();
         }
-        if (MonoSingleton<UIManager>.Inst.IsUIVisible(112))
+        if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI112_WarPaper))
         {
             WelbeTec.DesignPattern.Singleton<WarSys>.Inst.UpdateData();
         }

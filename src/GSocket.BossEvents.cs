@@ -35,7 +35,7 @@ public partial class GSocket : TPacket
                 string strMsg = string.Empty;
                 if (MonoSingleton<UIManager>.Inst.IsUIVisible(UID.BOSS_INFO))
                 {
-                    MonoSingleton<UIManager>.Inst.NextPage(107, new int[] { 9 });
+                    MonoSingleton<UIManager>.Inst.NextPage((int)UINum.UI107_Celebration, new int[] { 9 });
                 }
                 if (BossSort.FightBossSort.Success)
                 {

@@ -404,15 +404,15 @@ public partial class GSocket : TPacket
         if (TPacket.GetBufToJSON<sRivalData[]>(ref Msg.Value, ref tRivalIntfAy))
         { 
             MonoSingleton<DungeonExpeditionSys>.Inst.SetRivalDataAy(tRivalIntfAy);
-            if (!MonoSingleton<UIManager>.Inst.IsUIVisible(86))
+            if (!MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI086_DungeonExpedition))
             {
-                MonoSingleton<UIManager>.Inst.NextPage(86);
+                MonoSingleton<UIManager>.Inst.NextPage((int)UINum.UI086_DungeonExpedition);
             }
             else
             {
 				MonoSingleton<DungeonExpeditionSys>.Inst.GetDungeonUI().ReFlashUI();
             }	
-            MonoSingleton<UIManager>.Inst.CloseUI(9);
+            MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI009_BusyLoading);
 
         }
     }

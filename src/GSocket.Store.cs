@@ -159,9 +159,9 @@ public partial class GSocket : TPacket
             }
         }
         WelbeTec.DesignPattern.Singleton<StoreSys>.Inst.UnlockStorePage();
-        if (MonoSingleton<UIManager>.Inst.IsUIVisible(101))
+        if (MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI101_Bag))
         {
-            UI101_Bag uI101_Bag = MonoSingleton<UIManager>.Inst.GetUIComponent(101) as UI101_Bag;
+            UI101_Bag uI101_Bag = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI101_Bag) as UI101_Bag;
             uI101_Bag.RenewBag();
         }
         // The flag is one-shot: it is cleared before UI 114 opens, so the UI opens once per
@@ -169,7 +169,7 @@ public partial class GSocket : TPacket
         if (WelbeTec.DesignPattern.Singleton<SelectEggSys>.Inst.OpenSelectUIFlag)
         {
             WelbeTec.DesignPattern.Singleton<SelectEggSys>.Inst.OpenSelectUIFlag = false;
-            MonoSingleton<UIManager>.Inst.OpenUI(114);
+            MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI114_SelectEgg);
         }
     }
     /// <summary>

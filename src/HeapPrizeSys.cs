@@ -25,7 +25,7 @@ public class HeapPrizeSys : Singleton<HeapPrizeSys>{
 		get
 		{
 			if(mCelUI == null)
-				mCelUI = MonoSingleton<UIManager>.Inst.GetUIComponent(107) as UI107_Celebration;
+				mCelUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI107_Celebration) as UI107_Celebration;
 			return mCelUI;
 		}
 	}
@@ -35,7 +35,7 @@ public class HeapPrizeSys : Singleton<HeapPrizeSys>{
 		get
 		{
 			if(mMainUI == null)
-				mMainUI = MonoSingleton<UIManager>.Inst.GetUIComponent(2) as UI002_Main;
+				mMainUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI002_Main) as UI002_Main;
 			return mMainUI;
 		}
 	}

@@ -43,7 +43,7 @@ public class HintSys : Singleton<HintSys>
     {
         if (mHintUI == null)
         {
-            mHintUI = MonoSingleton<UIManager>.Inst.GetUIComponent(108) as UI108_HintUI;
+            mHintUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI108_HintUI) as UI108_HintUI;
         }
 
         return mHintUI;
@@ -75,46 +75,46 @@ public class HintSys : Singleton<HintSys>
                 break;
         }
 
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
     public void OpenFragmentHint(eUIKind uikind, sItemType itemdata, int numstack)
     {
         GetHintUI().OpenFragmentHint(uikind, itemdata, numstack);
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
     public void OpenFragmentHint(eUIKind uikind, sItemType itemdata, int numstack, Action left, uint textID1)
     {
         GetHintUI().OpenFragmentHint(uikind, itemdata, numstack, left, textID1);
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
     public void OpenStoreHint(sItemType itemdata, int numstack)
     {
         GetHintUI().OpenItem(itemdata, numstack, null, 20001);
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
     public void OpenSkillHint(int slot, ushort manIdx)
     {
         GetHintUI().OpenSkill(slot, manIdx);
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
     public void OpenEncyEquipHint(sItemType itemdata)
     {
         // The stack value shown is read from ValueBoundAy[2].UpBound, so this item's ValueBoundAy
         // needs at least three entries.
-        GetHintUI().OpenEquip(itemdata, (int)itemdata.ValueBoundAy[2].UpBound, () => MonoSingleton<UIManager>.Inst.CloseUI(108), 26005);
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        GetHintUI().OpenEquip(itemdata, (int)itemdata.ValueBoundAy[2].UpBound, () => MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI108_HintUI), 26005);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
     public void OpenEncyGuardHint(sItemType itemdata)
     {
         // The guard preview is always shown at 5.
-        GetHintUI().OpenGuard(itemdata, 5, () => MonoSingleton<UIManager>.Inst.CloseUI(108), 26005);
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        GetHintUI().OpenGuard(itemdata, 5, () => MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI108_HintUI), 26005);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
     /// <summary>
@@ -157,7 +157,7 @@ public class HintSys : Singleton<HintSys>
             GetHintUI().OpenItem(itemdata, num);
         }
 
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
 
@@ -167,7 +167,7 @@ public class HintSys : Singleton<HintSys>
         uint textID1, uint textID2, uint textID3)
     {
         GetHintUI().OpenEquip(itemData, left, mid, right, textID1, textID2, textID3);
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
     /// <summary>
@@ -206,13 +206,13 @@ public class HintSys : Singleton<HintSys>
             return;
         }
 
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
     public void OpenPropertyHint(ushort manIdx)
     {
         GetHintUI().OpenProperty(manIdx, CloseUI, 20000);
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 
     /// <summary>
@@ -226,13 +226,13 @@ public class HintSys : Singleton<HintSys>
             GetHintUI().ReSetProperty();
         }
 
-        MonoSingleton<UIManager>.Inst.CloseUI(108);
+        MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI108_HintUI);
     }
 
 	public void OpenForgeHint(BagSys.BagData data, eUIKind tabkind)
     {
         // The forge hint always passes 0 as the count.
         GetHintUI().OpenForge(data, tabkind, 0);
-        MonoSingleton<UIManager>.Inst.OpenUI(108);
+        MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI108_HintUI);
     }
 }

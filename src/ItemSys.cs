@@ -545,20 +545,20 @@ public class ItemSys : Singleton<ItemSys>
             if (Singleton<WarSys>.Inst.GetNewMonsterFlag() && Singleton<WarSys>.Inst.GetNewMonsterID() == itemdata.BaseKind)
             {
                 UI040_WarriorDetail.SetWarriorDetail((ushort)saveManIndex);
-                MonoSingleton<UIManager>.Inst.OpenUI(40);
+                MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI040_WarriorDetail);
                 Singleton<WarSys>.Inst.SetNewMonsterFlag(false);
                 Singleton<WarSys>.Inst.SetNewMonsterID(0);
             }
             else
             {
                 UI040_WarriorDetail.SetSoulDetail(itemID, itemdata.AddAttrAy[1].Value);
-                MonoSingleton<UIManager>.Inst.OpenUI(40);
+                MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI040_WarriorDetail);
             }
         }
         else
         {
             Singleton<RewardSys>.Inst.SetItemData(itemID, num);
-            MonoSingleton<UIManager>.Inst.OpenUI(63);
+            MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI063_Reward);
         }
     }
 

@@ -169,7 +169,7 @@ public class Main : MonoBehaviour {
 			UI004_Loading lodingUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UIType.Loading) as UI004_Loading;
 			lodingUI.SetFirstFlag(false);
 			MonoSingleton<LoadingMgr>.Inst.ShowLoading(false);
-			MonoSingleton<UIManager>.Inst.NextPage(5);
+			MonoSingleton<UIManager>.Inst.NextPage((int)UINum.UI005_Login);
 			// Marks loading as finished. OnApplicationPause reads this to decide whether to show
 			// the loading screen again.
 			WelbeTec.DesignPattern.Singleton<LoginManager>.Inst.IsLoadEnd = true;

@@ -20,7 +20,7 @@ public class PointBattleSys : Singleton<PointBattleSys> {
 		{
 			if( mCelUI == null )
 			{
-				mCelUI = MonoSingleton<UIManager>.Inst.GetUIComponent( 107 ) as UI107_Celebration;
+				mCelUI = MonoSingleton<UIManager>.Inst.GetUIComponent( (int)UINum.UI107_Celebration ) as UI107_Celebration;
 			}
 			return mCelUI;
 		}
@@ -33,7 +33,7 @@ public class PointBattleSys : Singleton<PointBattleSys> {
 		{
 			if( mPBUI == null )
 			{
-				mPBUI = MonoSingleton<UIManager>.Inst.GetUIComponent( 83 ) as UI083_PointBattle;
+				mPBUI = MonoSingleton<UIManager>.Inst.GetUIComponent( (int)UINum.UI083_PointBattle ) as UI083_PointBattle;
 			}
 			return mPBUI;
 		}
@@ -304,7 +304,7 @@ public class PointBattleSys : Singleton<PointBattleSys> {
 	private void GoPointBattleUI(GameObject obj)
 	{
 		GetPointBattleData();
-		MonoSingleton<UIManager>.Inst.NextPage( 83 );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI083_PointBattle );
 	}
 	#endregion
 
@@ -419,7 +419,7 @@ public class PointBattleSys : Singleton<PointBattleSys> {
 			}
 			else
 			{
-				UI079_TowerRank rankUI = MonoSingleton<UIManager>.Inst.GetUIComponent( 79 ) as UI079_TowerRank;
+				UI079_TowerRank rankUI = MonoSingleton<UIManager>.Inst.GetUIComponent( (int)UINum.UI079_TowerRank ) as UI079_TowerRank;
 				rankUI.InitDataByOne();
 				return;
 			}
@@ -432,7 +432,7 @@ public class PointBattleSys : Singleton<PointBattleSys> {
 			}
 			else
 			{
-				UI079_TowerRank rankUI = MonoSingleton<UIManager>.Inst.GetUIComponent( 79 ) as UI079_TowerRank;
+				UI079_TowerRank rankUI = MonoSingleton<UIManager>.Inst.GetUIComponent( (int)UINum.UI079_TowerRank ) as UI079_TowerRank;
 				rankUI.InitDataByOne();
 				return;
 			}
@@ -444,7 +444,7 @@ public class PointBattleSys : Singleton<PointBattleSys> {
 		GSocket.SendMsg( 15, 18 );
 		// Recorded after sending so the reply rows land in the list for this kind.
 		mNowRankMsgFlag = kind;
-		MonoSingleton<UIManager>.Inst.OpenUI(9);
+		MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI009_BusyLoading);
 	}
 
 	//请求简易数据
@@ -503,7 +503,7 @@ public class PointBattleSys : Singleton<PointBattleSys> {
 		{
 			PBUI.ReturnUI();
 		}
-		UI079_TowerRank rank = MonoSingleton<UIManager>.Inst.GetUIComponent( 79 ) as UI079_TowerRank;
+		UI079_TowerRank rank = MonoSingleton<UIManager>.Inst.GetUIComponent( (int)UINum.UI079_TowerRank ) as UI079_TowerRank;
 		if( rank.gameObject.activeInHierarchy )
 		{
 			rank.CheckIsActivity();
@@ -621,7 +621,7 @@ public class PointBattleSys : Singleton<PointBattleSys> {
 	//设定报名资讯到UI
 	public void InitRankUI()
 	{
-		UI079_TowerRank rankUI = MonoSingleton<UIManager>.Inst.GetUIComponent( 79 ) as UI079_TowerRank;
+		UI079_TowerRank rankUI = MonoSingleton<UIManager>.Inst.GetUIComponent( (int)UINum.UI079_TowerRank ) as UI079_TowerRank;
 		rankUI.InitDataByOne();
 	}
 
@@ -732,7 +732,7 @@ public class PointBattleSys : Singleton<PointBattleSys> {
 
 	private void CloseMshBox()
 	{
-		MonoSingleton<UIManager>.Inst.CloseUI(1);
+		MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI001_MessageBox);
 	}
 	#endregion
 }

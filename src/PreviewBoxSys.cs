@@ -102,7 +102,7 @@ public class PreviewBoxSys : Singleton<PreviewBoxSys>
     {
         if( mPreviewBox == null )
         {
-            mPreviewBox = MonoSingleton<UIManager>.Inst.GetUIComponent(103) as UI103_PreviewBox;
+            mPreviewBox = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI103_PreviewBox) as UI103_PreviewBox;
         }
     }
 
@@ -164,7 +164,7 @@ public class PreviewBoxSys : Singleton<PreviewBoxSys>
 	{
 		// The second argument picks the preview mode: 1 general, 4 treasure, 5 and 6 dragon feast,
 		// 7 treasure sweep.
-		MonoSingleton<UIManager>.Inst.NextPage( 103, 1 );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI103_PreviewBox, 1 );
 	}
 
 	/// <summary>
@@ -173,7 +173,7 @@ public class PreviewBoxSys : Singleton<PreviewBoxSys>
 	/// </summary>
 	public void ShowTreasure()
 	{
-		MonoSingleton<UIManager>.Inst.NextPage( 103, 4 );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI103_PreviewBox, 4 );
 	}
 
 	/// <summary>
@@ -182,7 +182,7 @@ public class PreviewBoxSys : Singleton<PreviewBoxSys>
 	/// </summary>
 	public void ShowDragonAward()
 	{
-		MonoSingleton<UIManager>.Inst.NextPage( 103, 5 );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI103_PreviewBox, 5 );
 	}
 
 	/// <summary>
@@ -191,7 +191,7 @@ public class PreviewBoxSys : Singleton<PreviewBoxSys>
 	/// </summary>
 	public void ShowDragonBless()
 	{
-		MonoSingleton<UIManager>.Inst.NextPage( 103, 6 );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI103_PreviewBox, 6 );
 	}
 
 	/// <summary>
@@ -200,7 +200,7 @@ public class PreviewBoxSys : Singleton<PreviewBoxSys>
 	/// </summary>
 	public void ShowTreasureWipeOut()
 	{
-		MonoSingleton<UIManager>.Inst.NextPage( 103, 7 );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI103_PreviewBox, 7 );
 	}
 
 	/// <summary>

@@ -19,7 +19,7 @@ public class ProtectSys : Singleton<ProtectSys>
         get
         {
             if (mCelUI == null)
-                mCelUI = MonoSingleton<UIManager>.Inst.GetUIComponent(107) as UI107_Celebration;
+                mCelUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI107_Celebration) as UI107_Celebration;
             return mCelUI;
         }
     }
@@ -340,7 +340,7 @@ public class ProtectSys : Singleton<ProtectSys>
 
         if (Singleton<GPlayerData>.Inst.CheckFlagAy(5004) == false && Singleton<GPlayerData>.Inst.UseGuardEgg == 0)
         {
-            MonoSingleton<UIManager>.Inst.OpenUI(114);
+            MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI114_SelectEgg);
         }
     }
 

@@ -874,7 +874,7 @@ public partial class RMSData
     {
         GMessage.Inst.ShowWarningBox(string.Empty, GTextConst.LOAD_GAMEDATA, () =>
         {
-            MonoSingleton<UIManager>.Inst.CloseUI(9);
+            MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI009_BusyLoading);
             CoroutineManager.StartCoroutineEx(ReLoadScene());
         });
     }
@@ -914,7 +914,7 @@ public partial class RMSData
     {
         GMessage.Inst.ShowWarningBox(string.Empty, GTextConst.LOAD_GAMEDATA_ERROR, () =>
         {
-            MonoSingleton<UIManager>.Inst.CloseUI(9);
+            MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI009_BusyLoading);
             CoroutineManager.StartCoroutineEx(ReLoadScene());
         });
     }

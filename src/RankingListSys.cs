@@ -215,7 +215,7 @@ public class RankingListSys : Singleton<RankingListSys> {
 		GSocket.SendMsg (1, 0x05);
 		GSocket.ProtocalFlag = true;
 		LoginManager.Inst.LoginFlag = true;
-		MonoSingleton<UIManager>.Inst.OpenUI(9);
+		MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI009_BusyLoading);
 	}
 	
 	public void GetYesterDaySimpleData()
@@ -233,7 +233,7 @@ public class RankingListSys : Singleton<RankingListSys> {
 		GSocket.SendMsg (1, 0x05);
 		GSocket.ProtocalFlag = true;
 		LoginManager.Inst.LoginFlag = true;
-		MonoSingleton<UIManager>.Inst.OpenUI(9);
+		MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI009_BusyLoading);
 	}
 
 	/// <summary>
@@ -454,7 +454,7 @@ public class RankingListSys : Singleton<RankingListSys> {
 	/// </summary>
 	void UICheck()
 	{
-		if (mRankingListUI == null) mRankingListUI = MonoSingleton<UIManager>.Inst.GetUIComponent(85) as UI085_RankingList;
+		if (mRankingListUI == null) mRankingListUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI085_RankingList) as UI085_RankingList;
 	}
 	
 	public void ShowToDay()
@@ -477,8 +477,8 @@ public class RankingListSys : Singleton<RankingListSys> {
 	/// </summary>
 	public void SelectShowUI()
 	{
-		if(!MonoSingleton<UIManager>.Inst.IsUIVisible(85))
-			MonoSingleton<UIManager>.Inst.NextPage(85);
+		if(!MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI085_RankingList))
+			MonoSingleton<UIManager>.Inst.NextPage((int)UINum.UI085_RankingList);
 
 		if (mCurUIKind == eUIKind.ToDay) {
 			ShowToDay();

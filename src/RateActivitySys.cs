@@ -17,7 +17,7 @@ public class RateActivitySys : Singleton<RateActivitySys> {
 	public UI107_Celebration CelUI
 	{
 		get { 
-			if (mCelUI == null ) mCelUI = MonoSingleton<UIManager>.Inst.GetUIComponent(107) as UI107_Celebration;
+			if (mCelUI == null ) mCelUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI107_Celebration) as UI107_Celebration;
 			return mCelUI; 
 		}
 	}
@@ -80,7 +80,7 @@ public class RateActivitySys : Singleton<RateActivitySys> {
 		}
   
 		// Skips this while message box UI 1 is already open, so confirmations do not stack.
-		if(MonoSingleton<UIManager>.Inst.IsUIVisible(1))
+		if(MonoSingleton<UIManager>.Inst.IsUIVisible((int)UINum.UI001_MessageBox))
 			return;
 
 		GMessage.Inst.
@@ -101,7 +101,7 @@ public class RateActivitySys : Singleton<RateActivitySys> {
 
 	public void CloseMsgBox()
 	{
-		MonoSingleton<UIManager>.Inst.CloseUI(1);
+		MonoSingleton<UIManager>.Inst.CloseUI((int)UINum.UI001_MessageBox);
 	}
 
 	/// <summary>

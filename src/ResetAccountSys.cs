@@ -21,7 +21,7 @@ public class ResetAccountSys : Singleton<ResetAccountSys>
 	public void  UnlockPage() {mIsPageLock = false;}
 	UI068_SysSetting GetSettingUI()
 	{
-		if (!mSettingUI) mSettingUI = MonoSingleton<UIManager>.Inst.GetUIComponent(68) as UI068_SysSetting;
+		if (!mSettingUI) mSettingUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI068_SysSetting) as UI068_SysSetting;
 		return mSettingUI;
 	}
 

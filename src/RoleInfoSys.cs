@@ -52,11 +52,11 @@ public class RoleInfoSys : Singleton<RoleInfoSys>
 
     protected override void Init()
     {
-        mRoleUI = UIManager.Inst.GetUIComponent(101) as UI101_Bag;
-        mMainUI = UIManager.Inst.GetUIComponent(2) as UI002_Main;
-        mInfoUI = UIManager.Inst.GetUIComponent(27) as UI027_Role;
-        mPlayerUI = UIManager.Inst.GetUIComponent(30) as UI030_PlayerInfo;
-        mDetailUI = UIManager.Inst.GetUIComponent(40) as UI040_WarriorDetail;
+        mRoleUI = UIManager.Inst.GetUIComponent((int)UINum.UI101_Bag) as UI101_Bag;
+        mMainUI = UIManager.Inst.GetUIComponent((int)UINum.UI002_Main) as UI002_Main;
+        mInfoUI = UIManager.Inst.GetUIComponent((int)UINum.UI027_Role) as UI027_Role;
+        mPlayerUI = UIManager.Inst.GetUIComponent((int)UINum.UI030_PlayerInfo) as UI030_PlayerInfo;
+        mDetailUI = UIManager.Inst.GetUIComponent((int)UINum.UI040_WarriorDetail) as UI040_WarriorDetail;
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ public class RoleInfoSys : Singleton<RoleInfoSys>
         {
             if (mRoleUI == null)
             {
-                mRoleUI = UIManager.Inst.GetUIComponent(101) as UI101_Bag;
+                mRoleUI = UIManager.Inst.GetUIComponent((int)UINum.UI101_Bag) as UI101_Bag;
             }
 
             return mRoleUI;
@@ -82,7 +82,7 @@ public class RoleInfoSys : Singleton<RoleInfoSys>
         {
             if (mMainUI == null)
             {
-                mMainUI = UIManager.Inst.GetUIComponent(2) as UI002_Main;
+                mMainUI = UIManager.Inst.GetUIComponent((int)UINum.UI002_Main) as UI002_Main;
             }
 
             return mMainUI;
@@ -95,7 +95,7 @@ public class RoleInfoSys : Singleton<RoleInfoSys>
         {
             if (mInfoUI == null)
             {
-                mInfoUI = UIManager.Inst.GetUIComponent(27) as UI027_Role;
+                mInfoUI = UIManager.Inst.GetUIComponent((int)UINum.UI027_Role) as UI027_Role;
             }
 
             return mInfoUI;
@@ -108,7 +108,7 @@ public class RoleInfoSys : Singleton<RoleInfoSys>
         {
             if (mPlayerUI == null)
             {
-                mPlayerUI = UIManager.Inst.GetUIComponent(30) as UI030_PlayerInfo;
+                mPlayerUI = UIManager.Inst.GetUIComponent((int)UINum.UI030_PlayerInfo) as UI030_PlayerInfo;
             }
 
             return mPlayerUI;
@@ -121,7 +121,7 @@ public class RoleInfoSys : Singleton<RoleInfoSys>
         {
             if (mDetailUI == null)
             {
-                mDetailUI = UIManager.Inst.GetUIComponent(40) as UI040_WarriorDetail;
+                mDetailUI = UIManager.Inst.GetUIComponent((int)UINum.UI040_WarriorDetail) as UI040_WarriorDetail;
             }
 
             return mDetailUI;

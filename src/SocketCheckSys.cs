@@ -38,7 +38,7 @@ public class SocketCheckSys : MonoSingleton<SocketCheckSys>
             {
                 if (!mShowBack)
                 {
-                    UIManager.Inst.OpenUI(9);
+                    UIManager.Inst.OpenUI((int)UINum.UI009_BusyLoading);
                     // Set so the busy UI opens once per wait, not every frame.
                     mShowBack = true;
                 }

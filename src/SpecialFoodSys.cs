@@ -38,7 +38,7 @@ public class SpecialFoodSys : Singleton<SpecialFoodSys>
         {
             if (mCelUI == null)
             {
-                mCelUI = UIManager.Inst.GetUIComponent(107) as UI107_Celebration;
+                mCelUI = UIManager.Inst.GetUIComponent((int)UINum.UI107_Celebration) as UI107_Celebration;
             }
 
             return mCelUI;

@@ -1561,7 +1561,7 @@ public class StageSys : Singleton<StageSys>
 	
 	public	void			SendGetPowerPrize()
 	{
-		MonoSingleton<UIManager>.Inst.OpenUI( 9 );
+		MonoSingleton<UIManager>.Inst.OpenUI( (int)UINum.UI009_BusyLoading );
 		
 		TPacket.PushByte(mNowChapter);
 		TPacket.PushByte(mNowStageNo);
@@ -1572,7 +1572,7 @@ public class StageSys : Singleton<StageSys>
 
 	public	void			SendGetPrize()
 	{
-		MonoSingleton<UIManager>.Inst.OpenUI( 9 );
+		MonoSingleton<UIManager>.Inst.OpenUI( (int)UINum.UI009_BusyLoading );
 		
 		TPacket.PushByte(mNowChapter);
 		TPacket.PushByte(mNowStageNo);
@@ -1616,7 +1616,7 @@ public class StageSys : Singleton<StageSys>
 
 	public	void			DoActionStage()
 	{
-		UI064_BigMap BigMap = MonoSingleton<UIManager>.Inst.GetUIComponent(64) as UI064_BigMap;
+		UI064_BigMap BigMap = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI064_BigMap) as UI064_BigMap;
 		// Opens chapter 195 on difficulty 2 through the big map screen.
 		BigMap.OpenStage(195, 2);
 	}

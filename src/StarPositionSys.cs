@@ -34,7 +34,7 @@ public partial class StarPositionSys : Singleton<StarPositionSys>
         {
             if(mStarUI == null)
             {
-                mStarUI = MonoSingleton<UIManager>.Inst.GetUIComponent(24) as UI024_StarPosition;
+                mStarUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI024_StarPosition) as UI024_StarPosition;
             }
             return mStarUI;
         }

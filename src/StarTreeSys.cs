@@ -35,7 +35,7 @@ public class StarTreeSys : Singleton<StarTreeSys>
     {
         if(mCeleUI == null)
         {
-            mCeleUI = MonoSingleton<UIManager>.Inst.GetUIComponent(107) as UI107_Celebration;
+            mCeleUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI107_Celebration) as UI107_Celebration;
         }
         return mCeleUI;
     }

@@ -437,7 +437,7 @@ public partial class StoreSys : Singleton<StoreSys> {
 
 	void WarriorFunc( rGetWarriorType aType ) {
 		UI040_WarriorDetail.SetWarriorDetail( ( ushort )aType.ID, false, aType.Kind );
-		MonoSingleton<UIManager>.Inst.OpenUI( 40 );
+		MonoSingleton<UIManager>.Inst.OpenUI( (int)UINum.UI040_WarriorDetail );
 	}
 
 	//播放取得武將碎片
@@ -456,7 +456,7 @@ public partial class StoreSys : Singleton<StoreSys> {
 
 	void PlaySoulEffect( rGetWarriorSoulType item ) {
 		UI040_WarriorDetail.SetWarSoulDetail( item.item.ID, item.item.NumStack, item.Kind );
-		MonoSingleton<UIManager>.Inst.OpenUI( 40 );
+		MonoSingleton<UIManager>.Inst.OpenUI( (int)UINum.UI040_WarriorDetail );
 	}
 
 	//播放取得寶箱給的東西
@@ -760,7 +760,7 @@ public partial class StoreSys : Singleton<StoreSys> {
 	void SetBuyStore( StoreInfo data, bool isStore ) {
 		//封鎖發送佇列
 		if ( mStoreLockFlag ) return;
-		UI101_Bag ui = (MonoSingleton<UIManager>.Inst.GetUIComponent(101) as UI101_Bag);
+		UI101_Bag ui = (MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI101_Bag) as UI101_Bag);
 		// Items on the month pass tab may be bought only by month pass holders.
 		if ( !GPlayerData.Inst.IsMonthVIP() && ui.GetNowStoreTab() == StoreSys.eTab.MonthVIP ) {
 			GMessage.Inst.ShowCentralMsg( GTextConst.Inst[26712] );
@@ -934,11 +934,11 @@ public partial class StoreSys : Singleton<StoreSys> {
 		mOpenBagItemID = GData.Inst.GetStoreItemID( ( ushort )id );
 
 		GMessage.Inst.ShowMessageBox( GTextConst.Inst[26026], GTextConst.Inst[26028], DoOpenBagUI, DoRenewStore, 26027, 26029, true, true );
-		if( MonoSingleton<UIManager>.Inst.IsUIVisible( 101 ) ) {
+		if( MonoSingleton<UIManager>.Inst.IsUIVisible( (int)UINum.UI101_Bag ) ) {
 			GetStoreUI().RenewBag();
 		}
 
-		if( MonoSingleton<UIManager>.Inst.IsUIVisible( 102 ) ) {
+		if( MonoSingleton<UIManager>.Inst.IsUIVisible( (int)UINum.UI102_VIP ) ) {
 			GetVIPUI().RenewPage();
 		}
 	}
@@ -947,12 +947,12 @@ public partial class StoreSys : Singleton<StoreSys> {
 	void DoOpenBagUI() {
 		MonoSingleton<UIManager>.Inst.LastPage();
 		GetStoreUI().OpenItemBag( mOpenBagItemID );
-		MonoSingleton<UIManager>.Inst.NextPage( 101 );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI101_Bag );
 	}
 
 	//更新商店資面
 	void DoRenewStore() {
-		if( MonoSingleton<UIManager>.Inst.IsUIVisible( 101 ) ) {
+		if( MonoSingleton<UIManager>.Inst.IsUIVisible( (int)UINum.UI101_Bag ) ) {
 			GetStoreUI().RenewBag();
 		}
 	}
@@ -997,28 +997,28 @@ public partial class StoreSys : Singleton<StoreSys> {
 	//==============================================================================================
 	UI101_Bag GetStoreUI() {
 		if( mStoreUI == null )
-			mStoreUI = (MonoSingleton<UIManager>.Inst.GetUIComponent(101) as UI101_Bag);
+			mStoreUI = (MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI101_Bag) as UI101_Bag);
 		return mStoreUI;
 	}
 
 	UI102_VIP GetVIPUI() {
 		if( mVIPUI == null )
-			mVIPUI = (MonoSingleton<UIManager>.Inst.GetUIComponent(102) as UI102_VIP);
+			mVIPUI = (MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI102_VIP) as UI102_VIP);
 		return mVIPUI;
 	}
 
 	public void OpenStoreUI() {
 		GetStoreUI().OpenStore();
-		MonoSingleton<UIManager>.Inst.NextPage( 101 );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI101_Bag );
 	}
 
 	public void OpenStoreUI( eTab tabkind ) {
 		GetStoreUI().OpenStore( tabkind );
-		MonoSingleton<UIManager>.Inst.NextPage( 101 );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI101_Bag );
 	}
 
 	public void OpenStoreUI( ushort itemID ) {
 		GetStoreUI().OpenStore( itemID );
-		MonoSingleton<UIManager>.Inst.NextPage( 101 );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI101_Bag );
 	}
 }

@@ -133,7 +133,7 @@ public class TowerSweepView : Singleton<TowerSweepView> {
 
 		// For example, start 3 with 1 remaining means 2 done, so rows 0 and 1 show as done.
 		int doneTimes = startCount - sweepCount; //已完成數目。
-		UI076_Tower tower = MonoSingleton<UIManager>.Inst.GetUIComponent( 76 ) as UI076_Tower;
+		UI076_Tower tower = MonoSingleton<UIManager>.Inst.GetUIComponent( (int)UINum.UI076_Tower ) as UI076_Tower;
 
 
 		for(int i=0;i< startCount ;++i)

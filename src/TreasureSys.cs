@@ -38,7 +38,7 @@ public class TreasureSys : MonoSingleton<TreasureSys> {
 	UI107_Celebration mCeleUI;
 	UI107_Celebration GetCeleUI(){
 		if (mCeleUI == null) {
-			mCeleUI = MonoSingleton<UIManager>.Inst.GetUIComponent( 107 ) as UI107_Celebration;		
+			mCeleUI = MonoSingleton<UIManager>.Inst.GetUIComponent( (int)UINum.UI107_Celebration ) as UI107_Celebration;		
 		}
 		return mCeleUI;
 	}	
@@ -236,8 +236,8 @@ public class TreasureSys : MonoSingleton<TreasureSys> {
 	/// Goes to VIP.
 	/// </summary>
 	private void GoToVIP(){
-		MonoSingleton<UIManager>.Inst.CloseUI( 107 );
-		MonoSingleton<UIManager>.Inst.NextPage( 102, new int[1] { 2 } );
+		MonoSingleton<UIManager>.Inst.CloseUI( (int)UINum.UI107_Celebration );
+		MonoSingleton<UIManager>.Inst.NextPage( (int)UINum.UI102_VIP, new int[1] { 2 } );
 	}
 	public void InitTreasureUI(){
 		UpdateInfo();

@@ -295,13 +295,13 @@ public partial class UIManager : MonoSingleton<UIManager>
 
   public void OpenMainUI()
   {
-    NextPage(2);
+    NextPage((int)UINum.UI002_Main);
     
     if (!GPlayerData.Inst.CheckFlagAy(6))
     {
       // The cast result is used without a null check, so the main screen must already be loaded by
       // LoadGameUI, because NextPage only starts an async load otherwise.
-      UI002_Main mainUI = MonoSingleton<UIManager>.Inst.GetUIComponent(2) as UI002_Main;
+      UI002_Main mainUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI002_Main) as UI002_Main;
       if (GPlayerData.Inst.GetDynamicFlag(3).Status > 40)
       {
         mainUI.CloseArrange(false);
@@ -315,7 +315,7 @@ public partial class UIManager : MonoSingleton<UIManager>
 
   public void OpenLightBook(int uiNum, int uiPage = 0)
   {
-    NextPage(73, 2, uiNum, uiPage);
+    NextPage((int)UINum.UI073_Announcement, 2, uiNum, uiPage);
   }
 
   public void OpenUI(int index, params int[] page)
@@ -584,18 +584,18 @@ public partial class UIManager : MonoSingleton<UIManager>
       Singleton<StageSweepView>.Inst.CloseSweepUI();
     }
 
-    CloseUI(39);
-    CloseUI(40);
-    CloseUI(44);
-    CloseUI(63);
-    CloseUI(64);
-    CloseUI(70);
-    CloseUI(71);
-    CloseUI(77);
-    CloseUI(81);
-    CloseUI(82);
+    CloseUI((int)UINum.UI039_MonsterCollect);
+    CloseUI((int)UINum.UI040_WarriorDetail);
+    CloseUI((int)UINum.UI044_ChooseItem);
+    CloseUI((int)UINum.UI063_Reward);
+    CloseUI((int)UINum.UI064_BigMap);
+    CloseUI((int)UINum.UI070_NewHandToturial);
+    CloseUI((int)UINum.UI071_FollowToturial);
+    CloseUI((int)UINum.UI077_TowerReWard);
+    CloseUI((int)UINum.UI081_TowerRankPrize);
+    CloseUI((int)UINum.UI082_SelectAttr);
 
-    CloseUI(114);
+    CloseUI((int)UINum.UI114_SelectEgg);
 
     MonoSingleton<UIManager>.Inst.ClearWaitUI();
 

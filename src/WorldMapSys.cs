@@ -74,7 +74,7 @@ public class WorldMapSys : Singleton<WorldMapSys>
         {
             // Assumes UI 64 is loaded and is a UI064_BigMap; otherwise the cast gives null and the
             // refresh call throws.
-            var ui = MonoSingleton<UIManager>.Inst.GetUIComponent(64) as UI064_BigMap;
+            var ui = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI064_BigMap) as UI064_BigMap;
             ui.ReFreshMap();
         }
     }

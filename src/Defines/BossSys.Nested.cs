@@ -8,6 +8,6 @@ public partial class BossSys
     }
     public enum eOpenBossUI
     {
-        BossHip = (int)CelebrationSys.CelID.BOSS    // page of UI107: NextPage(107, 9) elsewhere
+        BossHip = (int)CelebrationSys.CelID.BOSS    // page of UI107: NextPage((int)UINum.UI107_Celebration, 9) elsewhere
     }
 }
