@@ -1473,7 +1473,7 @@ public partial class BagSys : WelbeTec.DesignPattern.Singleton<BagSys>
 		if (!mRoleEquipLockFlag)
 		{
 			LockRoleEquipPage();
-			if (WelbeTec.DesignPattern.Singleton<BagSys>.Inst.GetItemNum(22047) == 0)
+			if (WelbeTec.DesignPattern.Singleton<BagSys>.Inst.GetItemNum(GConst.MEAT_ITEM_ID) == 0)
 			{
 				UnlockRoleEquipPage();
 				return;
@@ -1777,7 +1777,7 @@ public partial class BagSys : WelbeTec.DesignPattern.Singleton<BagSys>
 
 	private void GoToStore()
 	{
-		WelbeTec.DesignPattern.Singleton<StoreSys>.Inst.OpenStoreUI(22022);
+		WelbeTec.DesignPattern.Singleton<StoreSys>.Inst.OpenStoreUI(GConst.WASH_STONE_ITEM_ID);
 	}
 
 	/// <summary>

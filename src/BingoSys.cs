@@ -303,7 +303,7 @@ public partial class BingoSys : Singleton<BingoSys> {
 
 	public int GetBingoItemNum()
 	{
-		return BagSys.Inst.GetItemNum( 22072 );
+		return BagSys.Inst.GetItemNum( GConst.ID_BingoItem );
 	}
 
 	public string GetKindStr(byte kind)

@@ -206,7 +206,7 @@ public class BlessingSys : Singleton<BlessingSys>
         // declining falls back to the plain doubled-claim prompt.
         if (GData.Inst.CheckUseFBFunction() && LoginManager.Inst.CheckFB())
         {
-            if (!GPlayerData.Inst.CheckFlagAy(5005))
+            if (!GPlayerData.Inst.CheckFlagAy(GConst.BLESSING_FBFLAG))
             {
                 string str = string.Format("{0}\n{1}", GTextConst.Inst[26183], GTextConst.Inst[26184]);
                 GMessage.Inst.ShowMessageBox(string.Empty, str, new System.Action(OpenFB), delegate()
@@ -299,7 +299,7 @@ public class BlessingSys : Singleton<BlessingSys>
 				{
 					// Flag 5005 set means the player has already shared, so the share label and
 					// button text are not shown.
-					if (!GPlayerData.Inst.CheckFlagAy(5005))
+					if (!GPlayerData.Inst.CheckFlagAy(GConst.BLESSING_FBFLAG))
 					{
 						string show = string.Format(GTextConst.Inst[26518]);
 						CelUI.SetLabelStr(UI107_Celebration.eLabelAryList.GETDOUBLB, show);

@@ -221,12 +221,12 @@ public class EatSoulSys : Singleton<EatSoulSys>
         }
         if (EatSoulUI.IsReLife == true)
         {
-            if (!AddOneItemToList(ref delItemList, 22074))
+            if (!AddOneItemToList(ref delItemList, GConst.RELIFE_ITEMID))
                 return;
         }
         if (EatSoulUI.IsKeepStep == true)
         {
-            if (!AddOneItemToList(ref delItemList, 22089))
+            if (!AddOneItemToList(ref delItemList, GConst.KEEP_STEP_ITEMID))
                 return;
         }
 

@@ -582,7 +582,7 @@ public partial class LoginManager : Singleton<LoginManager>
 	
 	private void CheckorSendFBFlag()
 	{
-		if( Singleton<GPlayerData>.Inst.CheckFlagAy( 5005 ) == false )
+		if( Singleton<GPlayerData>.Inst.CheckFlagAy( GConst.BLESSING_FBFLAG ) == false )
 		{
 			GSocket.SendMsg( 15, 2 );
 		}

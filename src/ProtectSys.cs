@@ -336,9 +336,9 @@ public class ProtectSys : Singleton<ProtectSys>
     {
         // Once flag 5004 is set, the egg icon does nothing. Before that, it opens UI 114 only when
         // no egg is set.
-        if (Singleton<GPlayerData>.Inst.CheckFlagAy(5004) == true) return;
+        if (Singleton<GPlayerData>.Inst.CheckFlagAy(GConst.GUARDEGG_FLAG) == true) return;
 
-        if (Singleton<GPlayerData>.Inst.CheckFlagAy(5004) == false && Singleton<GPlayerData>.Inst.UseGuardEgg == 0)
+        if (Singleton<GPlayerData>.Inst.CheckFlagAy(GConst.GUARDEGG_FLAG) == false && Singleton<GPlayerData>.Inst.UseGuardEgg == 0)
         {
             MonoSingleton<UIManager>.Inst.OpenUI((int)UINum.UI114_SelectEgg);
         }
@@ -415,15 +415,15 @@ public class ProtectSys : Singleton<ProtectSys>
         ushort itemID = Singleton<GPlayerData>.Inst.UseGuardEgg;
         // Returns PASSIVE only when flag 5004 is set and the cooldown has not yet passed. Every
         // branch without the flag returns ACTIVE_POINT whatever the egg ID.
-        if (Singleton<GPlayerData>.Inst.CheckFlagAy(5004) == true && time > CDTime.DotNETDateTime)
+        if (Singleton<GPlayerData>.Inst.CheckFlagAy(GConst.GUARDEGG_FLAG) == true && time > CDTime.DotNETDateTime)
         {
             return CelebrationSys.CelState.ACTIVE_POINT;
         }
-        if (Singleton<GPlayerData>.Inst.CheckFlagAy(5004) == false && itemID == 0)
+        if (Singleton<GPlayerData>.Inst.CheckFlagAy(GConst.GUARDEGG_FLAG) == false && itemID == 0)
         {
             return CelebrationSys.CelState.ACTIVE_POINT;
         }
-        if (Singleton<GPlayerData>.Inst.CheckFlagAy(5004) == false && itemID != 0)
+        if (Singleton<GPlayerData>.Inst.CheckFlagAy(GConst.GUARDEGG_FLAG) == false && itemID != 0)
         {
             return CelebrationSys.CelState.ACTIVE_POINT;
         }
@@ -457,7 +457,7 @@ public class ProtectSys : Singleton<ProtectSys>
         // the count is not, or the reverse, only the reset above applies.
         if (itemID == 0 && num == 0)
         {
-            if (Singleton<GPlayerData>.Inst.CheckFlagAy(5004))
+            if (Singleton<GPlayerData>.Inst.CheckFlagAy(GConst.GUARDEGG_FLAG))
             {
                 CelebrationUI.SetBtnColor((int)CelBtnFun.btnEggIcon, Color.white);
                 CelebrationUI.SetLabelStr((int)CelStr.StrEggName, Singleton<GTextConst>.Inst[26437]);
@@ -480,7 +480,7 @@ public class ProtectSys : Singleton<ProtectSys>
         if (itemID != 0 && num != 0)
         {
             sItemType itemType = Singleton<GData>.Inst.GetItemData(itemID);
-            if (Singleton<GPlayerData>.Inst.CheckFlagAy(5004))
+            if (Singleton<GPlayerData>.Inst.CheckFlagAy(GConst.GUARDEGG_FLAG))
             {
                 CelebrationUI.SetBtnColor((int)CelBtnFun.btnEggIcon, Color.white);
                 CelebrationUI.SetLabelStr((int)CelStr.StrEggName, string.Format(Singleton<GTextConst>.Inst[26082], num, itemType.BaseKind));
@@ -534,7 +534,7 @@ public class ProtectSys : Singleton<ProtectSys>
     private void setGroudView()
     {
         // Without flag 5004 the ground view stays untouched.
-        if (!Singleton<GPlayerData>.Inst.CheckFlagAy(5004))
+        if (!Singleton<GPlayerData>.Inst.CheckFlagAy(GConst.GUARDEGG_FLAG))
         {
             //未解鎖區域
             return;

@@ -228,10 +228,10 @@ public class SpecialFoodSys : Singleton<SpecialFoodSys>
         switch (num)
         {
             case 1:
-                flag = 5007;
+                flag = GConst.NOON_FLAG;
                 break;
             case 2:
-                flag = 5008;
+                flag = GConst.NIGHT_FLAG;
                 break;
         }
 

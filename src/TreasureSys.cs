@@ -59,7 +59,7 @@ public class TreasureSys : MonoSingleton<TreasureSys> {
 	/// 計算花費金幣數量。
 	/// </summary>
 	private void SpendGoldMoney(){
-		sDynamicFlag mIncreaseFlag = Singleton<GPlayerData>.Inst.GetDynamicFlag((ushort)1004); // 可售買星星鑰匙數量標記
+		sDynamicFlag mIncreaseFlag = Singleton<GPlayerData>.Inst.GetDynamicFlag(GConst.ACTION_DYNBUY); // 可售買星星鑰匙數量標記
 		float mIncreaseValue = mIncreaseFlag.Status;
 
 		// Worked example: with flag status 3 the cost is 30 + 3*10 + 3^4 = 141 gold. The fourth
@@ -76,7 +76,7 @@ public class TreasureSys : MonoSingleton<TreasureSys> {
 	/// 取得持有星星鑰匙數量
 	/// </summary>
 	private void GetStarKeyConut(){
-		mStarKey = Singleton<BagSys>.Inst.GetItemNum(22059);
+		mStarKey = Singleton<BagSys>.Inst.GetItemNum(GConst.ACTION_TICKET);
 	}
 
 	/// <summary>
@@ -105,7 +105,7 @@ public class TreasureSys : MonoSingleton<TreasureSys> {
 	/// 檢查目前動態標記是否可以重新開啟宝藏
 	/// </summary>
 	public bool CheckDynamicFlag(){
-		var iStatus = Singleton<GPlayerData>.Inst.GetDynamicFlag((ushort)1003).Status;
+		var iStatus = Singleton<GPlayerData>.Inst.GetDynamicFlag(GConst.ACTION_DYNFLAG).Status;
 		if(iStatus==0){
 			return false;
 		}
@@ -191,7 +191,7 @@ public class TreasureSys : MonoSingleton<TreasureSys> {
 		}
 		// When flag 5027 is set, every other requirement is skipped and the button acts as the
 		// celebration button.
-		if(Singleton<GPlayerData>.Inst.CheckFlagAy(5027)){
+		if(Singleton<GPlayerData>.Inst.CheckFlagAy(GConst.ACTION_SWEEP_KEY_FLAG)){
 			return true;
 		}
 		// The checks are ordered so that only the first unmet requirement produces a prompt:
@@ -200,7 +200,7 @@ public class TreasureSys : MonoSingleton<TreasureSys> {
 			Singleton<GMessage>.Inst.ShowCentralMsg (Singleton<GTextConst>.Inst[24355u]);
 		} else if (Singleton<GPlayerData>.Inst.GetVIPLv() < VIP_LIMIT) {
 			Singleton<GMessage>.Inst.ShowMessageBox (Singleton<GTextConst>.Inst[24459u], Singleton<GTextConst>.Inst[24460u],GoToVIP,26110u,0u);
-		} else if (Singleton<BagSys>.Inst.GetItemNum ((ushort)22087) < 1) {//22087清除宝藏鑰匙
+		} else if (Singleton<BagSys>.Inst.GetItemNum (GConst.ACTION_SWEEP_KEY) < 1) {//22087清除宝藏鑰匙
 			ShowBuySweepKey ();
 		} else if(mStarKey < 5 && !CheckDynamicFlag()){
 			ShowBuyStarKeyMessage();
@@ -230,7 +230,7 @@ public class TreasureSys : MonoSingleton<TreasureSys> {
 	/// Goes to store.
 	/// </summary>
 	private void GoToStore(){
-		Singleton<StoreSys>.Inst.OpenStoreUI((ushort)22087);
+		Singleton<StoreSys>.Inst.OpenStoreUI(GConst.ACTION_SWEEP_KEY);
 	}
 	/// <summary>
 	/// Goes to VIP.
@@ -247,7 +247,7 @@ public class TreasureSys : MonoSingleton<TreasureSys> {
 		GetCeleUI().SetBtnFun( 2, GoToIslands, 2 );
 		GetCeleUI().SetBtnFun( 3, OpenPreviewTreasureBox, 3 );
 		GetCeleUI().SetBtnFun( 4, GoToSweep, 4);
-		if( Singleton<GPlayerData>.Inst.CheckFlagAy(5027)){
+		if( Singleton<GPlayerData>.Inst.CheckFlagAy(GConst.ACTION_SWEEP_KEY_FLAG)){
 			GetCeleUI().SetBtnLabel(4,Singleton<GTextConst>.Inst[24456u]);//慶功
 		}else{
 			GetCeleUI().SetBtnLabel(4,Singleton<GTextConst>.Inst[24448u]);//清除寶藏

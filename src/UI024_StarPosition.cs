@@ -233,7 +233,7 @@ public class UI024_StarPosition : BaseUI
 
     void LetterOfChallenge()
     {
-        int count = BagSys.Inst.GetItemNum(22057);
+        int count = BagSys.Inst.GetItemNum(GConst.LETTER_OF_CHALLENGE_ID);
         if (count > 0)
         {
             GMessage.Inst.ShowMessageBox(string.Empty, string.Format(GTextConst.Inst[26599], count), new System.Action(UseLetter), 0, 0);
@@ -246,14 +246,14 @@ public class UI024_StarPosition : BaseUI
 
     void GoToStore()
     {
-        StoreSys.Inst.OpenStoreUI((ushort)22057);
+        StoreSys.Inst.OpenStoreUI(GConst.LETTER_OF_CHALLENGE_ID);
     }
 
     void UseLetter()
     {
         // The request carries the bag slot first, then the item ID.
-        TPacket.PushWord((ushort)BagSys.Inst.GetFirstRealIndex(22057));
-        TPacket.PushWord((ushort)22057);
+        TPacket.PushWord((ushort)BagSys.Inst.GetFirstRealIndex(GConst.LETTER_OF_CHALLENGE_ID));
+        TPacket.PushWord(GConst.LETTER_OF_CHALLENGE_ID);
         GSocket.SendMsg(3, 2);
     }
 

@@ -1125,19 +1125,19 @@ public partial class UI027_Role : BaseUI
 
     private void DoChangeByMoney()
     {
-        Singleton<StoreSys>.Inst.OpenStoreUI(22047);
+        Singleton<StoreSys>.Inst.OpenStoreUI(GConst.MEAT_ITEM_ID);
     }
 
     private void DoGotoStoreForBloodStone()
     {
-        Singleton<StoreSys>.Inst.OpenStoreUI(22027);
+        Singleton<StoreSys>.Inst.OpenStoreUI(GConst.BLOOD_STONE_ID);
     }
 
     private void InitMeatIcon()
     {
         if (!mIsInitMeat)
         {
-            sItemType meat = Singleton<GData>.Inst.GetItemData(22047);
+            sItemType meat = Singleton<GData>.Inst.GetItemData(GConst.MEAT_ITEM_ID);
             ItemSys.SetItemSprite(mMeatIcon, meat);
             Singleton<ItemSys>.Inst.SetColor(mMeatIconColor, meat.ColorLv);
 
@@ -1155,7 +1155,7 @@ public partial class UI027_Role : BaseUI
         Singleton<BagSys>.Inst.StopMultiReinforce();
         ShowSubMeatUI(true);
         InitMeatIcon();
-        int meatCount = Singleton<BagSys>.Inst.GetItemNum(22047);
+        int meatCount = Singleton<BagSys>.Inst.GetItemNum(GConst.MEAT_ITEM_ID);
         mEquipMeatNum.text = string.Format(Singleton<GTextConst>.Inst[22342], meatCount);
 
         if (meatCount > 0)
@@ -2378,7 +2378,7 @@ public partial class UI027_Role : BaseUI
             }
             
         }
-        mBloodItemNum.text = string.Format(Singleton<GTextConst>.Inst[22197], Singleton<BagSys>.Inst.GetItemNum(22027));
+        mBloodItemNum.text = string.Format(Singleton<GTextConst>.Inst[22197], Singleton<BagSys>.Inst.GetItemNum(GConst.BLOOD_STONE_ID));
     }
 
     private void UpdateBloodUI(int index)
@@ -3016,7 +3016,7 @@ public partial class UI027_Role : BaseUI
             str = Singleton<GTextConst>.Inst[22679];
             ushort itemID = 0;
             string nameStr = string.Empty;
-            itemID = 22085;
+            itemID = GConst.EVO_USE_ITEMID;
             
             sItemType itemType = Singleton<GData>.Inst.GetItemData(itemID);
             nameStr = Singleton<GTextConst>.Inst[itemType.NameNo];

@@ -116,7 +116,7 @@ public class UI034_WashEquip : BaseUI
     {
         string strNum = string.Empty;
         // Item 22022 is the refine stone, the same id InitStoneInfo loads for its icon.
-        int num = BagSys.Inst.GetItemNum(22022);
+        int num = BagSys.Inst.GetItemNum(GConst.WASH_STONE_ITEM_ID);
         byte lv = mEquipData.ItemData.ColorLv;
         // The owned count turns light red when below what this color level needs.
         if (num < GConst.WASH_EQUIP_STONE[lv])
@@ -236,7 +236,7 @@ public class UI034_WashEquip : BaseUI
             return;
         }
 
-        sItemType item = GData.Inst.GetItemData(22022);
+        sItemType item = GData.Inst.GetItemData(GConst.WASH_STONE_ITEM_ID);
 
         ItemSys.Inst.SetColor(mStoneColor, item.ColorLv);
         ItemSys.SetItemSprite(mStoneIcon, item);

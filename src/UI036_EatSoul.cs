@@ -266,14 +266,14 @@ public class UI036_EatSoul : BaseUI
 
 		// The ReLife and KeepStep labels are filled only when the item data lookup returns a real
 		// ID; otherwise the prefab's own sprite and text stay.
-		sItemType type = GData.Inst.GetItemData(22074);
+		sItemType type = GData.Inst.GetItemData(GConst.RELIFE_ITEMID);
 		if (type.ID != 0)
 		{
 			ItemSys.SetItemSprite(mReLifeSpr, type);
 			mReLifeLab.text = GTextConst.Inst[type.NameNo];
 		}
 
-		type = GData.Inst.GetItemData(22089);
+		type = GData.Inst.GetItemData(GConst.KEEP_STEP_ITEMID);
 		if (type.ID != 0)
 		{
 			ItemSys.SetItemSprite(mKeepStepSpr, type);
@@ -847,7 +847,7 @@ public class UI036_EatSoul : BaseUI
 		else
 		{
             // Checking needs at least one item 22074 in the bag; unchecking never does.
-            if (BagSys.Inst.GetItemNum(22074) < 1)
+            if (BagSys.Inst.GetItemNum(GConst.RELIFE_ITEMID) < 1)
 			{
 				GMessage.Inst.ShowCentralMsg(GTextConst.Inst[(uint)EBaseString.eBaseString_Eatsoul_Message4]);
 				return;
@@ -866,7 +866,7 @@ public class UI036_EatSoul : BaseUI
 		}
 		else
 		{
-            if (BagSys.Inst.GetItemNum(22089) < 1)
+            if (BagSys.Inst.GetItemNum(GConst.KEEP_STEP_ITEMID) < 1)
 			{
 				GMessage.Inst.ShowCentralMsg(GTextConst.Inst[(uint)EBaseString.eBaseString_Eatsoul_Message5]);
 				return;

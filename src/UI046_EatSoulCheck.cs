@@ -97,7 +97,7 @@ public class UI046_EatSoulCheck : BaseUI
 	private bool CheckHasWingItem()
 	{
 		// Any nonzero count passes, so a single item is enough to enable the toggle.
-		return Singleton<BagSys>.Inst.GetItemNum(22074) != 0;
+		return Singleton<BagSys>.Inst.GetItemNum(WING_ITEM) != 0;
 	}
 
 	private void InitUi()
@@ -130,7 +130,7 @@ public class UI046_EatSoulCheck : BaseUI
 		}
 		// The item count is read each time the screen is shown, so it reflects the bag at that
 		// moment.
-		this.mWingNum.text = string.Format(Singleton<GTextConst>.Inst[22348u], Singleton<BagSys>.Inst.GetItemNum(22074));
+		this.mWingNum.text = string.Format(Singleton<GTextConst>.Inst[22348u], Singleton<BagSys>.Inst.GetItemNum(WING_ITEM));
 	}
 
 	protected override void InitBtnFunc()

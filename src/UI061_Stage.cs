@@ -1023,7 +1023,7 @@ public class UI061_Stage : BaseUI
     /// </summary>
     private void ShowAction()
     {
-        if (GPlayerData.Inst.GetDynamicFlag(1003).Status == 0)
+        if (GPlayerData.Inst.GetDynamicFlag(GConst.ACTION_DYNFLAG).Status == 0)
         {
             UIManager.Inst.ClearWaitUI();
             NewHandToturialSys.Inst.ClearFollowToturialAy();

@@ -1479,11 +1479,11 @@ public class UI101_Bag : BaseUI
     /// </summary>
     void SendMsgToChangeName(string str)
     {
-        List<BagSys.BagData> bagData = BagSys.Inst.GetItemIDDataList(22073, BagSys.eItemSort.StackNum);
+        List<BagSys.BagData> bagData = BagSys.Inst.GetItemIDDataList(GConst.CHANGE_NAME_ITEM_ID, BagSys.eItemSort.StackNum);
         if (bagData.Count >= 1)
         {
             TPacket.PushWord((ushort)bagData[0].RealIndex);
-            TPacket.PushWord(22073);
+            TPacket.PushWord(GConst.CHANGE_NAME_ITEM_ID);
             TPacket.PushString(str);
             GSocket.SendMsg(3, 2);
         }

@@ -219,7 +219,7 @@ public class UI103_PreviewBox : BaseUI
 				return;
 			}
 			
-			if(BagSys.Inst.GetItemNum(22087) < 1)
+			if(BagSys.Inst.GetItemNum(GConst.ACTION_SWEEP_KEY) < 1)
 			{
 				TreasureSys.Inst.ShowBuySweepKey();
 				return;

@@ -339,7 +339,7 @@ public class UI120_Bingo : BaseUI
 
     private void ShowItemHint()
     {
-        sItemType itemType = GData.Inst.GetItemData(22072);
+        sItemType itemType = GData.Inst.GetItemData(GConst.ID_BingoItem);
         HintSys.Inst.OpenPreviewBoxHint(itemType);
     }
 
@@ -1235,7 +1235,7 @@ public class UI120_Bingo : BaseUI
         uiName = string.Format("{0}/G03/G02/G01/G01/S01", ResName);
         UISprite uiSprite = ComponentUtil.GetComponent<UISprite>(uiName);
         uiSprite.atlas = MonoSingleton<UIManager>.Inst.GetAtlas("ICON");
-        sItemType itemType = GData.Inst.GetItemData(22072);
+        sItemType itemType = GData.Inst.GetItemData(GConst.ID_BingoItem);
         ItemSys.SetItemSprite(uiSprite, itemType);
         uiName = string.Format("{0}/G03/G02/G01/G01/S03", ResName);
         uiSprite = ComponentUtil.GetComponent<UISprite>(uiName);
