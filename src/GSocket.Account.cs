@@ -339,7 +339,7 @@ public partial class GSocket : TPacket
             UI064_BigMap uI064_BigMap = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI064_BigMap) as UI064_BigMap;
             uI064_BigMap.FocusRecentProgress();
             // The tutorial mask layer is applied only while player flag 6 is unset.
-            if (!WelbeTec.DesignPattern.Singleton<GPlayerData>.Inst.CheckFlagAy(6))
+            if (!WelbeTec.DesignPattern.Singleton<GPlayerData>.Inst.CheckFlagAy(UIFuncType.COURSE))
             {
                 WelbeTec.DesignPattern.Singleton<NewHandToturialSys>.Inst.SetUICameraMaskLayer(WelbeTec.DesignPattern.Singleton<NewHandToturialSys>.Inst.NewHandLayer);
             }

@@ -680,7 +680,7 @@ public partial class LoginManager : Singleton<LoginManager>
 		if( MonoSingleton<UIManager>.Inst.IsUIVisible( (int)UIID.MESSAGE_BOX ) )
 		{ return; }
 		
-		if( Singleton<GPlayerData>.Inst.CheckFlagAy( 6 ) == true )
+		if( Singleton<GPlayerData>.Inst.CheckFlagAy( UIFuncType.COURSE ) == true )
 		{
 			Singleton<GMessage>.Inst.ShowMessageBox( string.Empty,
 													Singleton<GTextConst>.Inst[24197u],

@@ -373,7 +373,7 @@ public class StageSys : Singleton<StageSys>
 	public void GetNewHandPrize( ref ushort prizeId )
 	{
 		// Once player flag 6 is set, or beyond chapter 2, the prize from the stage table is kept.
-		if ( GPlayerData.Inst.CheckFlagAy( 6 ) )
+		if ( GPlayerData.Inst.CheckFlagAy( UIFuncType.COURSE ) )
 			return;
 		
 		if ( mNowChapter > 2 )

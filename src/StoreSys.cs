@@ -462,7 +462,7 @@ public partial class StoreSys : Singleton<StoreSys> {
 	//播放取得寶箱給的東西
 	public void PlayEggEffect<T>( System.Action<T> func, T temp ) {
 		// When player flag 6 is off, the reward is shown at once with no mask or animation.
-		bool flag = GPlayerData.Inst.CheckFlagAy( 6 );
+		bool flag = GPlayerData.Inst.CheckFlagAy( UIFuncType.COURSE );
 		if( !flag ) {
 			if( func != null ) {
 				func.Invoke( temp );

@@ -486,9 +486,9 @@ public class UI002_Main : BaseUI
 	/// <returns><c>true</c> if this instance check marauder lock; otherwise, <c>false</c>.</returns>
 	bool CheckMarauderLock()
 	{
-		sDynamicFlag flag = GPlayerData.Inst.GetDynamicFlag (3);
+		sDynamicFlag flag = GPlayerData.Inst.GetDynamicFlag (DynamicFlagType.TUTORIAL_FLAG);
 		// Opened if flag 6 is set or dynamic flag 3 has reached 70.
-		return GPlayerData.Inst.CheckFlagAy (6)  || ( flag.Status >= 70 );
+		return GPlayerData.Inst.CheckFlagAy (UIFuncType.COURSE)  || ( flag.Status >= 70 );
 	}
 
 	void CheckLv ()

@@ -1395,7 +1395,7 @@ public class UI024_StarPosition : BaseUI
 
     public void PlayStarUpEffect()
     {
-        EffectControl effect = UIEffectPoolMgr.Inst.PlayEffect((ushort)111);
+        EffectControl effect = UIEffectPoolMgr.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.UPGRATE_EFFECT);
         effect.transform.parent = mStarUpEffectPoint.transform;
         effect.transform.localPosition = Vector3.zero;
         effect.transform.localScale = Vector3.one;

@@ -244,7 +244,7 @@ public partial class UI027_Role : BaseUI
     {
         if (mEggEffectObj)
         {
-            EffectControl control = Singleton<UIEffectPoolMgr>.Inst.PlayEffect(108);
+            EffectControl control = Singleton<UIEffectPoolMgr>.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.EGG_EFFECT);
             control.transform.parent = mEggEffectObj.transform;
             control.transform.localPosition = Vector3.zero;
             control.transform.localScale = Vector3.one;
@@ -1289,7 +1289,7 @@ public partial class UI027_Role : BaseUI
         mEffReKind = reinforcekind;
         // The result is applied only after the 0.8 second effect. Until then mEquipEffectPointFlag
         // blocks further reinforce requests.
-        EffectControl control = Singleton<UIEffectPoolMgr>.Inst.PlayEffect(111);
+        EffectControl control = Singleton<UIEffectPoolMgr>.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.UPGRATE_EFFECT);
         control.transform.parent = mEquipEffectPoint[partIndex].transform;
         control.transform.localPosition = Vector3.zero;
         control.transform.localScale = Vector3.one;
@@ -3073,7 +3073,7 @@ public partial class UI027_Role : BaseUI
         // Kind selects the equip box whose picture plays the success effect. It must be within
         // 0..4.
         GameObject npcTran = mEvoEquipPicGroup[kind].Pic.gameObject;
-        EffectControl effect = Singleton<UIEffectPoolMgr>.Inst.PlayEffect(111);
+        EffectControl effect = Singleton<UIEffectPoolMgr>.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.UPGRATE_EFFECT);
         effect.transform.parent = npcTran.transform;
         effect.transform.localPosition = Vector3.zero;
         effect.transform.localScale = Vector3.one;

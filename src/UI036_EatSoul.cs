@@ -1026,7 +1026,7 @@ public class UI036_EatSoul : BaseUI
 
 	public void PlayEatSoulEffect()
 	{
-		EffectControl ec = Singleton<UIEffectPoolMgr>.Inst.PlayEffect((ushort)111);
+		EffectControl ec = Singleton<UIEffectPoolMgr>.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.UPGRATE_EFFECT);
 		// The effect is placed under the same parent as the scene's effect marker, so local
 		// coordinates match that marker.
 		ec.transform.parent = mEatEffect.transform.parent;		//show sp_e00111 ,use eatsoul ui method

@@ -284,7 +284,7 @@ public class UI037_Disassemble : BaseUI {
 			if (mSelectGroup[i].mIcon.gameObject.activeInHierarchy) {
 				if (i == 0)
 					CoroutineManager.StartCoroutineEx(UIManager.EasyCountFun(0.8f, BagSys.Inst.DisassembleEquip));
-				EffectControl obj = UIEffectPoolMgr.Inst.PlayEffect(111);
+				EffectControl obj = UIEffectPoolMgr.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.UPGRATE_EFFECT);
 				// The pooled effect is parented to the slot's effect node and reset to its origin
 				// and unit scale, so it shows centred on that slot.
 				obj.transform.parent = mSelectGroup[i].mEffectObj.transform;
@@ -303,7 +303,7 @@ public class UI037_Disassemble : BaseUI {
 			if (mSelectGroup[i].mIcon.gameObject.activeInHierarchy) {
 				if (i == 0)
 					CoroutineManager.StartCoroutineEx(UIManager.EasyCountFun(0.8f, BagSys.Inst.DisassembleFrag));
-				EffectControl obj = UIEffectPoolMgr.Inst.PlayEffect(111);
+				EffectControl obj = UIEffectPoolMgr.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.UPGRATE_EFFECT);
 				obj.transform.parent = mSelectGroup[i].mEffectObj.transform;
 				obj.transform.localPosition = Vector3.zero;
 				obj.transform.localScale = Vector3.one;
@@ -335,7 +335,7 @@ public class UI037_Disassemble : BaseUI {
 			if (mSelectGroup[i].mIcon.gameObject.activeInHierarchy) {
 				if (i == 0)
 					CoroutineManager.StartCoroutineEx(UIManager.EasyCountFun(0.8f, BagSys.Inst.DisassembleEgg));
-				EffectControl obj = UIEffectPoolMgr.Inst.PlayEffect(111);
+				EffectControl obj = UIEffectPoolMgr.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.UPGRATE_EFFECT);
 				obj.transform.parent = mSelectGroup[i].mEffectObj.transform;
 				obj.transform.localPosition = Vector3.zero;
 				obj.transform.localScale = Vector3.one;

@@ -1733,7 +1733,7 @@ public class UI101_Bag : BaseUI
     {
         if (mEggEffectObj)
         {
-            EffectControl nowEffect = UIEffectPoolMgr.Inst.PlayEffect(108);
+            EffectControl nowEffect = UIEffectPoolMgr.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.EGG_EFFECT);
             nowEffect.transform.parent = mEggEffectObj.transform;
             nowEffect.transform.localPosition = Vector3.zero;
             nowEffect.transform.localScale = Vector3.one;

@@ -758,7 +758,7 @@ public class UI109_Marauder : BaseUI
         // change during that delay; the loading mask shown in DoCharged covers this window.
         CoroutineManager.StartCoroutineEx(UIManager.EasyCountFun(0.8f, SendEnergyMsg));
         EffectControl effCtrl;
-        effCtrl = UIEffectPoolMgr.Inst.PlayEffect((ushort)111);
+        effCtrl = UIEffectPoolMgr.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.UPGRATE_EFFECT);
         effCtrl.transform.parent = mEnergyEffectPoint.transform;
         effCtrl.transform.localPosition = Vector3.zero;
         effCtrl.transform.localScale = Vector3.one;

@@ -77,7 +77,7 @@ public class UI110_MarFight : BaseUI
         // The buy-energy prompt appears only when every condition holds. Clearing IsFight right
         // after stops it from showing again on the next OnShow.
         if (!MonoSingleton<UIManager>.Inst.OpenWaitUI() &&
-            GPlayerData.Inst.CheckFlagAy(6) &&
+            GPlayerData.Inst.CheckFlagAy(UIFuncType.COURSE) &&
             isFight && MarauderSys.Inst.IsFight &&
             !StageSys.Inst.GoMarauderEndUI() &&
             GPlayerData.Inst.GetSoul() >= 0)

@@ -1064,7 +1064,7 @@ public class UI120_Bingo : BaseUI
 
     private void PlayEffect(int index)
     {
-       EffectControl ec = UIEffectPoolMgr.Inst.PlayEffect(111);
+       EffectControl ec = UIEffectPoolMgr.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.UPGRATE_EFFECT);
         ec.transform.parent = mBingoUnit[index].mApt.gameObject.transform;
         ec.transform.localPosition = Vector3.zero;
         ec.transform.localScale = Vector3.one;

@@ -297,12 +297,12 @@ public partial class UIManager : MonoSingleton<UIManager>
   {
     NextPage((int)UINum.UI002_Main);
     
-    if (!GPlayerData.Inst.CheckFlagAy(6))
+    if (!GPlayerData.Inst.CheckFlagAy(UIFuncType.COURSE))
     {
       // The cast result is used without a null check, so the main screen must already be loaded by
       // LoadGameUI, because NextPage only starts an async load otherwise.
       UI002_Main mainUI = MonoSingleton<UIManager>.Inst.GetUIComponent((int)UINum.UI002_Main) as UI002_Main;
-      if (GPlayerData.Inst.GetDynamicFlag(3).Status > 40)
+      if (GPlayerData.Inst.GetDynamicFlag(DynamicFlagType.TUTORIAL_FLAG).Status > 40)
       {
         mainUI.CloseArrange(false);
       }

@@ -133,7 +133,7 @@ public class UI048_EvoTraining : BaseUI
     /// </summary>
     public void PlayLearnSkillEffect()
     {
-        EffectControl tEc = UIEffectPoolMgr.Inst.PlayEffect(111);
+        EffectControl tEc = UIEffectPoolMgr.Inst.PlayEffect(UIEffectPoolMgr.EFFECT_ID.UPGRATE_EFFECT);
         tEc.transform.parent = mSkillGroup[mNowClickSkillIdx - 1].Btn.gameObject.transform;
         tEc.transform.localPosition = Vector3.zero;
         tEc.transform.localScale = Vector3.one;

@@ -4,7 +4,7 @@
 // Player flags (GPlayerData.CheckFlagAy, 1-based bits) and dynamic flags (GetDynamicFlag).
 public static class UIFuncType
 {
-    public const int COURSE = 6;                                   // literal CheckFlagAy(6) in UIManager.OpenMainUI
+    public const int COURSE = 6;                                   // player flag 6: the tutorial is over (UIManager.OpenMainUI)
     // UI102 buttons (screen*1000 + k)
     public const int UI102_VIPClose = 102001;
     public const int UI102_VIPLight = 102002;
@@ -15,7 +15,7 @@ public enum ePlayerFlg
 }
 public static class DynamicFlagType
 {
-    public const int TUTORIAL_FLAG = 3;    // literal GetDynamicFlag(3): tutorial progress
+    public const int TUTORIAL_FLAG = 3;    // dynamic flag 3: tutorial progress
 }
 public enum eDynamicId
 {
