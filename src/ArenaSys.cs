@@ -60,7 +60,7 @@ public class ArenaSys : MonoSingleton<ArenaSys>
     }
 
     /// <summary>
-    /// Both this and ChallengeLeft are stored in GPlayerData, so they outlive this component.
+    /// Both this and ChallengesUsed are stored in GPlayerData, so they outlive this component.
     /// </summary>
     public bool DaylyRewardTake
     {
@@ -68,10 +68,10 @@ public class ArenaSys : MonoSingleton<ArenaSys>
         set { Singleton<GPlayerData>.Inst.DaylyRewardTake = value; }
     }
 
-    public byte ChallengeLeft
+    public byte ChallengesUsed
     {
-        get { return Singleton<GPlayerData>.Inst.ChallengeLeft; }
-        set { Singleton<GPlayerData>.Inst.ChallengeLeft = value; }
+        get { return Singleton<GPlayerData>.Inst.ChallengesUsed; }
+        set { Singleton<GPlayerData>.Inst.ChallengesUsed = value; }
     }
 
 
@@ -124,11 +124,9 @@ public class ArenaSys : MonoSingleton<ArenaSys>
 
     }
 
-    public bool CheckCanChallenge()
+    public bool IsChallengeLimitReached()
     {
-        // Despite its name, ChallengeLeft is compared as at least the VIP limit, so a true result
-        // means the count has reached that limit.
-        return (ChallengeLeft >= Singleton<GData>.Inst.GetVIPData((byte)eVIPType.AreanChange));
+        return (ChallengesUsed >= Singleton<GData>.Inst.GetVIPData((byte)eVIPType.AreanChange));
     }
 
     //<summary>
@@ -273,7 +271,7 @@ public class ArenaSys : MonoSingleton<ArenaSys>
     //</summary>
     public void DaylyRest()
     {
-        ChallengeLeft = 0;
+        ChallengesUsed = 0;
         DaylyRewardTake = false;
     }
 

@@ -1993,7 +1993,7 @@ public partial class BagSys : WelbeTec.DesignPattern.Singleton<BagSys>
 			WelbeTec.DesignPattern.Singleton<GMessage>.Inst.ShowCentralMsg(WelbeTec.DesignPattern.Singleton<GTextConst>.Inst[26020]);
 			return false;
 		case 28:
-			if (WelbeTec.DesignPattern.Singleton<GPlayerData>.Inst.ChallengeLeft >= 0)
+			if (WelbeTec.DesignPattern.Singleton<GPlayerData>.Inst.ChallengesUsed >= 0)
 			{
 				return true;
 			}

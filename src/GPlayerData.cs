@@ -1754,7 +1754,7 @@ public partial class GPlayerData : Singleton<GPlayerData> {
 	//#################################################
 	// 實境演出
 
-	public byte ChallengeLeft
+	public byte ChallengesUsed
 	{
 		get { return Role.Arena.ChallengeLeft; }
 		set { Role.Arena.ChallengeLeft = value; }

@@ -460,7 +460,7 @@ public partial class GSocket : TPacket
 			Singleton<GPlayerData>.Inst.SetBingoExp((ushort)Value);
 			break;
 		case 40:	//護衛戰挑戰次數
-			Singleton<GPlayerData>.Inst.ChallengeLeft = (byte)Value;
+			Singleton<GPlayerData>.Inst.ChallengesUsed = (byte)Value;
 			break;
 		case 100://vip經驗
 			Singleton<VIPSys>.Inst.AddVIPExp(Value);

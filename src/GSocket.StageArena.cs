@@ -733,7 +733,7 @@ public partial class GSocket: TPacket
 				MonoSingleton<ArenaSys>.Inst.SetRivalDataAy (dataset);
 			}
 			//通知加上一場對戰
-			MonoSingleton<ArenaSys>.Inst.ChallengeLeft += 1;
+			MonoSingleton<ArenaSys>.Inst.ChallengesUsed += 1;
 			break;
 		}
 		case 2://攻擊失敗
@@ -747,7 +747,7 @@ public partial class GSocket: TPacket
 				MonoSingleton<ArenaSys>.Inst.SetRivalDataAy (dataset);
 			}
 			//通知加上一場對戰
-			MonoSingleton<ArenaSys>.Inst.ChallengeLeft += 1;
+			MonoSingleton<ArenaSys>.Inst.ChallengesUsed += 1;
 			break;
 		}
 		case 3://對方資料更改成功

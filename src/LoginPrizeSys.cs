@@ -186,13 +186,13 @@ public class LoginPrizeSys : Singleton<LoginPrizeSys> {
     public sDaySignAddValue NowAdd { get { return mNowAdd; } }
 
     /// <summary>
-    /// A request goes out only when not already sending and when CheckCanSignDayily is false; the
+    /// A request goes out only when not already sending and when HasSignedToday is false; the
     /// same check greys out the sign button below.
     /// </summary>
     public void SendSign()
     {
         if (mIsSending) return;
-        if (!CheckCanSignDayily())
+        if (!HasSignedToday())
         {
             GSocket.ProtocalFlag = true;
             GSocket.SendMsg((byte)PROTO_TYPES.ACTIVITY_PROTOCOL, (byte)ACTIVITY_ITEM.DAY_SIGN);
@@ -202,18 +202,18 @@ public class LoginPrizeSys : Singleton<LoginPrizeSys> {
 
     public CelebrationSys.CelState GetSignDailyState()
     {
-        if (!CheckCanSignDayily())
+        if (!HasSignedToday())
             return CelebrationSys.CelState.ACTIVE_POINT;
         else
             return CelebrationSys.CelState.PASSIVE;
     }
 
-    public bool CheckCanSignDayily()
+    public bool HasSignedToday()
     {
         return GPlayerData.Inst.CheckFlagAy((int)PlayerFlagType.DailyRewardFlag);
     }
 
-    bool CheckCanSignWeakly()
+    bool HasSignedThisWeek()
     {
         return GPlayerData.Inst.CheckFlagAy((int)PlayerFlagType.WeeklyRewardFlag);
     }
@@ -437,11 +437,10 @@ public class LoginPrizeSys : Singleton<LoginPrizeSys> {
             SetAddValueLabel(1, GetNextAddValue());
             CelebrationUI.SetLabelStr((int)LabelKind.UpgrateDays, string.Format(GTextConst.Inst[26200], (upgrate - pInfo.PunchInDay)));
         }
-        // Despite the name, this holds the daily check; when it is true the button is greyed and
-        // its collider turned off.
-        bool canSignWeakly = CheckCanSignDayily();
-        CelebrationUI.SetBtnCollider((int)UI107_Celebration.Button.EN_SIGN, !canSignWeakly);
-        CelebrationUI.SetBtnColor((int)UI107_Celebration.Button.EN_SIGN, canSignWeakly ? GColor.Gray : GColor.White);
+        // Once signed today, the button is greyed and its collider turned off.
+        bool signedToday = HasSignedToday();
+        CelebrationUI.SetBtnCollider((int)UI107_Celebration.Button.EN_SIGN, !signedToday);
+        CelebrationUI.SetBtnColor((int)UI107_Celebration.Button.EN_SIGN, signedToday ? GColor.Gray : GColor.White);
     }
 
     void UpdateGift()

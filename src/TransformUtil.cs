@@ -86,9 +86,9 @@ public static class TransformUtil
     }
 
     /// <summary>
-    /// Despite the name, this sets the local rotation.
+    /// Sets the local rotation.
     /// </summary>
-    public static void SetRotation(this Transform t, float x, float y, float z)
+    public static void SetLocalRotation(this Transform t, float x, float y, float z)
     {
         t.transform.localRotation = Quaternion.Euler(x, y, z);
     }

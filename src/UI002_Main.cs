@@ -498,13 +498,13 @@ public class UI002_Main : BaseUI
 		LockBtn (mMarauderBtn, mMarauderLock, CheckMarauderLock ());
 	}
 	/// <summary>
-	/// Despite the name, true here means unlocked: the lock overlay is hidden and the button is
-	/// white. False shows the overlay and greys the button.
+	/// True means unlocked: the lock overlay is hidden and the button is white. False shows the
+	/// overlay and greys the button.
 	/// </summary>
-	void LockBtn(UIButton btn, GameObject lockObj, bool isLock)
+	void LockBtn(UIButton btn, GameObject lockObj, bool isUnlocked)
 	{
 		Color clr = new Color();
-		if (isLock) {
+		if (isUnlocked) {
 			lockObj.SetActive (false);
 			clr = GColor.White;
 		} else {
@@ -562,9 +562,8 @@ public class UI002_Main : BaseUI
 			BtnNumAy [6].SetNum (0);
 		}
 
-		// Remaining plunder challenges are the VIP limit (data key 15) minus ChallengeLeft, as the
-		// code subtracts it.
-		num = GData.Inst.GetVIPData( (byte)15 ) - GPlayerData.Inst.ChallengeLeft;
+		// Remaining arena challenges are the VIP limit minus the challenges used.
+		num = GData.Inst.GetVIPData( (byte)eVIPType.AreanChange ) - GPlayerData.Inst.ChallengesUsed;
 		bool isOpenedDaily = !GPlayerData.Inst.DaylyRewardTake && GPlayerData.Inst.CheckFlagAy( 5006 );
 		if( (num > 0 || isOpenedDaily) 
 		    && GPlayerData.Inst.GetLevel().Lv >= 6 )

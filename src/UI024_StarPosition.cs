@@ -216,10 +216,10 @@ public class UI024_StarPosition : BaseUI
 
     void DoChallenge()
     {
-        // When CheckCanChallenge is true, a challenge letter must be used or bought first.
+        // When IsChallengeLimitReached is true, a challenge letter must be used or bought first.
         // Otherwise the screen closes and the challenge is sent directly, except from the top-ten
         // list.
-        if (ArenaSys.Inst.CheckCanChallenge())
+        if (ArenaSys.Inst.IsChallengeLimitReached())
         {
             LetterOfChallenge();
         }

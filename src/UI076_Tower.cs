@@ -755,13 +755,13 @@ public class UI076_Tower : BaseUI
         return isOpen;
     }
 
-	public void LockPage(bool isLock)
+	public void LockPage(bool isUnlocked)
 	{
-		// isLock is written straight into collider.enabled, so true makes these buttons clickable.
-		// Rank is never locked.
-		MonoSingleton<UIManager>.Inst.GetBtnGameObject((int)eBtn.CloseWnd).collider.enabled = isLock;
-		MonoSingleton<UIManager>.Inst.GetBtnGameObject((int)eBtn.LightBook).collider.enabled = isLock;
-		MonoSingleton<UIManager>.Inst.GetBtnGameObject((int)eBtn.FrontPage).collider.enabled = isLock;
+		// isUnlocked is written straight into collider.enabled, so true makes these buttons
+		// clickable. Rank is never locked.
+		MonoSingleton<UIManager>.Inst.GetBtnGameObject((int)eBtn.CloseWnd).collider.enabled = isUnlocked;
+		MonoSingleton<UIManager>.Inst.GetBtnGameObject((int)eBtn.LightBook).collider.enabled = isUnlocked;
+		MonoSingleton<UIManager>.Inst.GetBtnGameObject((int)eBtn.FrontPage).collider.enabled = isUnlocked;
 	}
 	
 	override public string ResName

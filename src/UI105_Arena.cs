@@ -257,9 +257,9 @@ public class UI105_Arena : BaseUI
 			this.mArrow.gameObject.SetActive(false);
 		}
 		this.ShowSpecial();
-		// Shows the VIP-based cap (entry 15) minus ChallengeLeft, over that cap. A cap of 10 with
-		// ChallengeLeft 3 gives 7 out of 10.
-		this.mChallengeLeftLab.text = string.Format(Singleton<GTextConst>.Inst[26045u], Singleton<GData>.Inst.GetVIPData(15) - MonoSingleton<ArenaSys>.Inst.ChallengeLeft, Singleton<GData>.Inst.GetVIPData(15));
+		// Shows the VIP-based cap minus the challenges used, over that cap. A cap of 10 with 3 used
+		// gives 7 out of 10.
+		this.mChallengeLeftLab.text = string.Format(Singleton<GTextConst>.Inst[26045u], Singleton<GData>.Inst.GetVIPData((byte)eVIPType.AreanChange) - MonoSingleton<ArenaSys>.Inst.ChallengesUsed, Singleton<GData>.Inst.GetVIPData((byte)eVIPType.AreanChange));
 		this.mMyRankLab.text = string.Format(Singleton<GTextConst>.Inst[26044u], MonoSingleton<ArenaSys>.Inst.MyRank);
 		this.mBattlePower.text = string.Format(Singleton<GTextConst>.Inst[26047u], GCalculate.GetTotalBattlePoint());
 		// The reward mark needs both today's reward still untaken and flag 5006 set.
