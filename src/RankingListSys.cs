@@ -290,7 +290,7 @@ public class RankingListSys : Singleton<RankingListSys> {
 	{
 		int previewCount = PreviewBoxSys.Inst.PreviewList.Count;
 		
-		if (BagSys.Inst.BagList.Count+previewCount >= GData.Inst.GetVIPData((byte)13)) {
+		if (BagSys.Inst.BagList.Count+previewCount >= GData.Inst.GetVIPData((byte)GDefine.eVipBuff.BagMax)) {
 			GMessage.Inst.ShowCentralMsg( GTextConst.Inst[26215] );
 			return;
 		}

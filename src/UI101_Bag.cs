@@ -516,7 +516,7 @@ public class UI101_Bag : BaseUI
             mDragPanel.InitDataByOne(0);
         }
         // Shows used slots against the capacity from VIP data entry 13.
-        mBagItemNum.text = string.Format("{0}/{1}", BagSys.Inst.BagList.Count, GData.Inst.GetVIPData(13));
+        mBagItemNum.text = string.Format("{0}/{1}", BagSys.Inst.BagList.Count, GData.Inst.GetVIPData((byte)GDefine.eVipBuff.BagMax));
     }
 
     /// <summary>
@@ -771,7 +771,7 @@ public class UI101_Bag : BaseUI
                 break;
         }
 
-        mBagItemNum.text = string.Format("{0}/{1}", BagSys.Inst.BagList.Count, GData.Inst.GetVIPData(13));
+        mBagItemNum.text = string.Format("{0}/{1}", BagSys.Inst.BagList.Count, GData.Inst.GetVIPData((byte)GDefine.eVipBuff.BagMax));
     }
     
     void SetActiveRole()

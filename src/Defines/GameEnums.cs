@@ -158,7 +158,7 @@ public static class GBatDef
 }
 public static class GDefine
 {
-    // GetVIPData kinds; 13 = bag (literal)
+    // GetVIPData kinds; 13 = bag size
     public enum eVipBuff
     {
         Warrior = 11,
