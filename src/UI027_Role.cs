@@ -1565,8 +1565,8 @@ public partial class UI027_Role : BaseUI
         string obj4 = ResName + "/P06";
         mPageObj[MAX_PAGE - 1] = GameObject.Find(obj4);
 
-        string path4 = ResName + "/G02/B05";
-        mPageBtn[MAX_PAGE - 1] = ComponentUtil.AddUIBtnMsg(this.gameObject, path4, "ChangePage", 4);
+        string lastPageBtnPath = ResName + "/G02/B05";
+        mPageBtn[MAX_PAGE - 1] = ComponentUtil.AddUIBtnMsg(this.gameObject, lastPageBtnPath, "ChangePage", 4);
         mPageBtn[MAX_PAGE - 1].SetImage("N_BTN_01_N", "N_BTN_01_N", "N_BTN_01_D", "N_BTN_01_D");
 
         mP05Obj = GameObject.Find(string.Format("{0}/P05", ResName));
@@ -1630,8 +1630,8 @@ public partial class UI027_Role : BaseUI
             mSkillAptPic[skillInfoIdx] = ComponentUtil.GetComponent<UISprite>(path);
 
         }
-        string path2 = info + "/G02/G01";
-        ComponentUtil.AddUIBtnMsg(this.gameObject, path2, "DoClickProp", 0);
+        string propBtnPath = info + "/G02/G01";
+        ComponentUtil.AddUIBtnMsg(this.gameObject, propBtnPath, "DoClickProp", 0);
 
         mPropPic = ComponentUtil.GetComponent<UISprite>(ResName + "/P01/G02/G02/G01/G01/S03");
         mPropLab = ComponentUtil.GetComponent<UILabel>(ResName + "/P01/G02/G02/G01/L01");
@@ -1741,8 +1741,8 @@ public partial class UI027_Role : BaseUI
             mBloodGroup[bloodIdx].Line = ComponentUtil.GetComponent<UISprite>(linePath);
             mBloodGroup[bloodIdx].Effect = GameObject.Find(path + "/SP_E00111");
 
-            string path3 = string.Format(info + "/G01/G0{0}/L01", bloodIdx + 1);
-            mBloodEffect[bloodIdx] = ComponentUtil.GetComponent<UILabel>(path3);
+            string bloodEffectPath = string.Format(info + "/G01/G0{0}/L01", bloodIdx + 1);
+            mBloodEffect[bloodIdx] = ComponentUtil.GetComponent<UILabel>(bloodEffectPath);
         }
         mBigBloodSpr = ComponentUtil.GetComponent<UISprite>(info + "/G03/G09/S02");
         ComponentUtil.AddUIBtnMsg(this.gameObject, info + "/G03/G09", "ClickBigBloodBtn", 0);
@@ -1785,23 +1785,23 @@ public partial class UI027_Role : BaseUI
             string path = string.Format("{0}/P06/G0{1}", ResName, evoIdx + 1);
             mEvoGroup[evoIdx] = GameObject.Find(path);
         }
-        string path6 = ResName + "/G03/G04/L02";
-        mEvoWarTypeLab = ComponentUtil.GetComponent<UILabel>(path6);
+        string widgetPath = ResName + "/G03/G04/L02";
+        mEvoWarTypeLab = ComponentUtil.GetComponent<UILabel>(widgetPath);
 
-        path6 = ResName + "/G03/G04/B01";
-        mEvoSetBtn = ComponentUtil.AddUIBtnMsg(this.gameObject, path6, "DoClickSetEvoBtn", 0);
+        widgetPath = ResName + "/G03/G04/B01";
+        mEvoSetBtn = ComponentUtil.AddUIBtnMsg(this.gameObject, widgetPath, "DoClickSetEvoBtn", 0);
 
-        path6 = ResName + "/P06/G01/B01";
-        ComponentUtil.AddUIBtnMsg(this.gameObject, path6, "DoClickEvolution", 1);
+        widgetPath = ResName + "/P06/G01/B01";
+        ComponentUtil.AddUIBtnMsg(this.gameObject, widgetPath, "DoClickEvolution", 1);
 
-        path6 = ResName + "/P06/G01/B02";
-        ComponentUtil.AddUIBtnMsg(this.gameObject, path6, "DoClickEvolution", 2);
+        widgetPath = ResName + "/P06/G01/B02";
+        ComponentUtil.AddUIBtnMsg(this.gameObject, widgetPath, "DoClickEvolution", 2);
 
-        path6 = ResName + "/P06/G02/G02/B02";
-        ComponentUtil.AddUIBtnMsg(this.gameObject, path6, "DoClickEvoEquipUp", 0);
+        widgetPath = ResName + "/P06/G02/G02/B02";
+        ComponentUtil.AddUIBtnMsg(this.gameObject, widgetPath, "DoClickEvoEquipUp", 0);
 
-        path6 = ResName + "/P06/G02/G02/B01";
-        ComponentUtil.AddUIBtnMsg(this.gameObject, path6, "DoClickEvoEquipPreview", 0);
+        widgetPath = ResName + "/P06/G02/G02/B01";
+        ComponentUtil.AddUIBtnMsg(this.gameObject, widgetPath, "DoClickEvoEquipPreview", 0);
 
         mEvoEquipLineGroup = new EvoEquipLineGroup[MAX_EVOEQUIPLINE_NUM];
         for (int idx1 = 0; idx1 < mEvoEquipLineGroup.Length; idx1++)
@@ -1809,74 +1809,74 @@ public partial class UI027_Role : BaseUI
             mEvoEquipLineGroup[idx1].Line = new UISprite[3];
             for (int idx2 = 0; idx2 < mEvoEquipLineGroup[idx1].Line.Length; idx2++)
             {
-                path6 = ResName + string.Format("/P06/G02/G01/G06/S{0:00}", idx1 * 3 + (idx2 + 1));
-                mEvoEquipLineGroup[idx1].Line[idx2] = ComponentUtil.GetComponent<UISprite>(path6);
+                widgetPath = ResName + string.Format("/P06/G02/G01/G06/S{0:00}", idx1 * 3 + (idx2 + 1));
+                mEvoEquipLineGroup[idx1].Line[idx2] = ComponentUtil.GetComponent<UISprite>(widgetPath);
             }
         }
         mEvoEquipPicGroup = new EvoEquipPicGroup[MAX_EQUIP_NUM];
         for (int idx1 = 0; idx1 < mEvoEquipPicGroup.Length; idx1++)
         {
-            path6 = ResName + string.Format("/P06/G02/G01/G0{0}/S01", (idx1 + 1));
-            mEvoEquipPicGroup[idx1].Box = ComponentUtil.GetComponent<UISprite>(path6);
-            path6 = ResName + string.Format("/P06/G02/G01/G0{0}/S02", (idx1 + 1));
-            mEvoEquipPicGroup[idx1].Pic = ComponentUtil.GetComponent<UISprite>(path6);
+            widgetPath = ResName + string.Format("/P06/G02/G01/G0{0}/S01", (idx1 + 1));
+            mEvoEquipPicGroup[idx1].Box = ComponentUtil.GetComponent<UISprite>(widgetPath);
+            widgetPath = ResName + string.Format("/P06/G02/G01/G0{0}/S02", (idx1 + 1));
+            mEvoEquipPicGroup[idx1].Pic = ComponentUtil.GetComponent<UISprite>(widgetPath);
         }
 
         mEvoLeftAtrLab = new UILabel[2];
-        path6 = ResName + "/G03/G04/G01/L01";
-        mEvoLeftAtrLab[0] = ComponentUtil.GetComponent<UILabel>(path6);
-        path6 = ResName + "/G03/G04/G02/L01";
-        mEvoLeftAtrLab[1] = ComponentUtil.GetComponent<UILabel>(path6);
+        widgetPath = ResName + "/G03/G04/G01/L01";
+        mEvoLeftAtrLab[0] = ComponentUtil.GetComponent<UILabel>(widgetPath);
+        widgetPath = ResName + "/G03/G04/G02/L01";
+        mEvoLeftAtrLab[1] = ComponentUtil.GetComponent<UILabel>(widgetPath);
 
 
-        path6 = ResName + "/P06/G02/G02/L01";
-        mEvoEquipTitle = ComponentUtil.GetComponent<UILabel>(path6);
-        path6 = ResName + "/P06/G02/G02/G02/L01";
-        mEvoEquipLv = ComponentUtil.GetComponent<UILabel>(path6);
-        path6 = ResName + "/P06/G02/G02/G02/L02";
-        mEvoEquipAtr = ComponentUtil.GetComponent<UILabel>(path6);
-        path6 = ResName + "/P06/G02/G02/G02/L03";
-        mEvoEquipNeedItem1 = ComponentUtil.GetComponent<UILabel>(path6);
-        path6 = ResName + "/P06/G02/G02/G02/L04";
-        mEvoEquipNeedItem2 = ComponentUtil.GetComponent<UILabel>(path6);
-        path6 = ResName + "/P06/G02/G02/G02/L05";
-        mEvoEquipNeedItem3 = ComponentUtil.GetComponent<UILabel>(path6);
+        widgetPath = ResName + "/P06/G02/G02/L01";
+        mEvoEquipTitle = ComponentUtil.GetComponent<UILabel>(widgetPath);
+        widgetPath = ResName + "/P06/G02/G02/G02/L01";
+        mEvoEquipLv = ComponentUtil.GetComponent<UILabel>(widgetPath);
+        widgetPath = ResName + "/P06/G02/G02/G02/L02";
+        mEvoEquipAtr = ComponentUtil.GetComponent<UILabel>(widgetPath);
+        widgetPath = ResName + "/P06/G02/G02/G02/L03";
+        mEvoEquipNeedItem1 = ComponentUtil.GetComponent<UILabel>(widgetPath);
+        widgetPath = ResName + "/P06/G02/G02/G02/L04";
+        mEvoEquipNeedItem2 = ComponentUtil.GetComponent<UILabel>(widgetPath);
+        widgetPath = ResName + "/P06/G02/G02/G02/L05";
+        mEvoEquipNeedItem3 = ComponentUtil.GetComponent<UILabel>(widgetPath);
 
         mLittleEvoLight = new GameObject[5];
         for (int idx = 0; idx < mLittleEvoLight.Length; idx++)
         {
-            path6 = ResName + string.Format("/G03/G04/G03/S0{0}", idx + 3);
-            mLittleEvoLight[idx] = GameObject.Find(path6);
+            widgetPath = ResName + string.Format("/G03/G04/G03/S0{0}", idx + 3);
+            mLittleEvoLight[idx] = GameObject.Find(widgetPath);
         }
-        path6 = ResName + "/G03/G04/G03/L01";
-        mLittleLightTittle = ComponentUtil.GetComponent<UILabel>(path6);
+        widgetPath = ResName + "/G03/G04/G03/L01";
+        mLittleLightTittle = ComponentUtil.GetComponent<UILabel>(widgetPath);
 
         info = ResName + "/EggEffectObj";
         mEggEffectObj = GameObject.Find(info);
 
-        path6 = ResName + "/P06/G03/L02";
-        mEvoTrainTitle = ComponentUtil.GetComponent<UILabel>(path6);
+        widgetPath = ResName + "/P06/G03/L02";
+        mEvoTrainTitle = ComponentUtil.GetComponent<UILabel>(widgetPath);
 
-        path6 = ResName + "/P06/G03/L01";
-        mEvoTrainPoint = ComponentUtil.GetComponent<UILabel>(path6);
+        widgetPath = ResName + "/P06/G03/L01";
+        mEvoTrainPoint = ComponentUtil.GetComponent<UILabel>(widgetPath);
 
         mEvoTrainAtr = new UILabel[MAX_EVO_TRAIN_ATR];
         for (int idx = 0; idx < (MAX_EVO_TRAIN_ATR / 2); idx++)
         {
-            path6 = ResName + string.Format("/P06/G03/G01/G03/L0{0}", idx + 1);
-            mEvoTrainAtr[idx] = ComponentUtil.GetComponent<UILabel>(path6);
-            path6 = ResName + string.Format("/P06/G03/G02/G03/L0{0}", idx + 1);
-            mEvoTrainAtr[idx + 5] = ComponentUtil.GetComponent<UILabel>(path6);
+            widgetPath = ResName + string.Format("/P06/G03/G01/G03/L0{0}", idx + 1);
+            mEvoTrainAtr[idx] = ComponentUtil.GetComponent<UILabel>(widgetPath);
+            widgetPath = ResName + string.Format("/P06/G03/G02/G03/L0{0}", idx + 1);
+            mEvoTrainAtr[idx + 5] = ComponentUtil.GetComponent<UILabel>(widgetPath);
         }
 
         mEvoTrainSpAtrName = new UILabel[MAX_EVO_TRAIN_SPSKILL_NUM];
         mEvoTrainSpAtrValue = new UILabel[MAX_EVO_TRAIN_SPSKILL_NUM];
         for (int idx = 0; idx < MAX_EVO_TRAIN_SPSKILL_NUM; idx++)
         {
-            path6 = ResName + string.Format("/P06/G03/G03/G02/L0{0}", idx + 1);
-            mEvoTrainSpAtrName[idx] = ComponentUtil.GetComponent<UILabel>(path6);
-            path6 = ResName + string.Format("/P06/G03/G03/G03/L0{0}", idx + 1);
-            mEvoTrainSpAtrValue[idx] = ComponentUtil.GetComponent<UILabel>(path6);
+            widgetPath = ResName + string.Format("/P06/G03/G03/G02/L0{0}", idx + 1);
+            mEvoTrainSpAtrName[idx] = ComponentUtil.GetComponent<UILabel>(widgetPath);
+            widgetPath = ResName + string.Format("/P06/G03/G03/G03/L0{0}", idx + 1);
+            mEvoTrainSpAtrValue[idx] = ComponentUtil.GetComponent<UILabel>(widgetPath);
         }
         #endregion
 

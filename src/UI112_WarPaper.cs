@@ -225,84 +225,84 @@ public class UI112_WarPaper : BaseUI
 
 	private void InitWarPaperDargPanel()
 	{
-		string text = ResName + "/G03/G01";
-		mDragPanelObj = GameObject.Find(text);
+		string panelPath = ResName + "/G03/G01";
+		mDragPanelObj = GameObject.Find(panelPath);
 		mNoMessageLabel = ComponentUtil.GetComponent<UILabel>(ResName + "/G03/L01");
 		mSearchFriendGroup = GameObject.Find(string.Format(ResName + "/G04/G01"));
-		DragPanelMan = ComponentUtil.AddComponent<DragPanelManager>(text);
+		DragPanelMan = ComponentUtil.AddComponent<DragPanelManager>(panelPath);
 		DragPanelMan.Init(DragPanelMan.gameObject, 125f, false, SetWarPaperData, true);
 		for (int i = 0; i < warBarAy.Length; i++)
 		{
-			string path = string.Format(text + "/G0{0}", i + 1);
+			string rowPath = string.Format(panelPath + "/G0{0}", i + 1);
 			warBarAy[i].TabObjAy = new GameObject[5];
 			for (int j = 0; j < 5; j++)
 			{
-				string text2 = string.Format(path + "/G0{0}", j + 1);
-				warBarAy[i].TabObjAy[j] = GameObject.Find(text2);
+				string tabPath = string.Format(rowPath + "/G0{0}", j + 1);
+				warBarAy[i].TabObjAy[j] = GameObject.Find(tabPath);
 				if (j + 1 == 1)
 				{
-					warBarAy[i].WarResult.Kind = ComponentUtil.GetComponent<UILabel>(text2 + "/L03");
-					warBarAy[i].WarResult.Content = ComponentUtil.GetComponent<UILabel>(text2 + "/G02/L01");
-					warBarAy[i].WarResult.WarTime = ComponentUtil.GetComponent<UILabel>(text2 + "/L01");
-					warBarAy[i].WarResult.PlayerName = ComponentUtil.GetComponent<UILabel>(text2 + "/L04");
-					warBarAy[i].WarResult.PlayerLevel = ComponentUtil.GetComponent<UILabel>(text2 + "/L02");
-					warBarAy[i].WarResult.KindSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/S01");
-					warBarAy[i].WarResult.AddEmenyBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B01", "AddEmeny", i);
-					warBarAy[i].WarResult.AddEmenyBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B01/L01");
-					warBarAy[i].WarResult.AddEmenyBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B01/S01");
+					warBarAy[i].WarResult.Kind = ComponentUtil.GetComponent<UILabel>(tabPath + "/L03");
+					warBarAy[i].WarResult.Content = ComponentUtil.GetComponent<UILabel>(tabPath + "/G02/L01");
+					warBarAy[i].WarResult.WarTime = ComponentUtil.GetComponent<UILabel>(tabPath + "/L01");
+					warBarAy[i].WarResult.PlayerName = ComponentUtil.GetComponent<UILabel>(tabPath + "/L04");
+					warBarAy[i].WarResult.PlayerLevel = ComponentUtil.GetComponent<UILabel>(tabPath + "/L02");
+					warBarAy[i].WarResult.KindSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/S01");
+					warBarAy[i].WarResult.AddEmenyBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B01", "AddEmeny", i);
+					warBarAy[i].WarResult.AddEmenyBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B01/L01");
+					warBarAy[i].WarResult.AddEmenyBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B01/S01");
 				}
 				if (j + 1 == 2)
 				{
-					warBarAy[i].Mail.Kind = ComponentUtil.GetComponent<UILabel>(text2 + "/L03");
-					warBarAy[i].Mail.Content = ComponentUtil.GetComponent<UILabel>(text2 + "/G02/L01");
-					warBarAy[i].Mail.MailTime = ComponentUtil.GetComponent<UILabel>(text2 + "/L01");
-					warBarAy[i].Mail.WriteBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B01", "WriteMail", i);
-					warBarAy[i].Mail.WriteBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B01/L01");
-					warBarAy[i].Mail.WriteBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B01/S01");
-					warBarAy[i].Mail.DeleteBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B02", "DeleteMail", i);
-					warBarAy[i].Mail.DeleteBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B02/L01");
-					warBarAy[i].Mail.DeleteBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B02/S01");
+					warBarAy[i].Mail.Kind = ComponentUtil.GetComponent<UILabel>(tabPath + "/L03");
+					warBarAy[i].Mail.Content = ComponentUtil.GetComponent<UILabel>(tabPath + "/G02/L01");
+					warBarAy[i].Mail.MailTime = ComponentUtil.GetComponent<UILabel>(tabPath + "/L01");
+					warBarAy[i].Mail.WriteBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B01", "WriteMail", i);
+					warBarAy[i].Mail.WriteBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B01/L01");
+					warBarAy[i].Mail.WriteBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B01/S01");
+					warBarAy[i].Mail.DeleteBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B02", "DeleteMail", i);
+					warBarAy[i].Mail.DeleteBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B02/L01");
+					warBarAy[i].Mail.DeleteBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B02/S01");
 				}
 				if (j + 1 == 3)
 				{
-					warBarAy[i].Friend.PlayerName = ComponentUtil.GetComponent<UILabel>(text2 + "/G02/L01");
-					warBarAy[i].Friend.PlayerLevel = ComponentUtil.GetComponent<UILabel>(text2 + "/G02/L02");
-					warBarAy[i].Friend.PlayerVIP = ComponentUtil.GetComponent<UILabel>(text2 + "/G02/L03");
-					warBarAy[i].Friend.WriteBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B02", "WriteMail", i);
-					warBarAy[i].Friend.WriteBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B02/L01");
-					warBarAy[i].Friend.WriteBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B02/S01");
-					warBarAy[i].Friend.WatchBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B03", "Watch", i);
-					warBarAy[i].Friend.WatchBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B03/L01");
-					warBarAy[i].Friend.WatchBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B03/S01");
-					warBarAy[i].Friend.DeleteBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B04", "DeleFriend", i);
-					warBarAy[i].Friend.DeleteBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B04/L01");
-					warBarAy[i].Friend.DeleteBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B04/S01");
-					warBarAy[i].Friend.FightBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B01", "FightWithFriend", i);
-					warBarAy[i].Friend.FightBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B01/L01");
-					warBarAy[i].Friend.FightBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B01/S01");
+					warBarAy[i].Friend.PlayerName = ComponentUtil.GetComponent<UILabel>(tabPath + "/G02/L01");
+					warBarAy[i].Friend.PlayerLevel = ComponentUtil.GetComponent<UILabel>(tabPath + "/G02/L02");
+					warBarAy[i].Friend.PlayerVIP = ComponentUtil.GetComponent<UILabel>(tabPath + "/G02/L03");
+					warBarAy[i].Friend.WriteBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B02", "WriteMail", i);
+					warBarAy[i].Friend.WriteBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B02/L01");
+					warBarAy[i].Friend.WriteBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B02/S01");
+					warBarAy[i].Friend.WatchBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B03", "Watch", i);
+					warBarAy[i].Friend.WatchBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B03/L01");
+					warBarAy[i].Friend.WatchBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B03/S01");
+					warBarAy[i].Friend.DeleteBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B04", "DeleFriend", i);
+					warBarAy[i].Friend.DeleteBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B04/L01");
+					warBarAy[i].Friend.DeleteBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B04/S01");
+					warBarAy[i].Friend.FightBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B01", "FightWithFriend", i);
+					warBarAy[i].Friend.FightBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B01/L01");
+					warBarAy[i].Friend.FightBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B01/S01");
 				}
 				if (j + 1 == 4)
 				{
-					warBarAy[i].Enemy.PlayerName = ComponentUtil.GetComponent<UILabel>(text2 + "/G02/L01");
-					warBarAy[i].Enemy.PlayerLevel = ComponentUtil.GetComponent<UILabel>(text2 + "/G02/L02");
-					warBarAy[i].Enemy.PlayerVIP = ComponentUtil.GetComponent<UILabel>(text2 + "/G02/L03");
-					warBarAy[i].Enemy.WatchBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B02", "Watch", i);
-					warBarAy[i].Enemy.WatchBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B02/L01");
-					warBarAy[i].Enemy.WatchBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B02/S01");
-					warBarAy[i].Enemy.DeleteBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B03", "DeleEmeny", i);
-					warBarAy[i].Enemy.DeleteBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B03/L01");
-					warBarAy[i].Enemy.DeleteBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B03/S01");
-					warBarAy[i].Enemy.FightBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B01", "FightWithEmeny", i);
-					warBarAy[i].Enemy.FightBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B01/L01");
-					warBarAy[i].Enemy.FightBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B01/S01");
+					warBarAy[i].Enemy.PlayerName = ComponentUtil.GetComponent<UILabel>(tabPath + "/G02/L01");
+					warBarAy[i].Enemy.PlayerLevel = ComponentUtil.GetComponent<UILabel>(tabPath + "/G02/L02");
+					warBarAy[i].Enemy.PlayerVIP = ComponentUtil.GetComponent<UILabel>(tabPath + "/G02/L03");
+					warBarAy[i].Enemy.WatchBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B02", "Watch", i);
+					warBarAy[i].Enemy.WatchBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B02/L01");
+					warBarAy[i].Enemy.WatchBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B02/S01");
+					warBarAy[i].Enemy.DeleteBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B03", "DeleEmeny", i);
+					warBarAy[i].Enemy.DeleteBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B03/L01");
+					warBarAy[i].Enemy.DeleteBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B03/S01");
+					warBarAy[i].Enemy.FightBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B01", "FightWithEmeny", i);
+					warBarAy[i].Enemy.FightBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B01/L01");
+					warBarAy[i].Enemy.FightBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B01/S01");
 				}
 				if (j + 1 == 5)
 				{
-					warBarAy[i].AddFriend.PlayerName = ComponentUtil.GetComponent<UILabel>(text2 + "/L01");
-					warBarAy[i].AddFriend.PlayerLevel = ComponentUtil.GetComponent<UILabel>(text2 + "/L02");
-					warBarAy[i].AddFriend.AddBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, text2 + "/B01", "AddFriend", i);
-					warBarAy[i].AddFriend.AddBtnLabel = ComponentUtil.GetComponent<UILabel>(text2 + "/B01/L01");
-					warBarAy[i].AddFriend.AddBtnSprite = ComponentUtil.GetComponent<UISprite>(text2 + "/B01/S01");
+					warBarAy[i].AddFriend.PlayerName = ComponentUtil.GetComponent<UILabel>(tabPath + "/L01");
+					warBarAy[i].AddFriend.PlayerLevel = ComponentUtil.GetComponent<UILabel>(tabPath + "/L02");
+					warBarAy[i].AddFriend.AddBtn = ComponentUtil.AddUIBtnMsg(base.gameObject, tabPath + "/B01", "AddFriend", i);
+					warBarAy[i].AddFriend.AddBtnLabel = ComponentUtil.GetComponent<UILabel>(tabPath + "/B01/L01");
+					warBarAy[i].AddFriend.AddBtnSprite = ComponentUtil.GetComponent<UISprite>(tabPath + "/B01/S01");
 				}
 			}
 		}
