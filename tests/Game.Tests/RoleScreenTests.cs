@@ -104,7 +104,7 @@ public class RoleScreenTests : IDisposable
         Feed(4, 9, new Payload().B(1));                           // the server swapped the teams
         Assert.Equal(-1, GPlayerData.Inst.GetSaveStar(0).PosAy[0]);
         Assert.Equal(0, GPlayerData.Inst.GetSaveStar(1).PosAy[0]);
-        Assert.True(Sent(4, 5) > 0);                              // and the new leader is told (ChangeNowStar)
+        AssertSent(4, 5, 0);                                      // and the new leader is told (ChangeNowStar)
         Click("UI024/G02/B024004");
         AssertBackTo(2, 24);
     }
