@@ -753,13 +753,15 @@ public class DragPanelManager : MonoBehaviour
     {
         if (mKind == USeKind.Horizen)
         {
-            TransformUtil.SetLocalPositionX(mPanel.gameObject.transform, -Mathf.RoundToInt(mPanel.clipRange.x / mUnitLength) * mUnitLength);
-            mPanel.clipRange = new Vector4(Mathf.RoundToInt(mPanel.clipRange.x / mUnitLength) * mUnitLength, mPanel.clipRange.y, mPanel.clipRange.z, mPanel.clipRange.w);
+            float snapped = Mathf.RoundToInt(mPanel.clipRange.x / mUnitLength) * mUnitLength;
+            TransformUtil.SetLocalPositionX(mPanel.gameObject.transform, -snapped);
+            mPanel.clipRange = new Vector4(snapped, mPanel.clipRange.y, mPanel.clipRange.z, mPanel.clipRange.w);
         }
         else
         {
-            TransformUtil.SetLocalPositionY(mPanel.gameObject.transform, -Mathf.RoundToInt(mPanel.clipRange.y / mUnitLength) * mUnitLength);
-            mPanel.clipRange = new Vector4(mPanel.clipRange.x, Mathf.RoundToInt(mPanel.clipRange.y / mUnitLength) * mUnitLength, mPanel.clipRange.z, mPanel.clipRange.w);
+            float snapped = Mathf.RoundToInt(mPanel.clipRange.y / mUnitLength) * mUnitLength;
+            TransformUtil.SetLocalPositionY(mPanel.gameObject.transform, -snapped);
+            mPanel.clipRange = new Vector4(mPanel.clipRange.x, snapped, mPanel.clipRange.z, mPanel.clipRange.w);
         }
     }
 
