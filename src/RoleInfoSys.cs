@@ -41,8 +41,9 @@ public class RoleInfoSys : Singleton<RoleInfoSys>
     UI040_WarriorDetail mDetailUI;
 
     /// <summary>
-    /// Counted only while entries are added. They size the leading slices in ChangeSort and are
-    /// reset only in UpdateRoleInfo, so removing or reassigning a warrior leaves them unchanged.
+    /// Counted while entries are added and lowered when one is removed. They size the leading
+    /// slices in ChangeSort and are reset in UpdateRoleInfo, so reassigning a warrior leaves them
+    /// unchanged.
     /// </summary>
     byte mTeam1Count;
     byte mTeam2Count;
@@ -491,9 +492,17 @@ public class RoleInfoSys : Singleton<RoleInfoSys>
         {
             if (mRoleInfoAy[i].Index == index)
             {
+                // The team counters drop with the entry they counted, as its SortLv shows.
+                if (mRoleInfoAy[i].SortLv == 1)
+                {
+                    --mTeam1Count;
+                }
+                else if (mRoleInfoAy[i].SortLv == 2)
+                {
+                    --mTeam2Count;
+                }
                 mRoleInfoAy.RemoveAt(i);
-                // The sort mode goes back to aptitude after a removal. mTeam1Count and mTeam2Count
-                // are not decremented.
+                // The sort mode goes back to aptitude after a removal.
                 ReSetRoleInfo();
                 ChangeSort(false);
                 break;

@@ -270,6 +270,16 @@ public class RoleScreenTests : IDisposable
         AssertBackTo(2, 36);
     }
 
+    [Fact]
+    public void RemovedTeamWarriorsLeaveTheRosterSorted()
+    {
+        int errors = Engine.Errors.Count;
+        for (int idx = 0; idx < 3; idx++)                         // 4,2 code 2: both team-1 warriors, then the toad
+            Feed(4, 2, new Payload().B(2).I(idx));
+        Assert.Empty(Engine.Errors.Skip(errors));                 // the roster's team slices shrink with it
+        Assert.Equal(new[] { 3 }, RoleInfoSys.Inst.ReFreshRoleInfoData(RoleInfoSys.RefreshDataKind.AllData).Select(r => r.Index));
+    }
+
     static string NodePath(Transform t, string screen)
     {
         string p = t.name;
