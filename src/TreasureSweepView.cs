@@ -159,7 +159,7 @@ public class TreasureSweepView : Singleton<TreasureSweepView> {
         Singleton<TreasureSweepView>.Inst.SweepButtonCheck = false;
     }
     public void CloseSweepUI() {
-        if (Singleton<SweepSys>.Inst.IsFocus(Singleton<StageSweep>.Inst.SweepIntf) == true) {
+        if (Singleton<SweepSys>.Inst.IsFocus(Singleton<TreasureSweep>.Inst.SweepIntf) == true) {
             Singleton<SweepSys>.Inst.StopSweep(true);
             Singleton<PreviewBoxSys>.Inst.SetSweepStr(string.Empty);
         }
