@@ -110,7 +110,7 @@ public class UIInputChecker : MonoBehaviour
         }
         // Limit counts wide characters as 2 and others as 1; with limit 4, "ab" and two ideographs
         // total 6, over 8 is false, so it passes.
-        return ((mInputLength * 2) - (countRegex * 2) - eigthLength) >= 0;
+        return mInputLength < 0 || ((mInputLength * 2) - (countRegex * 2) - eigthLength) >= 0;
     }
 
     private bool Check_ENC(string s)
@@ -131,12 +131,11 @@ public class UIInputChecker : MonoBehaviour
     {
         bool flag = false;
         char[] mChar = s.ToCharArray();
-        // This overwrites the chosen pattern, so later Check_ENC calls also accept the wide
-        // ranges.
-        mCheckRegex = ENG_NUM_CHINESE;
+        // Checks against the wide ranges without changing the chosen pattern.
+        string checkRegex = ENG_NUM_CHINESE;
         for (int i = 0; i < mChar.Length; i++)
         {
-            mRegex = new Regex(@"^([" + mCheckRegex + @"\b])", RegexOptions.IgnoreCase);
+            mRegex = new Regex(@"^([" + checkRegex + @"\b])", RegexOptions.IgnoreCase);
             if (!mRegex.IsMatch(mChar[i].ToString()))
             {
                 // True means some character falls outside the allowed set, the reverse of
