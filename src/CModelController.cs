@@ -1212,9 +1212,8 @@ public class UIModelViewer : WelbeTec.DesignPattern.Singleton<UIModelViewer> {
 		LoadShader();
 		
 		LoadComplete = false;
-		// The previous preview is released only if it had finished loading. One still loading is
-		// just replaced.
-		if(MainModel != null && MainModel.isLoaded) {
+		// The previous preview is released, whether or not it had finished loading.
+		if(MainModel != null) {
 			MMS.Inst.DelInGameModel(MainModel);
 		}
 		// The model ID packs two values: the remainder modulo 10000 is the model number, and the
